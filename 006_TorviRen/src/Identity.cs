@@ -1,0 +1,12 @@
+using Dalraro.Shared;
+using Windows.Win32;
+using Windows.Win32.Foundation;
+using Windows.Win32.System.Threading;
+
+namespace TorviRen;
+
+/// <summary>The two readings that decide whether a held session has ended.</summary>
+internal sealed record GuardReading(string BootId, TimeSpan SinceBoot, DateTimeOffset Wall);
+
+/// <summary>The process that called, as the pipe reports it.</summary>
+internal sealed record GuardPeer(string? ClientImagePath);

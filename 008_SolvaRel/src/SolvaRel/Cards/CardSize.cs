@@ -1,0 +1,8 @@
+namespace SolvaRel.Cards;
+
+internal enum CardSize
+{
+    Small,
+    Medium,
+    Large,
+}

@@ -78,6 +78,4 @@ public enum Voice { Lower, Higher }
 
 [JsonConverter(typeof(CamelCaseEnumConverter<ScheduleWindowKind>))]
 public enum ScheduleWindowKind { AllDay, Range }
-[JsonConverter(typeof(CamelCaseEnumConverter<ScheduleProblem>))]
-public enum ScheduleProblem { NoDays }
 public enum InsightsRange { Week, ThirtyDays }

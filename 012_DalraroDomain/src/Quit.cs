@@ -32,10 +32,10 @@ public static class QuitPolicy
     {
         ArgumentNullException.ThrowIfNull(plan);
 
-        // A source keeps the plan only when it is Hard or stricter and holds past now; a source
+        // A source keeps the plan only when it is Firm or stricter and holds past now; a source
         // ending exactly at now no longer keeps it.
         List<ActiveSource> keeping = plan.Sources
-            .Where(source => source.Strictness >= Strictness.Hard && HoldsUntil(source) > now.Wall)
+            .Where(source => source.Strictness >= Strictness.Firm && HoldsUntil(source) > now.Wall)
             .ToList();
         if (keeping.Count == 0) return QuitDecision.Allow;
 

@@ -146,7 +146,7 @@ public sealed class SessionLibrary
 
     public string? AmbiencePath(Ambience ambience) => ambience switch
     {
-        Ambience.Off => null,
+        Ambience.None => null,
         _ => Find($"ambience-{AmbienceName(ambience)}{AmbienceExtension}"),
     };
 

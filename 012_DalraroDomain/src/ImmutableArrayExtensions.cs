@@ -6,7 +6,7 @@ namespace Dalraro.Domain;
 /// Small helpers for default or empty immutable arrays, which a record may hold before normalization
 /// replaces them.
 /// </summary>
-internal static class ImmutableArrayExtensions
+public static class ImmutableArrayExtensions
 {
     /// <summary>The array itself, or an empty array when it is the default.</summary>
     public static ImmutableArray<T> OrEmpty<T>(this ImmutableArray<T> items) =>

@@ -7,7 +7,7 @@ namespace TorviRen;
 /// <summary>
 /// Init-only required members make every snapshot complete and unchangeable once built.
 /// </summary>
-internal sealed class GuardCommitment
+internal sealed partial class GuardCommitment
 {
     public required string AppPath { get; init; }
     public required DateTimeOffset StartedWall { get; init; }

@@ -5,8 +5,5 @@ using Windows.Win32.System.Threading;
 
 namespace TorviRen;
 
-/// <summary>The two readings that decide whether a held session has ended.</summary>
-internal sealed record GuardReading(string BootId, TimeSpan SinceBoot, DateTimeOffset Wall);
-
 /// <summary>The process that called, as the pipe reports it.</summary>
 internal sealed record GuardPeer(string? ClientImagePath);

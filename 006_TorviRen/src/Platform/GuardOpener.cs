@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;
 using Windows.Win32;
 using Windows.Win32.Foundation;
-using Windows.Win32.System.StationsAndDesktops;
 using Windows.Win32.System.Threading;
 
 namespace TorviRen.Platform;

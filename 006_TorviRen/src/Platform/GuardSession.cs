@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using Windows.Win32;
 using Windows.Win32.Foundation;
-using Windows.Win32.System.RemoteDesktop;
 using Windows.Win32.System.Threading;
 
 namespace TorviRen.Platform;

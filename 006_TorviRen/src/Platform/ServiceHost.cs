@@ -94,11 +94,11 @@ internal static partial class ServiceHost
             // Every command answers with whether there is a session now, and when it ends.
             bool holding = request.Command switch
             {
-                GuardCommand.Start when request is { AppPath: { } path, Until: { } until, Started: { } started }
+                GuardCommand.Begin when request is { AppPath: { } path, Until: { } until, Started: { } started }
                     => engine.Begin(path, until, started, peer),
 
-                GuardCommand.Ping => engine.Heartbeat(withStatus: false),
-                GuardCommand.Status => engine.Heartbeat(withStatus: true),
+                GuardCommand.Heartbeat => engine.Heartbeat(sessionEnding: false),
+                GuardCommand.SessionEnding => engine.Heartbeat(sessionEnding: true),
                 GuardCommand.End => engine.End(),
 
                 _ => false,

@@ -17,7 +17,7 @@ using static global::System.Runtime.InteropServices.Marshal;
 namespace Windows.Win32
 {
     [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Windows.CsWin32", "0.3.367+6f33343024.RR")]
-    internal static class PInvoke
+    internal static partial class PInvoke
     {
         /// <inheritdoc cref="WTSGetActiveConsoleSessionId"/>
         [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]

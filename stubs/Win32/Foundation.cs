@@ -1,0 +1,72 @@
+// Stand-in for part of the CsWin32 source generator's output (Windows.Win32.Foundation), which no
+// package serves here: the handle, string and result types that the checked-in Win32 code and the
+// hand-written callers use, in the shape they use them.
+using System.Diagnostics;
+
+namespace Windows.Win32.Foundation;
+
+[DebuggerDisplay("{Value}")]
+internal readonly struct BOOL : IEquatable<BOOL>
+{
+    internal BOOL(int value) => Value = value;
+    internal BOOL(bool value) => Value = value ? 1 : 0;
+    internal readonly int Value;
+    public static implicit operator bool(BOOL value) => value.Value != 0;
+    public static implicit operator BOOL(bool value) => new(value);
+    public static explicit operator BOOL(int value) => new(value);
+    public static bool operator ==(BOOL left, BOOL right) => left.Value == right.Value;
+    public static bool operator !=(BOOL left, BOOL right) => !(left == right);
+    public bool Equals(BOOL other) => Value == other.Value;
+    public override bool Equals(object? obj) => obj is BOOL other && Equals(other);
+    public override int GetHashCode() => Value;
+}
+
+[DebuggerDisplay("{Value}")]
+internal readonly struct HANDLE : IEquatable<HANDLE>
+{
+    internal HANDLE(nint value) => Value = value;
+    internal readonly nint Value;
+    internal static HANDLE Null => default;
+    internal bool IsNull => Value == 0;
+    public static implicit operator nint(HANDLE value) => value.Value;
+    public static explicit operator HANDLE(nint value) => new(value);
+    public static bool operator ==(HANDLE left, HANDLE right) => left.Value == right.Value;
+    public static bool operator !=(HANDLE left, HANDLE right) => !(left == right);
+    public bool Equals(HANDLE other) => Value == other.Value;
+    public override bool Equals(object? obj) => obj is HANDLE other && Equals(other);
+    public override int GetHashCode() => Value.GetHashCode();
+}
+
+[DebuggerDisplay("{Value}")]
+internal readonly unsafe struct HLOCAL : IEquatable<HLOCAL>
+{
+    internal HLOCAL(void* value) => Value = value;
+    internal readonly void* Value;
+    internal bool IsNull => Value == null;
+    public static explicit operator HLOCAL(nint value) => new((void*)value);
+    public static implicit operator nint(HLOCAL value) => (nint)value.Value;
+    public bool Equals(HLOCAL other) => Value == other.Value;
+    public override bool Equals(object? obj) => obj is HLOCAL other && Equals(other);
+    public override int GetHashCode() => ((nint)Value).GetHashCode();
+}
+
+/// <summary>A pointer to a constant, null-terminated string of 16-bit characters.</summary>
+internal readonly unsafe struct PCWSTR
+{
+    internal PCWSTR(char* value) => Value = value;
+    internal readonly char* Value;
+    public static implicit operator char*(PCWSTR value) => value.Value;
+    public static implicit operator PCWSTR(char* value) => new(value);
+    public override string? ToString() => Value is null ? null : new string(Value);
+}
+
+/// <summary>A pointer to a null-terminated string of 16-bit characters.</summary>
+internal readonly unsafe struct PWSTR
+{
+    internal PWSTR(char* value) => Value = value;
+    internal readonly char* Value;
+    public static implicit operator char*(PWSTR value) => value.Value;
+    public static explicit operator PWSTR(char* value) => new(value);
+    public static implicit operator PCWSTR(PWSTR value) => new(value.Value);
+    public override string? ToString() => Value is null ? null : new string(Value);
+}

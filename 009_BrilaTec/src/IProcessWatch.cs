@@ -26,12 +26,12 @@ internal interface IWatcherLog
 internal interface IWatcherClock
 {
     System.DateTimeOffset Now();
-    Shared.BootReading Boot();
+    Dalraro.Shared.BootReading Boot();
 }
 
 internal interface IKeepAliveReader
 {
-    Shared.KeepAliveState Read();
+    Dalraro.Shared.KeepAliveState? Read();
 }
 
 /// <summary>

@@ -70,3 +70,55 @@ internal readonly unsafe struct PWSTR
     public static implicit operator PCWSTR(PWSTR value) => new(value.Value);
     public override string? ToString() => Value is null ? null : new string(Value);
 }
+
+[DebuggerDisplay("{Value}")]
+internal readonly unsafe struct HWND : IEquatable<HWND>
+{
+    internal HWND(void* value) => Value = value;
+    internal HWND(nint value) : this((void*)value) { }
+    internal readonly void* Value;
+    internal static HWND Null => default;
+    internal bool IsNull => Value == null;
+    public static implicit operator nint(HWND value) => (nint)value.Value;
+    public static explicit operator HWND(nint value) => new(value);
+    public static implicit operator HANDLE(HWND value) => new((nint)value.Value);
+    public static bool operator ==(HWND left, HWND right) => left.Value == right.Value;
+    public static bool operator !=(HWND left, HWND right) => !(left == right);
+    public bool Equals(HWND other) => Value == other.Value;
+    public override bool Equals(object? obj) => obj is HWND other && Equals(other);
+    public override int GetHashCode() => ((nint)Value).GetHashCode();
+}
+
+internal readonly struct WPARAM
+{
+    internal WPARAM(nuint value) => Value = value;
+    internal readonly nuint Value;
+    public static implicit operator nuint(WPARAM value) => value.Value;
+    public static implicit operator WPARAM(nuint value) => new(value);
+}
+
+internal readonly struct LPARAM
+{
+    internal LPARAM(nint value) => Value = value;
+    internal readonly nint Value;
+    public static implicit operator nint(LPARAM value) => value.Value;
+    public static implicit operator LPARAM(nint value) => new(value);
+}
+
+internal readonly struct LRESULT
+{
+    internal LRESULT(nint value) => Value = value;
+    internal readonly nint Value;
+    public static implicit operator nint(LRESULT value) => value.Value;
+    public static explicit operator LRESULT(nint value) => new(value);
+}
+
+/// <summary>What a wait function returns.</summary>
+internal enum WAIT_EVENT : uint
+{
+    WAIT_OBJECT_0 = 0,
+    WAIT_ABANDONED_0 = 0x80,
+    WAIT_IO_COMPLETION = 0xC0,
+    WAIT_TIMEOUT = 0x102,
+    WAIT_FAILED = 0xFFFFFFFF,
+}

@@ -6,7 +6,7 @@ using Dalraro.Shared;
 
 namespace SolvaRel.Cards;
 
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 
 /// <summary>One face of a widget surface, exactly what the system's surface needs.</summary>
 internal sealed record WidgetCard

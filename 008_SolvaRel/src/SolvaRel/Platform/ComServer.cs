@@ -43,14 +43,3 @@ internal sealed class ComServer : IDisposable
         Marshal.Release(this._factory);
     }
 }
-
-/// <summary><c>IClassFactory</c> for the COM server, marshalled by the runtime's source generator rather than
-/// CsWin32.</summary>
-[GeneratedComInterface]
-[Guid("00000001-0000-0000-C000-000000000046")]
-internal partial interface IClassFactory
-{
-    int CreateInstance(nint outer, in Guid iid, out nint instance);
-
-    int LockServer([MarshalAs(UnmanagedType.Bool)] bool doLock);
-}

@@ -13,7 +13,7 @@ namespace Microsoft.Windows.Foundation.UndockedRegFreeWinRTCS
         /// <summary>
         /// Returns an HRESULT; a nonzero value means the runtime was not loaded.
         /// </summary>
-        [LibraryImport("Microsoft.WindowsAppRuntime.dll", ExactSpelling = true, StringMarshalling = StringMarshalling.Utf16)]
+        [LibraryImport("Microsoft.WindowsAppRuntime.dll", StringMarshalling = StringMarshalling.Utf16)]
         internal static partial int WindowsAppRuntime_EnsureIsLoaded();
     }
 }

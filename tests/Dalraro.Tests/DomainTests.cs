@@ -142,6 +142,15 @@ public class DomainTests
         Assert.Equal(new DayCounts(2, 1, 90, 1, 0), Counters.Counts(events, Monday10, Utc));
         Assert.Equal(5, Counters.DeduplicatingReachFors(events).Count);
 
+        var week = Insights.Summary([.. events, new ActivityEvent.EmergencyExit("Deep Work", Monday10)],
+            InsightsRange.Week, Monday10, Utc, firstUse: Monday10.AddDays(-1));
+        Assert.Equal(7, week.TotalDays);
+        Assert.Equal(1, week.BreathingDays);
+        Assert.Equal(2, week.StayedOff);
+        Assert.Equal(1, week.EmergencyExits);
+        Assert.Equal(new InsightsSummary.TargetCount(UnlockTarget.ForApp(Slack), 2), week.MostReachedFor.Single());
+        Assert.True(week.HasEnoughData);
+
         var time = new ScreenTime()
             .Record(new ScreenTimeEvent.Started(Monday10), Utc)
             .Record(new ScreenTimeEvent.Frontmost(Slack, Monday10), Utc)

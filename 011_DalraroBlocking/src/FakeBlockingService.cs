@@ -14,8 +14,8 @@ public sealed class FakeBlockingService : IBlockingService
         new(new AppIdentity("slack.exe", "Slack", 4100), Windows: 2),
         new(new AppIdentity("discord.exe", "Discord", 4200)),
         new(new AppIdentity("5319275A.WhatsAppDesktop", "WhatsApp", 4300)),
-        new(new AppIdentity("steam.exe", "Steam", 4400, Group: "games")),
-        new(new AppIdentity("skyward.exe", "Skyward", 4500, Group: "games"), ExclusiveFullScreen: true),
+        new(new AppIdentity("steam.exe", "Steam", 4400, Category: "games")),
+        new(new AppIdentity("skyward.exe", "Skyward", 4500, Category: "games"), ExclusiveFullScreen: true),
     ];
 
     private BlockingHealth _health;
@@ -127,7 +127,7 @@ public sealed class FakeBlockingService : IBlockingService
         if (state is CoverageState.NotCoveredYet) return null;
         // Website reaches never enter the resting set, so Refresh and Finish leave that set alone
         // for them.
-        var presentation = state is CoverageState.WindowRests ? Presentation.Window : Presentation.Tab;
+        var presentation = state is CoverageState.WindowRests ? Presentation.BrowserWindow : Presentation.TabPage;
         var reach = Reach.Create(new ReachTarget.Website(host, browser), presentation, at ?? DateTimeOffset.Now);
         _reaches[reach.Id] = reach;
         Policy.DidReach(reach);

@@ -66,7 +66,7 @@ internal readonly unsafe struct PWSTR
     internal PWSTR(char* value) => Value = value;
     internal readonly char* Value;
     public static implicit operator char*(PWSTR value) => value.Value;
-    public static explicit operator PWSTR(char* value) => new(value);
+    public static implicit operator PWSTR(char* value) => new(value);
     public static implicit operator PCWSTR(PWSTR value) => new(value.Value);
     public override string? ToString() => Value is null ? null : new string(Value);
 }
@@ -121,4 +121,58 @@ internal enum WAIT_EVENT : uint
     WAIT_IO_COMPLETION = 0xC0,
     WAIT_TIMEOUT = 0x102,
     WAIT_FAILED = 0xFFFFFFFF,
+}
+
+[DebuggerDisplay("{Value}")]
+internal readonly struct HINSTANCE
+{
+    internal HINSTANCE(nint value) => Value = value;
+    internal readonly nint Value;
+    public static implicit operator nint(HINSTANCE value) => value.Value;
+    public static explicit operator HINSTANCE(nint value) => new(value);
+}
+
+[DebuggerDisplay("{Value}")]
+internal readonly struct HMODULE
+{
+    internal HMODULE(nint value) => Value = value;
+    internal readonly nint Value;
+    internal static HMODULE Null => default;
+    public static implicit operator HINSTANCE(HMODULE value) => new(value.Value);
+    public static explicit operator HMODULE(nint value) => new(value);
+}
+
+/// <summary>A string allocated by SysAllocString, freed with SysFreeString.</summary>
+internal readonly unsafe struct BSTR
+{
+    internal BSTR(char* value) => Value = value;
+    internal readonly char* Value;
+    internal int Length => Value is null ? 0 : *(((int*)Value) - 1) / 2;
+    public override string? ToString() => Value is null ? null : new string(Value, 0, Length);
+}
+
+internal readonly struct VARIANT_BOOL
+{
+    internal VARIANT_BOOL(short value) => Value = value;
+    internal readonly short Value;
+    internal static readonly VARIANT_BOOL VARIANT_TRUE = new(-1);
+    internal static readonly VARIANT_BOOL VARIANT_FALSE = new(0);
+    public static implicit operator bool(VARIANT_BOOL value) => value.Value != 0;
+    public static implicit operator VARIANT_BOOL(bool value) => value ? VARIANT_TRUE : VARIANT_FALSE;
+}
+
+internal enum WIN32_ERROR : uint
+{
+    NO_ERROR = 0,
+    ERROR_SUCCESS = 0,
+    ERROR_ACCESS_DENIED = 5,
+    ERROR_INSUFFICIENT_BUFFER = 122,
+}
+
+internal struct RECT
+{
+    internal int left;
+    internal int top;
+    internal int right;
+    internal int bottom;
 }

@@ -99,12 +99,4 @@ namespace Windows.Win32
         protected override bool ReleaseHandle() => PInvoke.CloseServiceHandle((System.Services.SC_HANDLE)handle);
     }
 
-    /// <summary>Memory from LocalAlloc, freed with LocalFree.</summary>
-    internal sealed class LocalFreeSafeHandle : SafeHandle
-    {
-        internal LocalFreeSafeHandle() : base(0, true) { }
-        internal LocalFreeSafeHandle(nint preexistingHandle, bool ownsHandle = true) : base(0, ownsHandle) => SetHandle(preexistingHandle);
-        public override bool IsInvalid => handle == 0;
-        protected override bool ReleaseHandle() => PInvoke.LocalFree((HLOCAL)handle).IsNull;
-    }
 }

@@ -38,12 +38,6 @@ internal enum MSG_WAIT_FOR_MULTIPLE_OBJECTS_EX_FLAGS : uint
     MWMO_INPUTAVAILABLE = 0x0004,
 }
 
-internal readonly struct HINSTANCE
-{
-    internal HINSTANCE(nint value) => Value = value;
-    internal readonly nint Value;
-}
-
 internal unsafe struct WNDCLASSEXW
 {
     internal uint cbSize;
@@ -52,10 +46,27 @@ internal unsafe struct WNDCLASSEXW
     internal int cbClsExtra;
     internal int cbWndExtra;
     internal HINSTANCE hInstance;
-    internal nint hIcon;
-    internal nint hCursor;
+    internal HICON hIcon;
+    internal HCURSOR hCursor;
     internal nint hbrBackground;
     internal PCWSTR lpszMenuName;
     internal PCWSTR lpszClassName;
-    internal nint hIconSm;
+    internal HICON hIconSm;
+}
+
+[Flags]
+internal enum WINDOW_STYLE : uint
+{
+    WS_OVERLAPPED = 0x00000000,
+    WS_POPUP = 0x80000000,
+    WS_VISIBLE = 0x10000000,
+}
+
+[Flags]
+internal enum WINDOW_EX_STYLE : uint
+{
+    WS_EX_TOPMOST = 0x00000008,
+    WS_EX_TOOLWINDOW = 0x00000080,
+    WS_EX_APPWINDOW = 0x00040000,
+    WS_EX_NOACTIVATE = 0x08000000,
 }

@@ -3,20 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Win32;
-using static Dalraro.Blocking.Browsers.KnownBrowser;
+using static Dalraro.Blocking.KnownBrowser;
 
 namespace Dalraro.Blocking.Browsers;
-
-/// The recognized browsers.
-public enum KnownBrowser
-{
-    Edge,
-    Chrome,
-    Brave,
-    Opera,
-    Vivaldi,
-    Firefox,
-}
 
 /// OS facts about the recognized browsers, and which of them are installed.
 public static class BrowserCatalog

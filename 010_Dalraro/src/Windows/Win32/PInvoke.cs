@@ -20,7 +20,7 @@ using Windows.Win32.UI.WindowsAndMessaging;
 namespace Windows.Win32;
 
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.367+6f33343024.RR")]
-internal static class PInvoke
+internal static partial class PInvoke
 {
     internal const uint WM_TIMER = 275; // 0x0113
     internal const uint EVENT_SYSTEM_FOREGROUND = 3; // 0x0003
@@ -772,7 +772,7 @@ internal static class PInvoke
                     hMenuLocal = (HMENU)hMenu.DangerousGetHandle();
                 }
                 else
-                    hMenuLocal = new HMENU(new(0));
+                    hMenuLocal = new HMENU((nint)0);
                 HINSTANCE hInstanceLocal;
                 if (hInstance is not null)
                 {

@@ -197,7 +197,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     {
         get;
         private set => Set(ref field, value);
-    } = NotificationSetting.Allowed;
+    } = NotificationSetting.Enabled;
 
     /// <summary>One small note a window is showing right now, or none.</summary>
     public Toast? Toast
@@ -392,8 +392,8 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     /// <summary>Merges the enabled blocks, open lists, current Focus, and unlocks into one input.</summary>
     public BlockInput BlockInput => new(
         Blocks, Lists, Focus, Grants, EndedOccurrences, Runs,
-        AlwaysOpen: _alwaysOpen, FocusName: Copy.Core.Focus, FocusFilter: FocusFilter,
-        WindowsFocusName: Copy.WindowsFocus.Name);
+        alwaysOpen: _alwaysOpen, focusName: Copy.Core.Focus, focusFilter: FocusFilter,
+        focusFilterName: Copy.WindowsFocus.Name);
 
     /// <summary>
     /// Sleeps until something the plan was computed for changes — a block
@@ -501,7 +501,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     {
         ArgumentNullException.ThrowIfNull(block);
         var isNew = !Blocks.Any(existing => existing.Id == block.Id);
-        var problems = block.Problems(ListsById, Blocks.Length, adds: isNew);
+        var problems = block.Problems(ListsById, Blocks.Length, isNew: isNew);
         if (!problems.IsEmpty) return new EditRefusal.Problems(problems);
 
         // The read-only and weakening checks apply only to an existing block. A new block cannot
@@ -863,7 +863,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
 
     /// <summary>The session a Breath break offers: the chosen style, the default length.</summary>
     public SessionKey BreatheBreakSession =>
-        new(Settings.Style, BreathLength.Default);
+        new(Settings.Style, BreathLength.One);
 
     internal static string StyleName(BreathStyle style) => style switch
     {
@@ -922,7 +922,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
         Events.OfType<ActivityEvent.Breath>()
             .Where(breath => breath.Record.Entry == BreathEntry.Pause)
             .MaxBy(breath => breath.Record.StartedAt)
-            ?.Record.Session.Length ?? BreathLength.Default;
+            ?.Record.Session.Length ?? BreathLength.One;
 
     /// <summary>
     /// The Open-again offer: the last unlock for this target ended within
@@ -973,20 +973,20 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     /// <summary>Installed browsers Dalraro can't cover yet.</summary>
     public ImmutableArray<KnownBrowser> UncoveredBrowsers =>
         [.. Health.Browsers
-            .Where(coverage => coverage.Installed && coverage.State == CoverageState.UnsupportedVersion)
+            .Where(coverage => coverage.Installed && coverage.State == CoverageState.NotCoveredYet)
             .Select(coverage => coverage.Browser)];
 
     public ImmutableArray<string> CoveredBrowserNames =>
         [.. Browsers.All
             .Where(browser => Health.Browsers.Any(coverage =>
-                coverage.Browser == browser && coverage.Installed && coverage.State != CoverageState.UnsupportedVersion))
+                coverage.Browser == browser && coverage.Installed && coverage.State != CoverageState.NotCoveredYet))
             .Select(browser => browser.DisplayName)];
 
     // MARK: - Startup
 
     /// <summary>Whether Dalraro comes back when you log in, whatever the saved setting says.</summary>
     public bool StartsWithWindows =>
-        Health.Startup == Dalraro.Blocking.StartupState.Allowed;
+        Health.Startup == Dalraro.Blocking.StartupState.Enabled;
 
     public async Task SetStartWithWindows(bool on)
     {
@@ -1036,9 +1036,9 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
 
             if (!Health.IsRunning) fixes.Add(Fix.BlockingFailed);
             if (SwitchedOff is not null) fixes.Add(Fix.SwitchedOff);
-            else if (Health.Startup != Dalraro.Blocking.StartupState.Allowed) fixes.Add(Fix.StartupOff);
+            else if (Health.Startup != Dalraro.Blocking.StartupState.Enabled) fixes.Add(Fix.StartupOff);
             if (UncoveredBrowserNotice is not null) fixes.Add(Fix.BrowserUncovered);
-            if (Notifications != NotificationSetting.Allowed) fixes.Add(Fix.NotificationsOff);
+            if (Notifications != NotificationSetting.Enabled) fixes.Add(Fix.NotificationsOff);
             if (OrbHiddenNotice) fixes.Add(Fix.OrbHidden);
 
             return fixes.ToImmutable();
@@ -1425,7 +1425,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     {
         get;
         private set => Set(ref field, value);
-    } = GuardState.NotSetUp;
+    } = GuardState.NotInstalled;
 
     internal GuardSync GuardSyncState => _guard;
 
@@ -1790,7 +1790,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
         var inside = Events.Where(activity => span.Contains(activity.Date)).ToList();
         // Summarised as a month so the buckets span 30 days, then trimmed to the last 7 or 30 so
         // the day totals match the range.
-        var whole = Dalraro.Domain.Insights.Summary(inside, InsightsRange.Month, Now.Wall, Env.Calendar, _firstUse);
+        var whole = Dalraro.Domain.Insights.Summary(inside, InsightsRange.ThirtyDays, Now.Wall, Env.Calendar, _firstUse);
         var days = range == InsightsRange.Week ? 7 : 30;
         var shown = whole.Days.ToImmutableArray().TakeLast(days).ToImmutableArray();
         return whole with
@@ -1926,7 +1926,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
         var known = listIds.Where(id => List(id) is not null).ToImmutableArray();
         var setup = new FocusSetup(NearestFocusDuration(minutes),
             known.IsEmpty ? FocusSetup.ListIds : known, mode,
-            AlwaysCountdown: false, InFocusMode: false);
+            UltraHard: false, Arrive: false);
         // Unknown ids are dropped. With none left the remembered lists are used, and the setup is
         // still refused when nothing can be focused on.
         if (!setup.CanStart(ListsById))
@@ -2056,7 +2056,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
             detail);
     }
 
-    public BlockDecision? DecisionForWebsite(string host, KnownBrowser? browser)
+    public BlockDecision? DecisionForWebsite(string host, KnownBrowser browser)
     {
         ArgumentNullException.ThrowIfNull(host);
         if (Plan.IsOpen(host)) return null;
@@ -2092,7 +2092,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
         if (!Settings.BlockUncoveredBrowsers || !Plan.IsBlocking || Browsers.Named(id) is not { } browser)
             return false;
         return Health.Browsers.Any(coverage =>
-            coverage.Browser == browser && coverage.State == CoverageState.UnsupportedVersion);
+            coverage.Browser == browser && coverage.State == CoverageState.NotCoveredYet);
     }
 
     public UnlockTarget? Target(Reach reach)
@@ -2122,7 +2122,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     {
         ArgumentNullException.ThrowIfNull(reach);
         Record(new ActivityEvent.StayedOff(source, Env.Clocks.Now()));
-        if (Settings.MinimiseOnStayOff || reach.Presentation == Presentation.PauseWindow)
+        if (Settings.MinimiseOnStayOff || reach.Presentation == Presentation.Room)
             Env.Blocking.Finish(reach, new PauseOutcome.StayOff());
     }
 
@@ -2215,7 +2215,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     {
         // Only the immediate result decides whether Startup Apps opens. Health is rechecked
         // afterwards either way.
-        if (await Env.Setup.SetStartWithWindows(true).ConfigureAwait(true) is not Dalraro.Blocking.StartupState.Allowed)
+        if (await Env.Setup.SetStartWithWindows(true).ConfigureAwait(true) is not Dalraro.Blocking.StartupState.Enabled)
             Env.Setup.Open(WindowsSettingsPage.StartupApps);
         Env.Blocking.RecheckHealth();
         LookAtStartupApps();
@@ -2234,13 +2234,13 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
         // GuardWasOn latches during a hold, so that the guard later being stopped by an
         // administrator counts as a switch-off rather than a guard that was never set up.
         if (running && guard == GuardState.Running) _switchWatch.GuardWasOn = true;
-        if (startup == Dalraro.Blocking.StartupState.SwitchedOff)
+        if (startup == Dalraro.Blocking.StartupState.TurnedOff)
             return (BackgroundItems.SwitchedOff, SwitchedOffBy.StartupApps);
         if (_switchWatch.GuardWasOn && guard == GuardState.StoppedByAdministrator)
             return (BackgroundItems.SwitchedOff, SwitchedOffBy.Administrator);
         // Without an allowed startup registration and without a running guard, the state is left
         // as Unknown rather than switched off, so it raises neither notice.
-        if (startup != Dalraro.Blocking.StartupState.Allowed && guard != GuardState.Running)
+        if (startup != Dalraro.Blocking.StartupState.Enabled && guard != GuardState.Running)
             return (BackgroundItems.Unknown, SwitchedOffBy.StartupApps);
         return (BackgroundItems.Allowed, SwitchedOffBy.StartupApps);
     }

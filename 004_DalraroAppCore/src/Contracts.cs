@@ -36,7 +36,7 @@ public interface IClocks
 
 public interface IKeepAliveStore
 {
-    KeepAliveState Read();
+    KeepAliveState? Read();
     void Write(KeepAliveState state);
 }
 

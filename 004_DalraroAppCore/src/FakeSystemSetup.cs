@@ -41,7 +41,7 @@ public sealed class FakeSystemSetup(FakeBlockingService? blocking = null) : ISys
     /// Starts from the blocking side's health when there is one, so both agree on startup from the
     /// first read.
     /// </summary>
-    private StartupState _startup = blocking?.Health.Startup ?? StartupState.On;
+    private StartupState _startup = blocking?.Health.Startup ?? StartupState.Enabled;
 
     /// <summary>How many readings the app took of <see cref="StartupState"/>.</summary>
     public int StartupReads { get; private set; }
@@ -57,17 +57,17 @@ public sealed class FakeSystemSetup(FakeBlockingService? blocking = null) : ISys
         Calls.Add(new SetupCall.StartWithWindows(on));
         // Turning it on lands on whatever StartupAnswer holds, which may not be On; turning it off
         // always reads as the user refusing, never as a quiet off.
-        Move(on ? StartupAnswer : StartupState.DeniedByUser);
+        Move(on ? StartupAnswer : StartupState.TurnedOff);
         // Hands back the state just moved to, the same one StartupState reads, without counting as
         // one of StartupReads.
         return Task.FromResult(_startup);
     }
 
     /// <inheritdoc />
-    public void TurnOffInStartupApps() { Move(StartupState.DisabledByUser); }
+    public void TurnOffInStartupApps() { Move(StartupState.TurnedOff); }
 
     /// <inheritdoc />
-    public void TurnBackOnInStartupApps() { Move(StartupState.On); }
+    public void TurnBackOnInStartupApps() { Move(StartupState.Enabled); }
 
     /// <summary>
     /// The one way startup moves, so the field, the shared health and the event never drift apart.

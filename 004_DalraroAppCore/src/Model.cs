@@ -4,7 +4,7 @@ using Windows.Foundation;
 using Blocking;
 using Domain;
 using Dalraro.Breathing;
-using Dalraro.Copy;
+using Dalraro.Localization;
 using Dalraro.Data;
 using Shared;
 
@@ -32,9 +32,8 @@ public sealed class Router : ObservableModel {
     /// </summary>
     public void Show(Page page, Dialog? dialog = null) {
         this.Page = page;
-        // Only the Blocks and Lists pages show an editor, so moving to any other page drops the
-        // open one.
-        if (page is not (Page.Blocks or Page.Lists)) {
+        // Only the editor pages show an editor, so moving to any other page drops the open one.
+        if (page is not (Page.BlockEditor or Page.ListEditor)) {
             this.Editor = null;
         }
 
@@ -61,8 +60,8 @@ public sealed class Router : ObservableModel {
     public void Edit(Editor editor) {
         ArgumentNullException.ThrowIfNull(editor);
         this.Editor = editor;
-        // Block editors belong to the Blocks page; every other editor opens on the Lists page.
-        this.Show(editor is Editor.NewBlock or Editor.EditBlock ? Page.Blocks : Page.Lists);
+        // Block editors open on the block editor page; every other editor on the list editor page.
+        this.Show(editor is Editor.NewBlock or Editor.EditBlock ? Page.BlockEditor : Page.ListEditor);
     }
 
     public void Open(DalraroLink link, SessionKey breatheNow) {
@@ -102,9 +101,9 @@ public sealed class Router : ObservableModel {
         BreathStyle style = Enum.TryParse(link.Style, true, out BreathStyle chosen) ? chosen : fallback.Style;
         // Only 1, 3 and 5 minutes map to a length; 2 or 10 minutes keep the fallback length.
         BreathLength length = link.Minutes switch {
-            1 => BreathLength.Minute,
-            3 => BreathLength.Short,
-            5 => BreathLength.Long,
+            1 => BreathLength.One,
+            3 => BreathLength.Three,
+            5 => BreathLength.Five,
             _ => fallback.Length
         };
         return new SessionKey(style, length);

@@ -53,12 +53,6 @@ public static class NotificationIds
     public const string StillRunning = "stillRunning";
 }
 
-public interface INotifier
-{
-    void Schedule(DalraroNotification notification);
-    void Cancel(IReadOnlyCollection<string> ids);
-}
-
 /// <summary>
 /// Records every request, for tests.
 /// </summary>

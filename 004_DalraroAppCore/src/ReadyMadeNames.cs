@@ -1,6 +1,6 @@
 using Dalraro.Data;
 using Dalraro.Domain;
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 
 namespace Dalraro.AppCore;
 

@@ -25,15 +25,15 @@ internal sealed class SeedBuilder(Seed seed, DateTimeOffset now, DalraroCalendar
         var store = new MemoryStore();
         if (seed == Seed.Empty) { return store; }
 
-        var entertainment = AppList.FromReadyMade(ReadyMadeListId.Entertainment, ReadyMadeNames.DisplayName(ReadyMadeListId.Entertainment), Created);
+        var entertainment = AppList.FromReadyMade(ReadyMadeListId.Video, ReadyMadeListId.Video.DisplayName, Created);
         // Each list is one second later than the last, so creation order is fixed and stable.
-        var games = AppList.FromReadyMade(ReadyMadeListId.Games, ReadyMadeNames.DisplayName(ReadyMadeListId.Games), Created.AddSeconds(1));
-        var social = AppList.FromReadyMade(ReadyMadeListId.SocialMedia, ReadyMadeNames.DisplayName(ReadyMadeListId.SocialMedia), Created.AddSeconds(2));
-        var news = AppList.FromReadyMade(ReadyMadeListId.News, ReadyMadeNames.DisplayName(ReadyMadeListId.News), Created.AddSeconds(3));
-        var adult = AppList.FromReadyMade(ReadyMadeListId.Adult, ReadyMadeNames.DisplayName(ReadyMadeListId.Adult), Created.AddSeconds(4));
+        var games = AppList.FromReadyMade(ReadyMadeListId.Games, ReadyMadeListId.Games.DisplayName, Created.AddSeconds(1));
+        var social = AppList.FromReadyMade(ReadyMadeListId.Social, ReadyMadeListId.Social.DisplayName, Created.AddSeconds(2));
+        var news = AppList.FromReadyMade(ReadyMadeListId.News, ReadyMadeListId.News.DisplayName, Created.AddSeconds(3));
+        var adult = AppList.FromReadyMade(ReadyMadeListId.Chat, ReadyMadeListId.Chat.DisplayName, Created.AddSeconds(4));
         var inbox = new AppList(
             "Inbox",
-            new Look(IdentityColor.Blue, IdentitySymbol.Envelope),
+            new Look(IdentityColor.Sky, IdentitySymbol.Mail),
             Created.AddSeconds(5),
             [new AppRef(Outlook, "Outlook")],
             null,
@@ -48,17 +48,17 @@ internal sealed class SeedBuilder(Seed seed, DateTimeOffset now, DalraroCalendar
         {
             // Limit, Unlock and SwitchedOff run Deep Work in limit mode; SwitchedOff is also
             // UltraHard.
-            var limits = seed is Seed.Limit or Seed.Unlock or Seed.SwitchedOff;
-            var deep = BlockTemplate.Distraction.MakeBlock("Deep Work", [entertainment.Id, games.Id], Created)
-                with { Mode = limits ? Mode.Limit : Mode.BlockNow, UltraHard = seed is Seed.UltraHard or Seed.SwitchedOff };
+            var limits = seed is Seed.Running or Seed.Unlock or Seed.SwitchedOff;
+            var deep = BlockTemplate.DeepWork.MakeBlock("Deep Work", [entertainment.Id, games.Id], Created)
+                with { Mode = limits ? Mode.Gentle : Mode.Firm, UltraHard = seed is Seed.UltraHard or Seed.SwitchedOff };
             // The Next seed gives Deep Work a weekday 14:00 to 17:00 schedule so an upcoming block
             // can be shown.
             if (seed == Seed.Next) { deep = deep with { Schedule = Schedule.Range(Days.Weekdays, new TimeOfDay(14, 0), new TimeOfDay(17, 0)) }; }
             blocks.Add(deep);
             if (seed != Seed.FirstDay)
             {
-                blocks.Add(BlockTemplate.Wellbeing.MakeBlock("Wind Down", [entertainment.Id, social.Id], Created.AddMinutes(1)));
-                blocks.Add(BlockTemplate.Parental.MakeBlock("Weekend Off", [adult.Id], Created.AddMinutes(2)));
+                blocks.Add(BlockTemplate.WindDown.MakeBlock("Wind Down", [entertainment.Id, social.Id], Created.AddMinutes(1)));
+                blocks.Add(BlockTemplate.WeekendOff.MakeBlock("Weekend Off", [adult.Id], Created.AddMinutes(2)));
             }
         }
         // NothingThisWeek stores every block disabled.
@@ -74,13 +74,13 @@ internal sealed class SeedBuilder(Seed seed, DateTimeOffset now, DalraroCalendar
 
         if (seed == Seed.Focus)
         {
-            var session = new FocusSetup(FocusDuration.Minutes50, [entertainment.Id, games.Id], Mode.Limit).Session(now - TimeSpan.FromMinutes(12), null);
+            var session = new FocusSetup(FocusDuration.Fifty, [entertainment.Id, games.Id], Mode.Gentle).Session(now - TimeSpan.FromMinutes(12));
             store.Set(Keys.Focus, session);
         }
 
         if (seed == Seed.TodayFocus)
         {
-            var session = new FocusSetup(FocusDuration.Minutes50, [entertainment.Id, games.Id, social.Id], Mode.Limit).Session(now - TimeSpan.FromMinutes(12), null);
+            var session = new FocusSetup(FocusDuration.Fifty, [entertainment.Id, games.Id, social.Id], Mode.Gentle).Session(now - TimeSpan.FromMinutes(12));
             store.Set(Keys.Focus, session);
         }
 
@@ -120,24 +120,24 @@ internal sealed class SeedBuilder(Seed seed, DateTimeOffset now, DalraroCalendar
                 events.Add(new ActivityEvent.ReachedFor(UnlockTarget.ForApp(new AppId(apps[round % apps.Length])), at));
                 // Round parity picks the breath length and duration (even: Short, 60; odd: Long,
                 // 180); round % 3 picks Better, SameAsBefore, then no mood.
-                events.Add(new ActivityEvent.Breath(new BreathRecord(new SessionKey(BreathStyle.Long, round % 2 == 0 ? BreathLength.Short : BreathLength.Long), BreathEntry.Manual, at.AddSeconds(5), round % 2 == 0 ? 60 : 180, true, round % 3 == 0 ? Mood.Better : round % 3 == 1 ? Mood.SameAsBefore : null)));
-                events.Add(new ActivityEvent.StayedOff(StayedOffSource.Escape, at.AddSeconds(200)));
-                if (round == 1) { events.Add(new ActivityEvent.StayedOff(StayedOffSource.CursorBack, at.AddSeconds(1200))); }
+                events.Add(new ActivityEvent.Breath(new BreathRecord(new SessionKey(BreathStyle.Calm, round % 2 == 0 ? BreathLength.One : BreathLength.Three), BreathEntry.Breathe, at.AddSeconds(5), round % 2 == 0 ? 60 : 180, true, round % 3 == 0 ? Mood.Calmer : round % 3 == 1 ? Mood.Same : null)));
+                events.Add(new ActivityEvent.StayedOff(StayedOffSource.Picker, at.AddSeconds(200)));
+                if (round == 1) { events.Add(new ActivityEvent.StayedOff(StayedOffSource.CheckIn, at.AddSeconds(1200))); }
             }
         }
         return events;
     }
 
     private List<ActivityEvent> FirstMorning() =>
-        [new ActivityEvent.Breath(new BreathRecord(SessionKey.Default, BreathEntry.FirstLaunch, now - TimeSpan.FromMinutes(59), 60, true, null))];
+        [new ActivityEvent.Breath(new BreathRecord(SessionKey.Default, BreathEntry.FirstRun, now - TimeSpan.FromMinutes(59), 60, true, null))];
 
     public BlockingHealth Health()
     {
         // Empty reports startup removed and the flag false, while keeping the same browser
         // coverage.
-        if (seed == Seed.Empty) { return new BlockingHealth([.. Browsers()], StartupState.RemovedByOther, false); }
+        if (seed == Seed.Empty) { return new BlockingHealth([.. Browsers()], StartupState.NotRegistered, false); }
         var alert = seed == Seed.Error ? "Dalraro couldn't follow the window in front." : null;
-        return new BlockingHealth([.. Browsers()], seed == Seed.StartupRemoved ? StartupState.RemovedByOther : StartupState.EnabledForMe, true, alert);
+        return new BlockingHealth([.. Browsers()], seed == Seed.StartupRemoved ? StartupState.NotRegistered : StartupState.Enabled, true, alert);
     }
 
     private static ImmutableArray<BrowserCoverage> Browsers() =>
@@ -146,8 +146,8 @@ internal sealed class SeedBuilder(Seed seed, DateTimeOffset now, DalraroCalendar
         new BrowserCoverage(KnownBrowser.Chrome, CoverageState.Covered, true),
         new BrowserCoverage(KnownBrowser.Brave, CoverageState.Covered, true),
         new BrowserCoverage(KnownBrowser.Opera, CoverageState.Covered, true),
-        new BrowserCoverage(KnownBrowser.Firefox, CoverageState.NotCovered, true),
-        new BrowserCoverage(KnownBrowser.TorBrowser, CoverageState.NeedsAdmin, true),
+        new BrowserCoverage(KnownBrowser.Firefox, CoverageState.NotCoveredYet, true),
+        new BrowserCoverage(KnownBrowser.Vivaldi, CoverageState.NotCoveredYet, true),
     ];
 
     public ScreenTime? ScreenTime()

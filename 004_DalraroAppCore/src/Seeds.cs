@@ -102,7 +102,7 @@ public static class Seeds {
         }
 
         return new AppEnvironment {
-            Clocks = new PinnedClocks(now, breathSpeed: 1, running: options.ClockRuns),
+            Clocks = new PinnedClocks(now, speed: 1, runs: options.ClockRuns),
             Calendar = Calendar,
             Store = build.Store(),
             Secure = new MemorySecureStore(),
@@ -114,7 +114,7 @@ public static class Seeds {
             BreathSpeed = options.BreathSpeed,
             IsSeeded = true,
             Setup = setup,
-            Updates = new FakeUpdates(updateAvailable: true, nextCheck: now.AddHours(-1.5)),
+            Updates = new FakeUpdates { IsAvailable = true, LastChecked = now.AddHours(-1.5) },
             KeepAlive = new MemoryKeepAliveStore()
         };
     }

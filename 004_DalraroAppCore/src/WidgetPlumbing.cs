@@ -1,4 +1,4 @@
-using Dalraro.Copy;
+using Dalraro.Localization;
 using Dalraro.Shared;
 
 namespace Dalraro.AppCore;
@@ -126,7 +126,7 @@ public sealed class WidgetFeed
         // Cancelled first, so a check still waiting cannot publish after the quit snapshot.
         _pending?.Cancel();
         _pending = null;
-        var now = _model.WidgetSnapshot(stopped: false);
+        var now = _model.WidgetSnapshot(isRunning: false);
         // Stored so the published content is what later checks compare against.
         _lastContent = Content(now);
         _model.Env.Widgets.Publish(now);

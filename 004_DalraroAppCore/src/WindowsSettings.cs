@@ -29,7 +29,7 @@ public sealed record WindowsSettings
     public int TextZoom { get; set; } = 0;                                    // steps from 100%
 
     // Blocking
-    public Mode NewBlockMode { get; set; } = Mode.Focus;
+    public Mode NewBlockMode { get; set; } = Mode.Firm;
     public bool MinimiseOnStayOff { get; set; } = true;
     public bool BlockUncoveredBrowsers { get; set; }
 
@@ -37,7 +37,7 @@ public sealed record WindowsSettings
     public BreathStyle Style { get; set; }
     public BreathLength Length { get; set; } = BreathLength.Five;
     public Voice? Voice { get; set; } = null;
-    public Ambience Ambience { get; set; } = Ambience.Off;
+    public Ambience Ambience { get; set; } = Ambience.None;
     public CaptionsSetting Captions { get; set; } = CaptionsSetting.WhenNoHeadphones;
 
     // Notifications
@@ -67,7 +67,7 @@ public sealed record WindowsSettings
 
     // Derived values, never persisted.
     [JsonIgnore]
-    public bool SoundOn => Voice != null || Ambience != Ambience.Off;
+    public bool SoundOn => Voice != null || Ambience != Ambience.None;
 
     /// <summary>
     /// Computed on every read from Style and Length and skipped by the serialiser, so it can never

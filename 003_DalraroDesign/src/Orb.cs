@@ -1,3 +1,4 @@
+using Dalraro.Breathing;
 using System;
 using System.Numerics;
 using Microsoft.UI;

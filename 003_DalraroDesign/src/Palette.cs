@@ -21,8 +21,8 @@ public static class Palette
         if (Appearance.IsContrast && key.StartsWith("Dalraro", StringComparison.Ordinal)
             && key.EndsWith("Brush", StringComparison.Ordinal))
         {
-            // Drops the first five and last five characters, leaving the role-map key.
-            var name = key[5..^5];
+            // Drops "Dalraro" before and "Brush" after, leaving the role-map key.
+            var name = key["Dalraro".Length..^"Brush".Length];
             if (DalraroTokens.ContrastRoles.ByName.TryGetValue(name, out var role))
                 return new SolidColorBrush(System(role));
         }

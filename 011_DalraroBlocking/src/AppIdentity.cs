@@ -10,4 +10,16 @@ public sealed record AppIdentity(
     int ProcessId,
     string? Category = null,
     string? Path = null,
-    string? PackageFamily = null);
+    string? PackageFamily = null)
+{
+    /// <summary>
+    /// A build run from a developer's machine rather than installed: it takes its own names for the
+    /// Guard's service and pipe, as the Guard's debug build does, so the two never meet the
+    /// installed ones.
+    /// </summary>
+#if DEBUG
+    public static bool IsSideloaded => true;
+#else
+    public static bool IsSideloaded => false;
+#endif
+}

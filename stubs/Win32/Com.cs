@@ -13,7 +13,7 @@ namespace Windows.Win32.Foundation
         internal bool Succeeded => Value >= 0;
         internal bool Failed => Value < 0;
         public static implicit operator int(HRESULT value) => value.Value;
-        public static explicit operator HRESULT(int value) => new(value);
+        public static implicit operator HRESULT(int value) => new(value);
         public static bool operator ==(HRESULT left, HRESULT right) => left.Value == right.Value;
         public static bool operator !=(HRESULT left, HRESULT right) => !(left == right);
         public bool Equals(HRESULT other) => Value == other.Value;

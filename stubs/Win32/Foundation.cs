@@ -146,6 +146,8 @@ internal readonly struct HMODULE
 internal readonly unsafe struct BSTR
 {
     internal BSTR(char* value) => Value = value;
+    internal BSTR(nint value) : this((char*)value) { }
+    public static explicit operator BSTR(nint value) => new(value);
     internal readonly char* Value;
     internal int Length => Value is null ? 0 : *(((int*)Value) - 1) / 2;
     public override string? ToString() => Value is null ? null : new string(Value, 0, Length);

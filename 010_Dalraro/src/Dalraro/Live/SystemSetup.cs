@@ -168,7 +168,7 @@ public sealed class SystemSetup : ISystemSetup, IDisposable
                 _options.Log($"Guard: reading its service state failed ({ex.GetType().Name}, 0x{ex.HResult:X8}).");
                 // An unreadable service state is reported as healthy and installed rather than as
                 // missing.
-                return GuardState.HealthyInstalled;
+                return GuardState.Running;
             }
         }
     }

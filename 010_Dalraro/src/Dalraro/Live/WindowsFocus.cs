@@ -5,17 +5,6 @@ using Windows.Win32.UI.Shell;
 
 namespace Dalraro.Live;
 
-/// <summary>Where Windows Focus is read from.</summary>
-public enum WindowsFocusSource
-{
-    /// <summary>Focus sessions, read from Windows.</summary>
-    FocusSessions,
-    /// <summary>The shell's quiet-time state.</summary>
-    QuietTime,
-    /// <summary>Cannot be read at all, and is taken to be off.</summary>
-    None,
-}
-
 /// <summary>
 /// Whether Windows Focus is on.
 /// </summary>

@@ -34,7 +34,7 @@ internal sealed class GuardPipeClient
     public Task<GuardReply> Heartbeat() => Send(new GuardRequest { Command = GuardCommand.Heartbeat });
     public Task<GuardReply> End() => Send(new GuardRequest { Command = GuardCommand.End });
     /// <summary>
-    /// Fire and forget: the reply is not awaited, and Send returns Unknown instead of throwing on
+    /// Fire and forget: the reply is not awaited, and Send returns Silent instead of throwing on
     /// the listed failures.
     /// </summary>
     public void SessionEnding() => Send(new GuardRequest { Command = GuardCommand.SessionEnding });
@@ -57,7 +57,7 @@ internal sealed class GuardPipeClient
             GuardResponse? response = await GuardProtocol.ReadResponseAsync(pipe, cancel.Token).ConfigureAwait(false);
             // A missing or unreadable response is neither Holding nor NotHolding.
             if (response is null)
-                return GuardReply.Unknown;
+                return GuardReply.Silent;
             return response.Holding ? GuardReply.Holding : GuardReply.NotHolding;
         }
         catch (Exception ex) when (
@@ -68,7 +68,7 @@ internal sealed class GuardPipeClient
         {
             // The pipe is per-user and may not have been created yet. Do not stall the
             // tick, and do not claim the guard is down.
-            return GuardReply.Unknown;
+            return GuardReply.Silent;
         }
     }
 }

@@ -113,7 +113,7 @@ namespace Windows.Win32.System.TaskScheduler {
             {
                 // Recovers the managed object behind a native pointer handed out for it; a failed
                 // lookup is returned unchanged so the caller sees the scheduler-style error code.
-                var __hr = global::Windows.Win32.System.Com.ComHelpers.UnwrapCCW<global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection, global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection.Interface>(pThis, out var __wrapper);
+                var __hr = global::Windows.Win32.ComHelpers.UnwrapCCW<global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection, global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection.Interface>(pThis, out var __wrapper);
                 if (__hr.Failed)
                 {
                     return __hr;
@@ -136,7 +136,7 @@ namespace Windows.Win32.System.TaskScheduler {
         {
             try
             {
-                var __hr = global::Windows.Win32.System.Com.ComHelpers.UnwrapCCW<global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection, global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection.Interface>(pThis, out var __wrapper);
+                var __hr = global::Windows.Win32.ComHelpers.UnwrapCCW<global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection, global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection.Interface>(pThis, out var __wrapper);
                 if (__hr.Failed)
                 {
                     return __hr;
@@ -158,7 +158,7 @@ namespace Windows.Win32.System.TaskScheduler {
         {
             try
             {
-                var __hr = global::Windows.Win32.System.Com.ComHelpers.UnwrapCCW<global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection, global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection.Interface>(pThis, out var __wrapper);
+                var __hr = global::Windows.Win32.ComHelpers.UnwrapCCW<global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection, global::Windows.Win32.System.TaskScheduler.IRegisteredTaskCollection.Interface>(pThis, out var __wrapper);
                 if (__hr.Failed)
                 {
                     return __hr;

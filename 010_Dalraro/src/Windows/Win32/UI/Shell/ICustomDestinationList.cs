@@ -66,7 +66,7 @@ namespace Windows.Win32.UI.Shell
             where T : unmanaged
         {
             HRESULT __result;
-            System.Guid __iid = typeof(T).GUID;
+            global::System.Guid __iid = typeof(T).GUID;
             void* __ppvObject;
             __result = QueryInterface(&__iid, &__ppvObject);
             ppvObject = (T*)__ppvObject;
@@ -125,7 +125,7 @@ namespace Windows.Win32.UI.Shell
         {
             fixed (uint* pcMinSlotsLocal = &pcMinSlots)
             {
-                System.Guid tmpRiid = typeof(T).GUID;
+                global::System.Guid tmpRiid = typeof(T).GUID;
                 void* ppvLocal;
                 BeginList(pcMinSlotsLocal, &tmpRiid, &ppvLocal);
                 ppv = (T*)ppvLocal;
@@ -239,7 +239,7 @@ namespace Windows.Win32.UI.Shell
         internal unsafe void GetRemovedDestinations<T>(out T* ppv)
             where T : unmanaged
         {
-            System.Guid tmpRiid = typeof(T).GUID;
+            global::System.Guid tmpRiid = typeof(T).GUID;
             void* ppvLocal;
             GetRemovedDestinations(&tmpRiid, &ppvLocal);
             ppv = (T*)ppvLocal;

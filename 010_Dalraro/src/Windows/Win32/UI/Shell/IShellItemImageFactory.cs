@@ -41,7 +41,7 @@ namespace Windows.Win32.UI.Shell
             where T : unmanaged
         {
             HRESULT __result;
-            System.Guid __iid = typeof(T).GUID;
+            global::System.Guid __iid = typeof(T).GUID;
             void* __ppvObject;
             __result = QueryInterface(&__iid, &__ppvObject);
             ppvObject = (T*)__ppvObject;

@@ -12,8 +12,13 @@ internal readonly struct HWINEVENTHOOK
 {
     internal HWINEVENTHOOK(nint value) => Value = value;
     internal readonly nint Value;
+    internal static HWINEVENTHOOK Null => default;
     internal bool IsNull => Value == 0;
     public static implicit operator nint(HWINEVENTHOOK value) => value.Value;
+    public static bool operator ==(HWINEVENTHOOK left, HWINEVENTHOOK right) => left.Value == right.Value;
+    public static bool operator !=(HWINEVENTHOOK left, HWINEVENTHOOK right) => left.Value != right.Value;
+    public override bool Equals(object? obj) => obj is HWINEVENTHOOK other && other.Value == Value;
+    public override int GetHashCode() => Value.GetHashCode();
 }
 
 internal enum OBJECT_IDENTIFIER

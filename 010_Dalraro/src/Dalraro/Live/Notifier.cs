@@ -61,7 +61,7 @@ public sealed record NotifierOptions
     public Action<string> Log { get; init; }
 }
 
-public sealed class Notifier : INotifier
+public sealed partial class Notifier : INotifier
 {
     internal const string Group = "dalraro";
 
@@ -101,7 +101,7 @@ public sealed class Notifier : INotifier
                 {
                     Windows.UI.Notifications.NotificationSetting.DisabledForApplication
                         or Windows.UI.Notifications.NotificationSetting.DisabledByManifest =>
-                        NotificationSetting.Disabled,
+                        NotificationSetting.DisabledForDalraro,
                     Windows.UI.Notifications.NotificationSetting.DisabledForUser =>
                         NotificationSetting.DisabledForUser,
                     Windows.UI.Notifications.NotificationSetting.DisabledByGroupPolicy =>

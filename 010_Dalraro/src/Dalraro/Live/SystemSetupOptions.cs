@@ -1,3 +1,4 @@
+using Dalraro.Blocking;
 using Dalraro.Shared;
 
 namespace Dalraro.Live;

@@ -57,7 +57,7 @@ public sealed record UpdatesOptions
 /// WinSparkle reports its checks on one of its own threads. They are posted to the UI
 /// thread, and raise <see cref="Changed"/> there.
 /// </remarks>
-public sealed class Updates : IUpdates, IDisposable
+public sealed partial class Updates : IUpdates, IDisposable
 {
     /// <summary>
     /// The installer is run with these switches and no window; /LENTUARGS is appended only when the

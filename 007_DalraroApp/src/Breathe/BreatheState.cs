@@ -4,14 +4,6 @@ using Dalraro.Domain;
 
 namespace Dalraro.App.Breathe;
 
-/// <summary>Breathe's layouts, by the size of the window: small, large, and whole.</summary>
-internal enum BreatheLayout
-{
-    Small,
-    Large,
-    FullScreen,
-}
-
 /// <summary>
 /// What the standing window shows, said outright.
 /// </summary>

@@ -10,16 +10,6 @@ internal enum BreatheLayout
     FullScreen,
 }
 
-/// <summary>
-/// Screens of a breathing session in order: choose, play, then the after screen.
-/// </summary>
-internal enum BreatheStep
-{
-    Picker,
-    Player,
-    After,
-}
-
 internal interface IBreatheActions
 {
     /// <summary>

@@ -107,7 +107,7 @@ internal sealed class BreatheView : UserControl
         return block;
     }
 
-    private bool IsFull => _state.Layout != BreatheLayout.Small;
+    private bool IsFull => _state.Layout != BreatheLayout.Window;
 
     // -- Drawing ------------------------------------------------------
 

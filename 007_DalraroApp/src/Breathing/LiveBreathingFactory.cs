@@ -36,6 +36,6 @@ internal sealed class LiveBreathingFactory(Microsoft.UI.Dispatching.DispatcherQu
 
     public IPhaseAnnouncer MakeAnnouncer() => new NarratorAnnouncer();
 
-    public SessionScript Script(SessionKey key, SessionVariant variant = SessionVariant.OnScreen)
+    public SessionScript Script(SessionKey key, SessionVariant variant = SessionVariant.Standard)
         => Library().Script(key, variant);
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 
 namespace Dalraro.App.Main;
 

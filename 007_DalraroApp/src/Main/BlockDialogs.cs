@@ -10,7 +10,7 @@ using Microsoft.UI.Xaml.Shapes;
 using Dalraro.AppCore;
 using Dalraro.Design;
 using Dalraro.Domain;
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 using ContentDialog = Microsoft.UI.Xaml.Controls.ContentDialog;
 using Path = Microsoft.UI.Xaml.Shapes.Path;
 using BlockCopy = Dalraro.Localization.Copy.BlockDialogs;

@@ -1,7 +1,7 @@
 using Dalraro.AppCore;
 using Dalraro.Domain;
 using Dalraro.Localization;
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 using System;
 using System.Collections.Generic;
 using System.Linq;

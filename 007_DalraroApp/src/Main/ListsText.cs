@@ -4,7 +4,7 @@ using Dalraro.AppCore;
 using Dalraro.Blocking;
 using Dalraro.Domain;
 using Dalraro.Localization;
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 
 namespace Dalraro.App.Main;
 

@@ -23,6 +23,8 @@ using Windows.UI;
 using Windows.Win32;
 using Windows.Win32.Foundation;
 using WinRT.Interop;
+using Page = Dalraro.AppCore.Page;
+using Window = Microsoft.UI.Xaml.Window;
 
 namespace Dalraro.App.Main;
 

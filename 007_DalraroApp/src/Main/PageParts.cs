@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dalraro.Design;
 using Dalraro.Localization;
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;

@@ -1,7 +1,4 @@
 using Dalraro.AppCore;
-using Dalraro.How_To;
-using Dalraro.Insights;
-using Dalraro.Settings;
 
 namespace Dalraro.App.Main;
 

@@ -2,7 +2,7 @@ using Dalraro.AppCore;
 using Dalraro.Design;
 using Dalraro.Domain;
 using Dalraro.Localization;
-using Dalraro.Shell;
+using Dalraro.App.Shell;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;

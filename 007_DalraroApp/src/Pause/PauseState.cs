@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dalraro.Breathing;
 using Dalraro.Design;
 
 namespace Dalraro.App.Pause;

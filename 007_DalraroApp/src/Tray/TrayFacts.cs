@@ -1,8 +1,8 @@
 using Dalraro.App.Breathe;
-using Dalraro.App.Copy;
+using Dalraro.Localization;
 using Dalraro.Design;
 using Dalraro.Domain;
-using Dalraro.Domain.Model;
+using Dalraro.AppCore;
 using Dalraro.Shared;
 
 namespace Dalraro.App.Tray;

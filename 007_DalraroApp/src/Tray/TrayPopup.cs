@@ -1,6 +1,6 @@
 using System;
 using Dalraro.Design;
-using Dalraro.Localization.Copy;
+using static Dalraro.Localization.Copy;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

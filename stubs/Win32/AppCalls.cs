@@ -1,0 +1,112 @@
+// Stand-in for the CsWin32 source generator's declarations of the Win32 calls the tray app (007)
+// makes beyond 010's checked-in PInvoke.cs: icons, the taskbar's place, DPI, window capture for the
+// gallery, hot keys and the UI language.
+using System.Runtime.InteropServices;
+using Windows.Win32.Foundation;
+using Windows.Win32.Graphics.Gdi;
+using Windows.Win32.Storage.Xps;
+using Windows.Win32.UI.HiDpi;
+using Windows.Win32.UI.Input.KeyboardAndMouse;
+using Windows.Win32.UI.Shell;
+using Windows.Win32.UI.WindowsAndMessaging;
+
+namespace Windows.Win32.Graphics.Gdi
+{
+    internal enum MONITOR_FROM_FLAGS : uint
+    {
+        MONITOR_DEFAULTTONULL = 0,
+        MONITOR_DEFAULTTOPRIMARY = 1,
+        MONITOR_DEFAULTTONEAREST = 2,
+    }
+}
+
+namespace Windows.Win32.UI.HiDpi
+{
+    internal enum MONITOR_DPI_TYPE
+    {
+        MDT_EFFECTIVE_DPI = 0,
+        MDT_ANGULAR_DPI = 1,
+        MDT_RAW_DPI = 2,
+    }
+}
+
+namespace Windows.Win32.Storage.Xps
+{
+    [Flags]
+    internal enum PRINT_WINDOW_FLAGS : uint
+    {
+        PW_CLIENTONLY = 1,
+        PW_RENDERFULLCONTENT = 2,
+    }
+}
+
+namespace Windows.Win32.UI.Input.KeyboardAndMouse
+{
+    [Flags]
+    internal enum HOT_KEY_MODIFIERS : uint
+    {
+        MOD_ALT = 0x0001,
+        MOD_CONTROL = 0x0002,
+        MOD_SHIFT = 0x0004,
+        MOD_WIN = 0x0008,
+        MOD_NOREPEAT = 0x4000,
+    }
+}
+
+namespace Windows.Win32.UI.Shell
+{
+    internal struct APPBARDATA
+    {
+        internal uint cbSize;
+        internal HWND hWnd;
+        internal uint uCallbackMessage;
+        internal uint uEdge;
+        internal RECT rc;
+        internal LPARAM lParam;
+    }
+}
+
+namespace Windows.Win32.UI.WindowsAndMessaging
+{
+    internal enum SYS_COLOR_INDEX
+    {
+        COLOR_WINDOW = 5,
+        COLOR_WINDOWTEXT = 8,
+    }
+
+    internal struct ICONINFO
+    {
+        internal BOOL fIcon;
+        internal uint xHotspot;
+        internal uint yHotspot;
+        internal HBITMAP hbmMask;
+        internal HBITMAP hbmColor;
+    }
+}
+
+namespace Windows.Win32
+{
+    internal static partial class PInvoke
+    {
+        [DllImport("USER32.dll", ExactSpelling = true)] internal static extern uint GetSysColor(SYS_COLOR_INDEX nIndex);
+        [DllImport("GDI32.dll", ExactSpelling = true)] internal static extern unsafe HBITMAP CreateBitmap(int nWidth, int nHeight, uint nPlanes, uint nBitCount, void* lpBits);
+        [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern unsafe HICON CreateIconIndirect(ICONINFO* piconinfo);
+        [DllImport("SHELL32.dll", ExactSpelling = true)] internal static extern nuint SHAppBarMessage(uint dwMessage, ref APPBARDATA pData);
+        [DllImport("USER32.dll", ExactSpelling = true)] internal static extern HMONITOR MonitorFromRect(in RECT lprc, MONITOR_FROM_FLAGS dwFlags);
+        [DllImport("USER32.dll", EntryPoint = "GetMonitorInfoW", ExactSpelling = true)] internal static extern BOOL GetMonitorInfo(HMONITOR hMonitor, ref MONITORINFO lpmi);
+        [DllImport("SHCORE.dll", ExactSpelling = true)] internal static extern HRESULT GetDpiForMonitor(HMONITOR hmonitor, MONITOR_DPI_TYPE dpiType, out uint dpiX, out uint dpiY);
+        [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL GetClientRect(HWND hWnd, out RECT lpRect);
+        [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL GetWindowRect(HWND hWnd, out RECT lpRect);
+        [DllImport("USER32.dll", ExactSpelling = true)] internal static extern BOOL ClientToScreen(HWND hWnd, ref global::System.Drawing.Point lpPoint);
+        [DllImport("GDI32.dll", ExactSpelling = true)] internal static extern HDC CreateCompatibleDC(HDC hdc);
+        [DllImport("GDI32.dll", ExactSpelling = true)] internal static extern HBITMAP CreateCompatibleBitmap(HDC hdc, int cx, int cy);
+        [DllImport("GDI32.dll", ExactSpelling = true)] internal static extern HGDIOBJ SelectObject(HDC hdc, HGDIOBJ h);
+        [DllImport("USER32.dll", ExactSpelling = true)] internal static extern BOOL PrintWindow(HWND hwnd, HDC hdcBlt, PRINT_WINDOW_FLAGS nFlags);
+        [DllImport("GDI32.dll", ExactSpelling = true)] internal static extern BOOL DeleteDC(HDC hdc);
+        [DllImport("USER32.dll", ExactSpelling = true)] internal static extern uint GetDpiForSystem();
+        [DllImport("USER32.dll", ExactSpelling = true)] internal static extern uint GetDpiForWindow(HWND hwnd);
+        [DllImport("KERNEL32.dll", ExactSpelling = true, SetLastError = true)] internal static extern unsafe BOOL SetProcessPreferredUILanguages(uint dwFlags, PCWSTR pwszLanguagesBuffer, uint* pulNumLanguages);
+        [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL RegisterHotKey(HWND hWnd, int id, HOT_KEY_MODIFIERS fsModifiers, uint vk);
+        [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL UnregisterHotKey(HWND hWnd, int id);
+    }
+}

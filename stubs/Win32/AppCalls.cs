@@ -1,6 +1,6 @@
 // Stand-in for the CsWin32 source generator's declarations of the Win32 calls the tray app (007)
 // makes beyond 010's checked-in PInvoke.cs: icons, the taskbar's place, DPI, window capture for the
-// gallery, hot keys and the UI language.
+// gallery, hot keys, the UI language and the tray icon's window and notify-icon calls.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;
 using Windows.Win32.Graphics.Gdi;
@@ -64,6 +64,25 @@ namespace Windows.Win32.UI.Shell
         internal RECT rc;
         internal LPARAM lParam;
     }
+
+    internal unsafe struct NOTIFYICONDATAW
+    {
+        internal uint cbSize;
+        internal HWND hWnd;
+        internal uint uID;
+        internal uint uFlags;
+        internal uint uCallbackMessage;
+        internal HICON hIcon;
+        internal fixed char szTip[128];
+        internal uint dwState;
+        internal uint dwStateMask;
+        internal fixed char szInfo[256];
+        internal uint uVersion;
+        internal fixed char szInfoTitle[64];
+        internal uint dwInfoFlags;
+        internal global::System.Guid guidItem;
+        internal HICON hBalloonIcon;
+    }
 }
 
 namespace Windows.Win32.UI.WindowsAndMessaging
@@ -72,6 +91,13 @@ namespace Windows.Win32.UI.WindowsAndMessaging
     {
         COLOR_WINDOW = 5,
         COLOR_WINDOWTEXT = 8,
+    }
+
+    internal unsafe struct COPYDATASTRUCT
+    {
+        internal nuint dwData;
+        internal uint cbData;
+        internal void* lpData;
     }
 
     internal struct ICONINFO
@@ -108,5 +134,9 @@ namespace Windows.Win32
         [DllImport("KERNEL32.dll", ExactSpelling = true, SetLastError = true)] internal static extern unsafe BOOL SetProcessPreferredUILanguages(uint dwFlags, PCWSTR pwszLanguagesBuffer, uint* pulNumLanguages);
         [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL RegisterHotKey(HWND hWnd, int id, HOT_KEY_MODIFIERS fsModifiers, uint vk);
         [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL UnregisterHotKey(HWND hWnd, int id);
+        [DllImport("SHELL32.dll", EntryPoint = "Shell_NotifyIconW", ExactSpelling = true)] internal static extern BOOL Shell_NotifyIcon(uint dwMessage, in NOTIFYICONDATAW lpData);
+        [DllImport("USER32.dll", EntryPoint = "FindWindowExW", ExactSpelling = true, CharSet = CharSet.Unicode)] internal static extern HWND FindWindowEx(HWND hWndParent, HWND hWndChildAfter, string lpszClass, string? lpszWindow);
+        [DllImport("USER32.dll", EntryPoint = "SendMessageW", ExactSpelling = true)] internal static extern LRESULT SendMessage(HWND hWnd, uint Msg, WPARAM wParam, LPARAM lParam);
+        [DllImport("USER32.dll", EntryPoint = "RegisterWindowMessageW", ExactSpelling = true, CharSet = CharSet.Unicode)] internal static extern uint RegisterWindowMessage(string lpString);
     }
 }

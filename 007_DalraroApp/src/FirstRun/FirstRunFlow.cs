@@ -18,12 +18,12 @@ internal sealed class FirstRunFlow : IDisposable
 {
     private static readonly FirstRunStep[] Order =
     [
-        FirstRunStep.Breathing,
-        FirstRunStep.ForYou,
-        FirstRunStep.Stay,
-        FirstRunStep.Notified,
+        FirstRunStep.Breathe,
+        FirstRunStep.ThisPc,
+        FirstRunStep.Orb,
+        FirstRunStep.Notifications,
         FirstRunStep.FirstBlock,
-        FirstRunStep.FirstOneMinute,
+        FirstRunStep.Done,
     ];
 
     private readonly AppModel _model;
@@ -41,9 +41,9 @@ internal sealed class FirstRunFlow : IDisposable
     /// This is true only while a breath session exists and has not finished. Once it finishes it
     /// turns false, even during the rest before the step moves on.
     /// </summary>
-    public bool IsBreathing => Step == FirstRunStep.Breathing && Player?.Session is { IsFinished: false };
+    public bool IsBreathing => Step == FirstRunStep.Breathe && Player?.Session is { IsFinished: false };
     public bool BreathFinished { get; private set; }
-    public bool CanClose => Step != FirstRunStep.Breathing;
+    public bool CanClose => Step != FirstRunStep.Breathe;
 
     // First Block. The whole block is three taps — the name they see first is
     // filled in, the lists are picked, Save — and every one of those can be left
@@ -57,7 +57,7 @@ internal sealed class FirstRunFlow : IDisposable
     {
         // Begin runs once only. Once a Player exists, Begin and Skip do nothing, so the breath is
         // neither restarted nor skipped halfway.
-        if (Step != FirstRunStep.Breathing || Player is not null)
+        if (Step != FirstRunStep.Breathe || Player is not null)
             return;
         var player = new BreathPlayer(SessionKey.Default, BreathEntry.OneMinute, _model, _ui);
         player.Ticked += (_, _) => Ticked?.Invoke(this, EventArgs.Empty);
@@ -70,9 +70,9 @@ internal sealed class FirstRunFlow : IDisposable
     public void Skip()
     {
         // Only before the breath has begun.
-        if (Step != FirstRunStep.Breathing || Player is not null)
+        if (Step != FirstRunStep.Breathe || Player is not null)
             return;
-        Move(FirstRunStep.ForYou);
+        Move(FirstRunStep.ThisPc);
     }
 
     /// <summary>Ends the breath ahead of its last hold.</summary>
@@ -89,7 +89,7 @@ internal sealed class FirstRunFlow : IDisposable
         // A breath ended early moves on at once, with no rest.
         if (!record.Completed)
         {
-            Move(FirstRunStep.ForYou);
+            Move(FirstRunStep.ThisPc);
             return;
         }
 
@@ -100,8 +100,8 @@ internal sealed class FirstRunFlow : IDisposable
         _rest.IsRepeating = false;
         _rest.Tick += (_, _) =>
         {
-            if (Step == FirstRunStep.Breathing)
-                Move(FirstRunStep.ForYou);
+            if (Step == FirstRunStep.Breathe)
+                Move(FirstRunStep.ThisPc);
         };
         _rest.Start();
     }
@@ -110,7 +110,7 @@ internal sealed class FirstRunFlow : IDisposable
     {
         // Leaving the checklist applies the start-with-Windows choice if it is
         // not in effect yet.
-        if (Step == FirstRunStep.ForYou && !_model.StartsWithWindows && _model.Settings.StartWithWindows)
+        if (Step == FirstRunStep.ThisPc && !_model.StartsWithWindows && _model.Settings.StartWithWindows)
             _model.SetStartWithWindows(true);
 
         var index = Array.IndexOf(Order, Step);
@@ -118,13 +118,13 @@ internal sealed class FirstRunFlow : IDisposable
         // visible never sees Stay. If every later step is satisfied, or the current step is the
         // last, this lands on FirstOneMinute.
         var next = Order.Skip(index + 1)
-            .FirstOrDefault(step => !IsSatisfied(step), FirstRunStep.FirstOneMinute);
+            .FirstOrDefault(step => !IsSatisfied(step), FirstRunStep.Done);
         Move(next);
     }
 
     private bool IsSatisfied(FirstRunStep step) => step switch
     {
-        FirstRunStep.Stay => _model.OrbVisibility == OrbVisibility.Always,
+        FirstRunStep.Orb => _model.OrbVisibility == OrbVisibility.Always,
         FirstRunStep.FirstBlock => !_model.Blocks.IsEmpty,
         _ => false,
     };
@@ -200,7 +200,7 @@ internal sealed class FirstRunFlow : IDisposable
     {
         var player = Player;
         // A moment is read only while a player exists and the step is still Breathing.
-        BreathMoment? moment = player is not null && Step == FirstRunStep.Breathing
+        BreathMoment? moment = player is not null && Step == FirstRunStep.Breathe
             ? BreathMoment.Of(player.Session!)
             : null;
         return State(_model, Step, Lists, Mode, Name, BreathFinished, moment, IsBreathing);
@@ -230,7 +230,7 @@ internal sealed class FirstRunFlow : IDisposable
         {
             Step = step,
             Breathing = breathing,
-            CanClose = step != FirstRunStep.Breathing,
+            CanClose = step != FirstRunStep.Breathe,
             Meta = Copy.FirstRun.BreathMeta(ends, model.Settings.SoundOn ? Copy.Pause.SoundOn : Copy.Pause.SoundOff),
             Clock = Formats.Time(now, zone),
             Date = TimeZoneInfo.ConvertTime(now, zone).ToString("d", Formats.Region),
@@ -240,7 +240,7 @@ internal sealed class FirstRunFlow : IDisposable
         {
             // Breathing with no moment falls through to the base state. The order of case labels
             // does not affect which one matches.
-            case FirstRunStep.Breathing when moment != null:
+            case FirstRunStep.Breathe when moment != null:
                 return state with
                 {
                     Moment = moment,
@@ -248,9 +248,9 @@ internal sealed class FirstRunFlow : IDisposable
                 };
             default:
                 break;
-            case FirstRunStep.ForYou:
+            case FirstRunStep.ThisPc:
                 return state with { BreathFinished = breathFinished, Needs = Needs(model) };
-            case FirstRunStep.Notified:
+            case FirstRunStep.Notifications:
                 // The sample notification shows a time ten minutes after now.
                 return state with { SampleBody = Copy.Notifications.OneMinuteBody(Copy.FirstRun.SampleApp, Formats.Time(now.AddMinutes(10), zone)) };
             case FirstRunStep.FirstBlock:
@@ -268,7 +268,7 @@ internal sealed class FirstRunFlow : IDisposable
                     Others = [.. Enum.GetValues<ReadyMadeListId>().Where(id => !lists.Contains(id)).Select(id => (id, id.DisplayName))],
                     Found = Found(model, lists),
                 };
-            case FirstRunStep.FirstOneMinute:
+            case FirstRunStep.Done:
                 return state with { Keys = KeyNames(model.Settings.BreatheShortcut) };
         }
 

@@ -36,7 +36,7 @@ internal sealed class FirstRunWindow : IFirstRunActions, IDisposable
     private readonly FirstRunFlow _flow;
     private bool _closed;
 
-    public static void Open(AppModel model, Router router, FirstRunStep start = FirstRunStep.Welcome)
+    public static void Open(AppModel model, Router router, FirstRunStep start = FirstRunStep.Breathe)
     {
         ArgumentNullException.ThrowIfNull(model);
         ArgumentNullException.ThrowIfNull(router);
@@ -118,7 +118,7 @@ internal sealed class FirstRunWindow : IFirstRunActions, IDisposable
         {
             // The window may have closed or moved on by the time this runs, so both are checked
             // again.
-            if (_closed || _flow.Step != FirstRunStep.You) return;
+            if (_closed || _flow.Step != FirstRunStep.ThisPc) return;
             // Equal needs mean there is nothing to repaint.
             if (!_view.State.Needs.SequenceEqual(_flow.State().Needs)) Render();
         });

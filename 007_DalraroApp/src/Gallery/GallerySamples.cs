@@ -438,12 +438,12 @@ internal static class GallerySamples
             FloatingState.Of(Moment(BreathLength.Minute, 20, true), BreathStyle.Classic), false), "B02, no pointer");
         Add("floating-orb-ready", 200, 200, () => FloatingSample(
             FloatingState.Ready(BreathStyle.Classic, BreathLength.Minute), false), "B02, before the breath");
-        Add("firstrun-welcome", 720, 560, () => FirstRunSample(FirstRunStep.Welcome), "F00");
-        Add("firstrun-breathing", 720, 560, () => FirstRunSample(FirstRunStep.Welcome, Moment(BreathLength.Minute, 11, true)), "F00, the breath");
-        Add("firstrun-setup", 720, 560, () => FirstRunSample(FirstRunStep.Setup), "F01");
+        Add("firstrun-welcome", 720, 560, () => FirstRunSample(FirstRunStep.Breathe), "F00");
+        Add("firstrun-breathing", 720, 560, () => FirstRunSample(FirstRunStep.Breathe, Moment(BreathLength.Minute, 11, true)), "F00, the breath");
+        Add("firstrun-setup", 720, 560, () => FirstRunSample(FirstRunStep.ThisPc), "F01");
         Add("firstrun-orb", 720, 560, () => FirstRunSample(FirstRunStep.Orb), "F02");
-        Add("firstrun-notify", 720, 560, () => FirstRunSample(FirstRunStep.Notify), "F03");
-        Add("firstrun-block", 720, 560, () => FirstRunSample(FirstRunStep.Block), "F05");
+        Add("firstrun-notify", 720, 560, () => FirstRunSample(FirstRunStep.Notifications), "F03");
+        Add("firstrun-block", 720, 560, () => FirstRunSample(FirstRunStep.FirstBlock), "F05");
         Add("firstrun-done", 720, 560, () => FirstRunSample(FirstRunStep.Done), "F04");
     }
 

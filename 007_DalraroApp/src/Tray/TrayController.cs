@@ -8,6 +8,7 @@ using Microsoft.UI.Dispatching;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Windows.Graphics;
 
 /// <summary>Builds the facts from the model, owns the icon and the two surfaces,
 /// and routes gestures (Brand \u00A74.8). The model's change events land here, with a

@@ -59,7 +59,7 @@ internal sealed record TrayFacts
     /// </summary>
     public int BreatheMinutes { get; init; } = 1;
     public string? BreatheKey { get; init; }
-    public string FocusKey { get; init; } = FocusClock.Key;
+    public string FocusKey { get; init; } = TrayController.ShortcutText(Hotkey.FocusNow)!;
     public TrayProblem? Problem { get; init; }
     /// <summary>
     /// Null when nothing is keeping the blocker running.

@@ -98,6 +98,19 @@ internal static class TrayText
         return CopyTray.TipNothing;
     }
 
+    /// <summary>
+    /// The tray icon's shape: an unlock's gauge, a focus's arc, a running block's cutout, or the
+    /// quiet dot, with the fix badge while a problem stands.
+    /// </summary>
+    public static OrbIconState Icon(TrayFacts f, DateTimeOffset now)
+    {
+        var fix = f.Problem is not null;
+        if (f.Unlock is { } unlock) return new(OrbIconKind.Unlock, 1 - Share(unlock.Started, unlock.Until, now), fix);
+        if (f.Running is { IsFocus: true } focus)
+            return new(OrbIconKind.Focus, focus.Until is { } until ? 1 - Share(focus.Started, until, now) : 1, fix);
+        return new(f.Running is null ? OrbIconKind.None : OrbIconKind.Running, 1, fix);
+    }
+
     /// <summary>Everything the opened flyout shows, against the moment it was asked about.</summary>
     public static FlyoutState Flyout(TrayFacts f, DateTimeOffset now)
     {

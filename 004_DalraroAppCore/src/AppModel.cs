@@ -1772,6 +1772,9 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     /// <summary>True on day one, so the app can say so.</summary>
     public bool IsFirstDay => DaysOfUse == 1;
 
+    /// <summary>Whether Start has read the stores in.</summary>
+    public bool IsLoaded => _started;
+
     /// <summary>The last 7 or 30 days, up to the end of today.</summary>
     public TimeRange RollingInterval(InsightsRange range)
     {

@@ -182,3 +182,15 @@ public static class FirstRunSteps {
                     : FirstRunPhase.ThisPc;
     }
 }
+
+/// <summary>Where the Guard's set-up dialog opens for each state the Guard is in.</summary>
+public static class GuardSetupSteps
+{
+    public static GuardSetupStep For(GuardState state) => state switch
+    {
+        GuardState.WaitingForAdministrator => GuardSetupStep.Waiting,
+        GuardState.Running => GuardSetupStep.Done,
+        GuardState.StoppedByAdministrator => GuardSetupStep.Failed,
+        _ => GuardSetupStep.Explain,
+    };
+}

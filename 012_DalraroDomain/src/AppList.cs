@@ -58,6 +58,16 @@ public sealed record AppList
         return new(name, source.Look, createdAt, source.Apps, source.Categories, source.Websites, readyMade);
     }
 
+    /// <summary>A ready-made list with its own websites put back beside the ones it holds.</summary>
+    public AppList WithDefaultWebsites() => ReadyMade is { } id
+        ? this with { Websites = [.. Websites.Union(ReadyMadeCatalog.List(id).Websites, StringComparer.OrdinalIgnoreCase)] }
+        : this;
+
+    /// <summary>A ready-made list with its own apps put back beside the ones it holds.</summary>
+    public AppList WithDefaultApps() => ReadyMade is { } id
+        ? ReadyMadeCatalog.List(id).Apps.Aggregate(this, (list, app) => list.WithApp(app))
+        : this;
+
     public bool Contains(AppId app) => Apps.Any(entry => entry.Id == app);
 
     /// <summary>The list with <paramref name="app"/> added, unless it holds it already.</summary>

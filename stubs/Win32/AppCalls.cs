@@ -1,8 +1,9 @@
 // Stand-in for the CsWin32 source generator's declarations of the Win32 calls the tray app (007)
 // makes beyond 010's checked-in PInvoke.cs: icons, the taskbar's place, DPI, window capture for the
-// gallery, hot keys, the UI language and the tray icon's window and notify-icon calls.
+// gallery, hot keys, the UI language, the popups' corners and the tray icon's window and notify-icon calls.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;
+using Windows.Win32.Graphics.Dwm;
 using Windows.Win32.Graphics.Gdi;
 using Windows.Win32.Storage.Xps;
 using Windows.Win32.UI.HiDpi;
@@ -50,6 +51,23 @@ namespace Windows.Win32.UI.Input.KeyboardAndMouse
         MOD_SHIFT = 0x0004,
         MOD_WIN = 0x0008,
         MOD_NOREPEAT = 0x4000,
+    }
+}
+
+namespace Windows.Win32.Graphics.Dwm
+{
+    internal enum DWMWINDOWATTRIBUTE
+    {
+        DWMWA_WINDOW_CORNER_PREFERENCE = 33,
+        DWMWA_BORDER_COLOR = 34,
+    }
+
+    internal enum DWM_WINDOW_CORNER_PREFERENCE
+    {
+        DWMWCP_DEFAULT = 0,
+        DWMWCP_DONOTROUND = 1,
+        DWMWCP_ROUND = 2,
+        DWMWCP_ROUNDSMALL = 3,
     }
 }
 
@@ -134,6 +152,8 @@ namespace Windows.Win32
         [DllImport("KERNEL32.dll", ExactSpelling = true, SetLastError = true)] internal static extern unsafe BOOL SetProcessPreferredUILanguages(uint dwFlags, PCWSTR pwszLanguagesBuffer, uint* pulNumLanguages);
         [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL RegisterHotKey(HWND hWnd, int id, HOT_KEY_MODIFIERS fsModifiers, uint vk);
         [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)] internal static extern BOOL UnregisterHotKey(HWND hWnd, int id);
+        [DllImport("dwmapi.dll", ExactSpelling = true)] internal static extern unsafe HRESULT DwmSetWindowAttribute(HWND hwnd, DWMWINDOWATTRIBUTE dwAttribute, void* pvAttribute, uint cbAttribute);
+        [DllImport("USER32.dll", ExactSpelling = true)] internal static extern BOOL SetForegroundWindow(HWND hWnd);
         [DllImport("SHELL32.dll", EntryPoint = "Shell_NotifyIconW", ExactSpelling = true)] internal static extern BOOL Shell_NotifyIcon(uint dwMessage, in NOTIFYICONDATAW lpData);
         [DllImport("USER32.dll", EntryPoint = "FindWindowExW", ExactSpelling = true, CharSet = CharSet.Unicode)] internal static extern HWND FindWindowEx(HWND hWndParent, HWND hWndChildAfter, string lpszClass, string? lpszWindow);
         [DllImport("USER32.dll", EntryPoint = "SendMessageW", ExactSpelling = true)] internal static extern LRESULT SendMessage(HWND hWnd, uint Msg, WPARAM wParam, LPARAM lParam);

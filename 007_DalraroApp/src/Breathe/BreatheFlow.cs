@@ -135,7 +135,7 @@ internal sealed class BreatheFlow : IDisposable
         var length = Length;
         // The pick is saved to settings first, so the next standing opens on it.
         _model.Update(settings => settings with { Style = style, Length = length });
-        var player = new BreathPlayer(new SessionKey(style, length), BreathEntry.InApp, _model, _ui);
+        var player = new BreathPlayer(new SessionKey(style, length), BreathEntry.Breathe, _model, _ui);
         player.Ticked += (_, _) => Ticked?.Invoke(this, EventArgs.Empty);
         // The player is captured so BreathEnded can tell this breath's ending from a stale one.
         player.Ended += (_, record) => BreathEnded(player, record);
@@ -253,7 +253,7 @@ internal sealed class BreatheFlow : IDisposable
         if (Step != BreatheStep.After)
             return;
         // Another minute is always the one-minute length, whatever was picked before.
-        Length = BreathLength.Minute;
+        Length = BreathLength.One;
         Begin();
     }
 

@@ -18,10 +18,10 @@ internal sealed record BreatheState
     public static readonly BreathStyle[] Styles = [BreathStyle.Calm, BreathStyle.Reset, BreathStyle.Ground];
 
     /// <summary>The lengths, in the order the picker offers them.</summary>
-    public static readonly BreathLength[] Lengths = [BreathLength.Minute, BreathLength.Three, BreathLength.Five];
+    public static readonly BreathLength[] Lengths = [BreathLength.One, BreathLength.Three, BreathLength.Five];
 
     /// <summary>The moods, in the order the buttons offer them.</summary>
-    public static readonly Mood[] Moods = [Dalraro.Domain.Mood.Light, Dalraro.Domain.Mood.Same, Dalraro.Domain.Mood.Heavy];
+    public static readonly Mood[] Moods = [Dalraro.Domain.Mood.Calmer, Dalraro.Domain.Mood.Same, Dalraro.Domain.Mood.Restless];
 
     /// <summary>
     /// Only the factories set Step. The init default would be Picker.

@@ -368,7 +368,7 @@ internal sealed class BreatheView : UserControl
         {
             Label = Copy.Pause.Begin,
             KeyText = Copy.Pause.EnterKey,
-            Size = CapsuleSize.Large,
+            Size = CapsuleSize.Window,
             MinWidth = 260,
             Margin = new(0, 16, 0, 0),
         };
@@ -658,7 +658,7 @@ internal sealed class BreatheView : UserControl
             RowSpacing = 8,
             HorizontalAlignment = HorizontalAlignment.Stretch,
         };
-        var done = new CapsuleButton { Label = Copy.BreatheWindow.Done, Size = CapsuleSize.Large, MinWidth = 220 };
+        var done = new CapsuleButton { Label = Copy.BreatheWindow.Done, Size = CapsuleSize.Window, MinWidth = 220 };
         done.Click += (_, _) => _actions?.Done();
         actions.Children.Add(done);
 

@@ -107,7 +107,7 @@ internal sealed class BreatheWindow : IBreatheActions, IDisposable
     {
         // Settings only shape the setup step; once breathing has begun they are not re-rendered
         // here.
-        if (e.PropertyName == "Settings" && _flow.Step == BreatheFlow.Steps.Setup)
+        if (e.PropertyName == "Settings" && _flow.Step == BreatheStep.Picker)
             _window.DispatcherQueue.TryEnqueue(Render);
     }
 
@@ -128,7 +128,7 @@ internal sealed class BreatheWindow : IBreatheActions, IDisposable
         var foreground = Dalraro.Blocking.Platform.Windows.Foreground();
         // With no foreground window, this window's own handle picks the monitor.
         var handle = foreground != 0 ? foreground : Handle;
-        var monitor = Dalraro.Blocking.Platform.Windows.Monitor(handle).work;
+        var monitor = Dalraro.Blocking.Platform.Windows.Monitor(handle).Work;
         var scale = Dalraro.Blocking.Platform.Windows.Scale(handle);
         int size = (int)Math.Round(520 * scale);
         int height = (int)Math.Round(560 * scale);
@@ -304,7 +304,7 @@ internal sealed class BreatheWindow : IBreatheActions, IDisposable
             return new PointInt32(Math.Clamp(remembered.X, work.left, Math.Max(work.left, work.right - orb)),
                                   Math.Clamp(remembered.Y, work.top, Math.Max(work.top, work.bottom - orb)));
         }
-        var monitor = Dalraro.Blocking.Platform.Windows.Monitor(Handle).work;
+        var monitor = Dalraro.Blocking.Platform.Windows.Monitor(Handle).Work;
         double scaleNow = Scale;
         // Default place: 208 DIP in from the right edge and 120 DIP down; at scale 1 the 160 DIP
         // orb leaves a 48 DIP margin.

@@ -93,7 +93,7 @@ internal sealed record BreathMoment(
         // A natural marker at this position reads as rest.
         bool natural = at.Index >= 0 && at.Index < script.Markers.Length && script.Markers[at.Index].IsNatural;
         return new BreathMoment(
-            Word(natural ? BreathCue.Rest : at.Phase.Cue),
+            Word(natural ? BreathCue.None : at.Phase.Cue),
             captions ? script.Caption(elapsed)?.Text : null,
             script.Duration > 0 ? Math.Min(1, elapsed / script.Duration) : 1,
             TimeSpan.FromSeconds(Math.Max(0, script.Duration - elapsed)),

@@ -150,7 +150,7 @@ internal sealed class BreathPlayerView : UserControl
                 var arriving = TimeSpan.FromSeconds(Math.Max(0, end - session.LiveElapsed));
                 // The last argument is true for holds, which the orb treats differently from
                 // breaths.
-                _orb.AnimateTo(BreathMoment.ToDesign(session.Script.Pose(end)), arriving, position.Phase is BreathPhase.Hold or BreathPhase.EndHold);
+                _orb.AnimateTo(BreathMoment.ToDesign(session.Script.Pose(end)), arriving, position.Phase is BreathPhase.HoldIn or BreathPhase.HoldOut);
             }
         }
         else

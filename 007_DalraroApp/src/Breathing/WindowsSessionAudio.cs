@@ -64,7 +64,7 @@ internal sealed class WindowsSessionAudio : ISessionAudio, ISessionClock, IDispo
             _ambience = value;
             SetBed(value);
             // When not playing, only the source changes; the next Start or Resume fades it in.
-            if (_playing) Fade(value == Ambience.Off ? 0 : AmbienceGain);
+            if (_playing) Fade(value == Ambience.None ? 0 : AmbienceGain);
         }
     }
 
@@ -84,7 +84,7 @@ internal sealed class WindowsSessionAudio : ISessionAudio, ISessionClock, IDispo
 
     private void SetBed(Ambience ambience)
     {
-        string bedPath = ambience == Ambience.Off ? null : _library.AmbiencePath(ambience);
+        string bedPath = ambience == Ambience.None ? null : _library.AmbiencePath(ambience);
         _bed.Source = bedPath == null ? null : MediaSource.CreateFromUri(new Uri(bedPath));
     }
 

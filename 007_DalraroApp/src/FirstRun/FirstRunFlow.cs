@@ -59,7 +59,7 @@ internal sealed class FirstRunFlow : IDisposable
         // neither restarted nor skipped halfway.
         if (Step != FirstRunStep.Breathe || Player is not null)
             return;
-        var player = new BreathPlayer(SessionKey.Default, BreathEntry.OneMinute, _model, _ui);
+        var player = new BreathPlayer(SessionKey.Default, BreathEntry.FirstRun, _model, _ui);
         player.Ticked += (_, _) => Ticked?.Invoke(this, EventArgs.Empty);
         player.Ended += (_, record) => BreathEnded(record);
         Player = player;
@@ -124,7 +124,7 @@ internal sealed class FirstRunFlow : IDisposable
 
     private bool IsSatisfied(FirstRunStep step) => step switch
     {
-        FirstRunStep.Orb => _model.OrbVisibility == OrbVisibility.Always,
+        FirstRunStep.Orb => _model.OrbVisibility == OrbVisibility.Shown,
         FirstRunStep.FirstBlock => !_model.Blocks.IsEmpty,
         _ => false,
     };
@@ -178,7 +178,7 @@ internal sealed class FirstRunFlow : IDisposable
         var name = string.IsNullOrWhiteSpace(Name) ? Copy.FirstRun.BlockName : Name.Trim();
         // The Mornings template supplies the schedule. Only the name, the lists and the chosen
         // Mode come from this page.
-        var block = BlockTemplate.Mornings.MakeBlock(name, picked, _model.Now.Wall) with { Mode = Mode };
+        var block = BlockTemplate.DeepWork.MakeBlock(name, picked, _model.Now.Wall) with { Mode = Mode };
         // A non-null result from Save means the block was not saved. The flow then stays on
         // FirstBlock and reports false.
         if (_model.Save(block) is not null)
@@ -254,7 +254,7 @@ internal sealed class FirstRunFlow : IDisposable
                 // The sample notification shows a time ten minutes after now.
                 return state with { SampleBody = Copy.Notifications.OneMinuteBody(Copy.FirstRun.SampleApp, Formats.Time(now.AddMinutes(10), zone)) };
             case FirstRunStep.FirstBlock:
-                var schedule = BlockTemplate.Mornings.Schedule;
+                var schedule = BlockTemplate.DeepWork.Schedule;
                 // A fixed UTC midnight, formatted in UTC, turns the schedule's minutes since
                 // midnight into clock text with no time-zone or daylight shift. For example, 540
                 // minutes prints as nine o'clock.
@@ -281,10 +281,10 @@ internal sealed class FirstRunFlow : IDisposable
         if (hotkey is null)
             return [];
         var names = new List<string>();
-        if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Ctrl)) names.Add(Copy.Keys.Ctrl);
+        if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Control)) names.Add(Copy.Keys.Ctrl);
         if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Alt)) names.Add(Copy.Keys.Alt);
         if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Shift)) names.Add(Copy.Keys.Shift);
-        if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Win)) names.Add("Win");
+        if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Windows)) names.Add("Win");
         // The last entry of KeyNames is taken as the main key and follows the modifiers. For
         // example, Ctrl, Alt, B.
         names.Add(hotkey.KeyNames[^1]);
@@ -295,15 +295,15 @@ internal sealed class FirstRunFlow : IDisposable
     {
         // Only browsers whose coverage is Applied count as ready for website blocking.
         var noTrap = model.InstalledBrowsers
-            .Where(b => b.State == CoverageState.Applied)
+            .Where(b => b.State == CoverageState.Covered)
             .Select(b => b.Browser.DisplayName)
             .ToList();
         return
         [
             new("power", Copy.FirstRun.NeedStartup, Copy.FirstRun.NeedStartupDetail, model.StartsWithWindows ? Copy.FirstRun.On : Copy.FirstRun.Needed),
-            new("orb", Copy.FirstRun.NeedOrb, Copy.FirstRun.NeedOrbDetail, model.OrbVisibility == OrbVisibility.Always ? Copy.FirstRun.On : Copy.FirstRun.Recommended),
+            new("orb", Copy.FirstRun.NeedOrb, Copy.FirstRun.NeedOrbDetail, model.OrbVisibility == OrbVisibility.Shown ? Copy.FirstRun.On : Copy.FirstRun.Recommended),
             new("globe", Copy.FirstRun.NeedWebsites, noTrap.Count > 0 ? Copy.FirstRun.NeedWebsitesDetail(Formats.List(noTrap)) : Copy.FirstRun.NoBrowsers, noTrap.Count > 0 ? Copy.FirstRun.Ready : Copy.FirstRun.Optional),
-            new("bell", Copy.FirstRun.NeedNotifications, Copy.FirstRun.NeedNotificationsDetail, model.Notifications == NotificationSetting.On ? Copy.FirstRun.On : Copy.FirstRun.Off),
+            new("bell", Copy.FirstRun.NeedNotifications, Copy.FirstRun.NeedNotificationsDetail, model.Notifications == NotificationSetting.Enabled ? Copy.FirstRun.On : Copy.FirstRun.Off),
         ];
     }
 

@@ -32,7 +32,7 @@ internal sealed record FirstRunState
     public IReadOnlyList<(ReadyMadeListId Id, string DisplayName)> Lists { get; init; } = [];
     public IReadOnlyList<(ReadyMadeListId Id, string DisplayName)> Others { get; init; } = [];
     public string Found { get; init; } = "";
-    public Mode Mode { get; init; } = Mode.Breathe;
+    public Mode Mode { get; init; } = Mode.Gentle;
     public IReadOnlyList<string> Keys { get; init; } = [];
 
     /// <summary>

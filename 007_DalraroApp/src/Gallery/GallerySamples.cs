@@ -17,6 +17,7 @@ using Dalraro.Design;
 using Dalraro.Domain;
 using Dalraro.Localization;
 using Page = Dalraro.AppCore.Page;
+using OrbPose = Dalraro.Breathing.OrbPose;
 
 // The screens the Gallery draws. Each is the real control built over
 // seeded data, registered by name with its size and the board frame it
@@ -43,7 +44,7 @@ internal static class GallerySamples
     private static AppModel BlocksModel(Seed seed, DateTimeOffset? now = null)
     {
         var model = Seeds.Model(seed, new SeedOptions { Now = now });
-        var evening = model.Blocks.FirstOrDefault(block => block.Template == BlockTemplate.EveningRoutine);
+        var evening = model.Blocks.FirstOrDefault(block => block.Template == BlockTemplate.WindDown);
         // Seeds without an Evening Routine block are left as they are.
         if (evening is not null)
         {
@@ -102,7 +103,7 @@ internal static class GallerySamples
     // Saving with the required boxes empty.
     private static FrameworkElement EditorProblems()
     {
-        var page = EditorPage(Seeds.Model(Seed.BlocksEmpty), new Editor.NewBlock(null));
+        var page = EditorPage(Seeds.Model(Seed.Empty), new Editor.NewBlock(null));
         // Saving a new block with nothing filled in brings up the editor's problems, and those are
         // the screen this sample shows.
         page.Save();
@@ -112,7 +113,7 @@ internal static class GallerySamples
     // D03-Safety.
     private static FrameworkElement SafetySample()
     {
-        var page = EditorPage(Seeds.Model(Seed.BlocksEmpty), new Editor.NewBlock(BlockTemplate.DeepWork));
+        var page = EditorPage(Seeds.Model(Seed.Empty), new Editor.NewBlock(BlockTemplate.DeepWork));
         // The safety check runs on Loaded so anything it shows has a XamlRoot.
         page.View.Loaded += (_, _) => page.SafetyCheck();
         return page.View;
@@ -121,7 +122,7 @@ internal static class GallerySamples
     // D06: deleting Wind Down, the Blocks page behind the dialog.
     private static FrameworkElement DeleteSample()
     {
-        var model = BlocksModel(Seed.BlocksFirm, Friday);
+        var model = BlocksModel(Seed.Firm, Friday);
         var windDown = model.Blocks.First(block => block.Template == BlockTemplate.WindDown);
         var view = BlocksView(model, new Router { SelectedBlock = windDown.Id });
         // The dialog needs view.XamlRoot, and that is only set once the view is loaded. The
@@ -133,7 +134,7 @@ internal static class GallerySamples
     // D07: turning off Deep Work while it runs.
     private static FrameworkElement TurnOffSample()
     {
-        var model = BlocksModel(Seed.Gentle);
+        var model = BlocksModel(Seed.Running);
         var view = BlocksView(model);
         view.Loaded += (_, _) => BlockDialogs.ConfirmTurnOffAsync(view.XamlRoot, model.Block(DeepWorkId(model)).Name);
         return view;
@@ -142,7 +143,7 @@ internal static class GallerySamples
     // Turning Ultra Hard mode off, from the editor.
     private static FrameworkElement UltraOffSample()
     {
-        var model = BlocksModel(Seed.BlocksUltra, Seeds.Calendar.At(new DateOnly(2026, 10, 12), 14));
+        var model = BlocksModel(Seed.UltraHard, Seeds.Calendar.At(new DateOnly(2026, 10, 12), 14));
         var page = EditorPage(model, new Editor.EditBlock(DeepWorkId(model)));
         page.View.Loaded += (_, _) => page.UltraHardOff();
         return page.View;
@@ -152,7 +153,7 @@ internal static class GallerySamples
     // and breaths yesterday and today.
     private static FrameworkElement BreathePageSample()
     {
-        var deps = Seeds.Environment(Seed.Gentle, new SeedOptions { ClockRuns = false });
+        var deps = Seeds.Environment(Seed.Running, new SeedOptions { ClockRuns = false });
         var calendar = deps.Calendar;
         var today = calendar.Day(Seeds.DefaultNow);
         var yesterday = today.AddDays(-1);
@@ -166,10 +167,10 @@ internal static class GallerySamples
 
         foreach (var (at, style, length, entry) in new[]
         {
-            (calendar.At(yesterday, 12, 10), BreathStyle.Custom, BreathLength.Minutes5, BreathEntry.WhileBlocked),
-            (calendar.At(yesterday, 16, 40), BreathStyle.Classic, BreathLength.Minute, BreathEntry.Voluntary),
-            (calendar.At(today, 9, 58), BreathStyle.Classic, BreathLength.Minutes3, BreathEntry.EnterSequence),
-            (calendar.At(today, 10, 31), BreathStyle.Classic, BreathLength.Minute, BreathEntry.Voluntary),
+            (calendar.At(yesterday, 12, 10), BreathStyle.Ground, BreathLength.Five, BreathEntry.Pause),
+            (calendar.At(yesterday, 16, 40), BreathStyle.Calm, BreathLength.One, BreathEntry.Breathe),
+            (calendar.At(today, 9, 58), BreathStyle.Calm, BreathLength.Three, BreathEntry.Arrive),
+            (calendar.At(today, 10, 31), BreathStyle.Calm, BreathLength.One, BreathEntry.Breathe),
         })
         {
             deps.Store.Append(new ActivityEvent.Breath(new BreathRecord(
@@ -278,61 +279,61 @@ internal static class GallerySamples
 
     private static void AddToday()
     {
-        Add("today-gentle", 860, 692, () => Today(Seed.Gentle), "WToday gentle");
-        Add("today-two-columns", 1295, 783, () => Today(Seed.Gentle), "M01 (WToday gentle, cols 2)");
-        Add("today-firm", ContentWidth, ContentHeight, () => Today(Seed.BlocksFirm), "M22");
-        Add("today-ultra", ContentWidth, ContentHeight, () => Today(Seed.BlocksUltra), "D04");
+        Add("today-gentle", 860, 692, () => Today(Seed.Running), "WToday gentle");
+        Add("today-two-columns", 1295, 783, () => Today(Seed.Running), "M01 (WToday gentle, cols 2)");
+        Add("today-firm", ContentWidth, ContentHeight, () => Today(Seed.Firm), "M22");
+        Add("today-ultra", ContentWidth, ContentHeight, () => Today(Seed.UltraHard), "D04");
         Add("today-focus", ContentWidth, ContentHeight, () => Today(Seed.Focus), "M16");
         Add("today-nothing-this-week", ContentWidth, ContentHeight, () => Today(Seed.NothingThisWeek), "M17");
-        Add("today-first", ContentWidth, ContentHeight, () => Today(Seed.BlocksFirst), "M18");
+        Add("today-first", ContentWidth, ContentHeight, () => Today(Seed.FirstDay), "M18");
         Add("today-uncovered", ContentWidth, ContentHeight, () => Today(Seed.Uncovered), "M19");
-        Add("today-no-blocks", ContentWidth, ContentHeight, () => Today(Seed.BlocksEmpty), "M21");
+        Add("today-no-blocks", ContentWidth, ContentHeight, () => Today(Seed.Empty), "M21");
         Add("today-orb-hidden", ContentWidth, ContentHeight, () => Today(Seed.OrbHidden), "M03");
-        Add("today-startup", 591, 639, () => Today(Seed.Startup), "M02 (WToday startup)");
+        Add("today-startup", 591, 639, () => Today(Seed.StartupRemoved), "M02 (WToday startup)");
         Add("today-switched-off", ContentWidth, ContentHeight, () => Today(Seed.SwitchedOff), "U02");
-        Add("today-blocking-failed", ContentWidth, ContentHeight, () => Today(Seed.BlockingFailed), "no board: blocking couldn't start");
+        Add("today-blocking-failed", ContentWidth, ContentHeight, () => Today(Seed.Error), "no board: blocking couldn't start");
         Add("today-unlock", ContentWidth, ContentHeight, () => Today(Seed.Unlock), "no board: an unlock on the Now card, T03's moment");
-        Add("dialog-turn-off", ContentWidth, ContentHeight, () => Today(Seed.Gentle, (_, model, router) =>
+        Add("dialog-turn-off", ContentWidth, ContentHeight, () => Today(Seed.Running, (_, model, router) =>
         {
             // This sets the router's dialog and finishes at once, so the page draws the dialog
             // itself.
             router.Dialog = new Dialog.TurnOff(model.Blocks[0].Id);
             return Task.CompletedTask;
         }), "D07");
-        Add("dialog-focus-now", ContentWidth, ContentHeight, () => Today(Seed.Gentle, (_, _, router) =>
+        Add("dialog-focus-now", ContentWidth, ContentHeight, () => Today(Seed.Running, (_, _, router) =>
         {
             router.Dialog = new Dialog.FocusNow(null);
             return Task.CompletedTask;
         }), "D02");
-        Add("dialog-focus-arrive", ContentWidth, ContentHeight, () => Today(Seed.Gentle, (root, model, _) =>
+        Add("dialog-focus-arrive", ContentWidth, ContentHeight, () => Today(Seed.Running, (root, model, _) =>
             FocusNowDialog.ShowAsync(root, model, null, 20)), "no board: the Arrive breath (the Mac's sheet)");
-        Add("dialog-emergency-breath", ContentWidth, ContentHeight, () => Today(Seed.BlocksUltra, (root, model, _) =>
+        Add("dialog-emergency-breath", ContentWidth, ContentHeight, () => Today(Seed.UltraHard, (root, model, _) =>
             EndingDialog.ShowAsync(root, model, EndingDialog.Kind.Emergency, model.Blocks[0].Id, null, 42, null)), "WEnding emergency breath");
-        Add("dialog-emergency-question", ContentWidth, ContentHeight, () => Today(Seed.BlocksUltra, (root, model, _) =>
+        Add("dialog-emergency-question", ContentWidth, ContentHeight, () => Today(Seed.UltraHard, (root, model, _) =>
             EndingDialog.ShowAsync(root, model, EndingDialog.Kind.Emergency, model.Blocks[0].Id, null, 0, EndingDialog.Step.Question)), "WEnding emergency question");
         Add("dialog-emergency-none", ContentWidth, ContentHeight, () => Today(NoExitsLeft(), (root, model, _) =>
             EndingDialog.ShowAsync(root, model, EndingDialog.Kind.Emergency, model.Blocks[0].Id, null, null, null)), "WEnding emergency none");
-        Add("dialog-end-early-breath", ContentWidth, ContentHeight, () => Today(Seed.BlocksFirm, (root, model, _) =>
+        Add("dialog-end-early-breath", ContentWidth, ContentHeight, () => Today(Seed.Firm, (root, model, _) =>
             EndingDialog.ShowAsync(root, model, EndingDialog.Kind.EndEarly, model.Blocks[0].Id, null, 56, null)), "WEnding endEarly breath");
-        Add("dialog-end-early-question", ContentWidth, ContentHeight, () => Today(Seed.BlocksFirm, (root, model, _) =>
+        Add("dialog-end-early-question", ContentWidth, ContentHeight, () => Today(Seed.Firm, (root, model, _) =>
             EndingDialog.ShowAsync(root, model, EndingDialog.Kind.EndEarly, model.Blocks[0].Id, null, 0, EndingDialog.Step.Question)), "WEnding endEarly question");
     }
 
     private static void AddBlocks()
     {
-        Add("blocks-running", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.BlocksFirm)), "WBlocks running");
-        Add("blocks-next", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.BlocksFirm, Friday)), "WBlocks running=false");
-        Add("blocks-ultra", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.BlocksUltra)), "WBlocks ultra");
-        Add("blocks-gentle", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.Gentle)), "WBlocks, Gentle running");
-        Add("blocks-empty", ContentWidth, ContentHeight, () => BlocksView(Seeds.Model(Seed.BlocksEmpty)), "M15-BlocksEmpty");
-        Add("blocks-narrow", NarrowWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.BlocksFirm)), "WBlocks in a 500 window (M02)");
-        Add("blocks-menu-gentle", 280, 300, () => BlockMenu(Seed.Gentle), "WMenu block");
-        Add("blocks-menu-firm", 280, 300, () => BlockMenu(Seed.BlocksFirm), "WMenu blockFirm");
-        Add("blocks-menu-ultra", 280, 300, () => BlockMenu(Seed.BlocksUltra), "WMenu blockUltra");
-        Add("block-editor", ContentWidth, ContentHeight, () => EditorView(Seeds.Model(Seed.BlocksEmpty), new Editor.NewBlock(BlockTemplate.DeepWork)), "D01-BlockEditor");
-        Add("block-editor-narrow", NarrowWidth, ContentHeight, () => EditorView(Seeds.Model(Seed.BlocksEmpty), new Editor.NewBlock(BlockTemplate.DeepWork)), "D01 in a 500 window (M02)");
-        Add("block-editor-firm", ContentWidth, ContentHeight, () => EditDeepWork(Seed.BlocksFirm), "D01, a running Firm Block");
-        Add("block-editor-ultra", ContentWidth, ContentHeight, () => EditDeepWork(Seed.BlocksUltra), "D01, Ultra Hard mode running (read-only)");
+        Add("blocks-running", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.Firm)), "WBlocks running");
+        Add("blocks-next", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.Firm, Friday)), "WBlocks running=false");
+        Add("blocks-ultra", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.UltraHard)), "WBlocks ultra");
+        Add("blocks-gentle", ContentWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.Running)), "WBlocks, Gentle running");
+        Add("blocks-empty", ContentWidth, ContentHeight, () => BlocksView(Seeds.Model(Seed.Empty)), "M15-BlocksEmpty");
+        Add("blocks-narrow", NarrowWidth, ContentHeight, () => BlocksView(BlocksModel(Seed.Firm)), "WBlocks in a 500 window (M02)");
+        Add("blocks-menu-gentle", 280, 300, () => BlockMenu(Seed.Running), "WMenu block");
+        Add("blocks-menu-firm", 280, 300, () => BlockMenu(Seed.Firm), "WMenu blockFirm");
+        Add("blocks-menu-ultra", 280, 300, () => BlockMenu(Seed.UltraHard), "WMenu blockUltra");
+        Add("block-editor", ContentWidth, ContentHeight, () => EditorView(Seeds.Model(Seed.Empty), new Editor.NewBlock(BlockTemplate.DeepWork)), "D01-BlockEditor");
+        Add("block-editor-narrow", NarrowWidth, ContentHeight, () => EditorView(Seeds.Model(Seed.Empty), new Editor.NewBlock(BlockTemplate.DeepWork)), "D01 in a 500 window (M02)");
+        Add("block-editor-firm", ContentWidth, ContentHeight, () => EditDeepWork(Seed.Firm), "D01, a running Firm Block");
+        Add("block-editor-ultra", ContentWidth, ContentHeight, () => EditDeepWork(Seed.UltraHard), "D01, Ultra Hard mode running (read-only)");
         Add("block-editor-problems", ContentWidth, ContentHeight, EditorProblems, "D01, Save with nothing filled in");
         Add("block-safety", ContentWidth, ContentHeight, SafetySample, "D03-Safety");
         Add("block-delete", ContentWidth, ContentHeight, DeleteSample, "D06-Delete");
@@ -342,21 +343,21 @@ internal static class GallerySamples
 
     private static void AddLists()
     {
-        Add("lists", ContentWidth, ContentHeight, () => ListsSample(Seed.Gentle, ReadyMadeListId.Chat), "WLists default (M05)");
-        Add("lists-search", ContentWidth, ContentHeight, () => ListsSample(Seed.Gentle, ReadyMadeListId.Chat, "twitch"), "WLists search (M06)");
-        Add("lists-drop", ContentWidth, ContentHeight, () => ListsSample(Seed.Gentle, ReadyMadeListId.Chat, "", true), "WLists drop (M07)");
-        Add("lists-narrow", NarrowWidth, ContentHeight, () => ListsSample(Seed.Gentle, ReadyMadeListId.Chat), "WLists below 760 (M02)");
-        Add("list-editor", ContentWidth, ContentHeight, () => EditorSample(Seed.Gentle, ReadyMadeListId.Chat, 1), "WListEditor default (M08)");
-        Add("list-editor-invalid", ContentWidth, ContentHeight, () => EditorSample(Seed.Gentle, ReadyMadeListId.Chat, -1, "twitch tv"), "WListEditor invalid (M09)");
-        Add("list-editor-new", ContentWidth, ContentHeight, () => EditorSample(Seed.Gentle, null), "WListEditor, a new List");
-        Add("list-editor-firm", ContentWidth, ContentHeight, () => EditorSample(Seed.BlocksFirm, ReadyMadeListId.Chat), "WListEditor while Deep Work is Firm");
+        Add("lists", ContentWidth, ContentHeight, () => ListsSample(Seed.Running, ReadyMadeListId.Chat), "WLists default (M05)");
+        Add("lists-search", ContentWidth, ContentHeight, () => ListsSample(Seed.Running, ReadyMadeListId.Chat, "twitch"), "WLists search (M06)");
+        Add("lists-drop", ContentWidth, ContentHeight, () => ListsSample(Seed.Running, ReadyMadeListId.Chat, "", true), "WLists drop (M07)");
+        Add("lists-narrow", NarrowWidth, ContentHeight, () => ListsSample(Seed.Running, ReadyMadeListId.Chat), "WLists below 760 (M02)");
+        Add("list-editor", ContentWidth, ContentHeight, () => EditorSample(Seed.Running, ReadyMadeListId.Chat, 1), "WListEditor default (M08)");
+        Add("list-editor-invalid", ContentWidth, ContentHeight, () => EditorSample(Seed.Running, ReadyMadeListId.Chat, -1, "twitch tv"), "WListEditor invalid (M09)");
+        Add("list-editor-new", ContentWidth, ContentHeight, () => EditorSample(Seed.Running, null), "WListEditor, a new List");
+        Add("list-editor-firm", ContentWidth, ContentHeight, () => EditorSample(Seed.Firm, ReadyMadeListId.Chat), "WListEditor while Deep Work is Firm");
         Add("list-delete", ContentWidth, ContentHeight, ListDeleteSample, "D09");
     }
 
     private static void AddInsights()
     {
         Add("insights-week", ContentWidth, ContentHeight, () => InsightsSample(InsightsRange.Week, 3), "WInsights week (M11)");
-        Add("insights-month", ContentWidth, ContentHeight, () => InsightsSample(InsightsRange.Month), "WInsights month (M12)");
+        Add("insights-month", ContentWidth, ContentHeight, () => InsightsSample(InsightsRange.ThirtyDays), "WInsights month (M12)");
         Add("insights-first", ContentWidth, ContentHeight, InsightsFirst, "WInsights empty (M13)");
         Add("insights-more", ContentWidth, ContentHeight, () => InsightsSample(InsightsRange.Week, null, true), "WInsights scrolled (M14)");
     }
@@ -370,13 +371,13 @@ internal static class GallerySamples
     {
         AddPane("settings-general", Seed.OrbHidden, SettingsPane.General, "S01-General");
         AddPane("settings-shortcut-taken", Seed.OrbHidden, SettingsPane.General, "S06-ShortcutTaken", new SeedOptions { ShortcutTaken = "focus" });
-        AddPane("settings-blocking", Seed.Gentle, SettingsPane.Blocking, "WSettings blocking");
-        AddPane("settings-blocking-locked", Seed.BlocksUltra, SettingsPane.Blocking, "S02-Blocking");
-        AddPane("settings-browsers", Seed.Gentle, SettingsPane.Browsers, "S03-Browsers");
-        AddPane("settings-browsers-held", Seed.BlocksFirm, SettingsPane.Browsers, "WSettings browsers, Firm", setup: (model, _) =>
+        AddPane("settings-blocking", Seed.Running, SettingsPane.Blocking, "WSettings blocking");
+        AddPane("settings-blocking-locked", Seed.UltraHard, SettingsPane.Blocking, "S02-Blocking");
+        AddPane("settings-browsers", Seed.Running, SettingsPane.Browsers, "S03-Browsers");
+        AddPane("settings-browsers-held", Seed.Firm, SettingsPane.Browsers, "WSettings browsers, Firm", setup: (model, _) =>
             model.Update(settings => settings with { BlockUncoveredBrowsers = true }));
-        AddPane("settings-breathing", Seed.Gentle, SettingsPane.Breathing, "S05-Breathing");
-        AddPane("settings-notifications", Seed.Gentle, SettingsPane.Notifications, "W04-Focus", setup: (model, _) =>
+        AddPane("settings-breathing", Seed.Running, SettingsPane.Breathing, "S05-Breathing");
+        AddPane("settings-notifications", Seed.Running, SettingsPane.Notifications, "W04-Focus", setup: (model, _) =>
         {
             var quiet = model.Lists
                 .Where(list => list.ReadyMade is ReadyMadeListId.Social or ReadyMadeListId.Chat)
@@ -387,16 +388,16 @@ internal static class GallerySamples
                 WindowsFocusLists = new ListChoice([.. quiet]),
             });
         });
-        AddPane("settings-about", Seed.Gentle, SettingsPane.About, "S04-About");
-        AddPane("settings-reset", Seed.Gentle, SettingsPane.About, "D08-Reset", setup: (_, router) =>
+        AddPane("settings-about", Seed.Running, SettingsPane.About, "S04-About");
+        AddPane("settings-reset", Seed.Running, SettingsPane.About, "D08-Reset", setup: (_, router) =>
             router.Dialog = new Dialog.ResetAllData());
-        AddPane("settings-reset-waits", Seed.BlocksFirm, SettingsPane.About, "D08-Reset, Firm");
-        AddPane("settings-guard-standard", Seed.BlocksUltra, SettingsPane.Blocking, "U04 guard on, standard account", new SeedOptions { Guard = "on", Account = "standard" }, height: GuardHeight);
-        AddPane("settings-guard-admin", Seed.Gentle, SettingsPane.Blocking, "U04 guard on, administrator", new SeedOptions { Guard = "on", Account = "admin" }, height: GuardHeight);
-        AddPane("settings-guard-waiting", Seed.Gentle, SettingsPane.Blocking, "U04 waiting", new SeedOptions { Guard = "waiting" }, height: GuardHeight);
-        AddPane("settings-guard-stopped", Seed.Gentle, SettingsPane.Blocking, "U05 stopped", new SeedOptions { Guard = "stopped" }, height: GuardHeight);
+        AddPane("settings-reset-waits", Seed.Firm, SettingsPane.About, "D08-Reset, Firm");
+        AddPane("settings-guard-standard", Seed.UltraHard, SettingsPane.Blocking, "U04 guard on, standard account", new SeedOptions { Guard = "on", Account = "standard" }, height: GuardHeight);
+        AddPane("settings-guard-admin", Seed.Running, SettingsPane.Blocking, "U04 guard on, administrator", new SeedOptions { Guard = "on", Account = "admin" }, height: GuardHeight);
+        AddPane("settings-guard-waiting", Seed.Running, SettingsPane.Blocking, "U04 waiting", new SeedOptions { Guard = "waiting" }, height: GuardHeight);
+        AddPane("settings-guard-stopped", Seed.Running, SettingsPane.Blocking, "U05 stopped", new SeedOptions { Guard = "stopped" }, height: GuardHeight);
         AddPane("settings-general-narrow", Seed.OrbHidden, SettingsPane.General, "M02 width", width: NarrowWidth);
-        AddPane("settings-blocking-narrow", Seed.BlocksUltra, SettingsPane.Blocking, "M02 width", width: NarrowWidth);
+        AddPane("settings-blocking-narrow", Seed.UltraHard, SettingsPane.Blocking, "M02 width", width: NarrowWidth);
 
         static void AddPane(
             string name, Seed seed, SettingsPane pane, string board, SeedOptions? options = null,
@@ -406,11 +407,11 @@ internal static class GallerySamples
 
     private static void AddHelp()
     {
-        AddTopic("help-dalraro", HelpTopic.Overview, "M20-Help, Dalraro help");
-        AddTopic("help-differences", HelpTopic.Differences, "M20-Help, What's different on a PC");
-        AddTopic("help-keys", HelpTopic.Keys, "K01-Keys");
-        AddTopic("help-feedback", HelpTopic.Feedback, "M20-Help, Send feedback");
-        AddTopic("help-keys-narrow", HelpTopic.Keys, "K01-Keys, one column", NarrowWidth);
+        AddTopic("help-dalraro", HelpTopic.DalraroHelp, "M20-Help, Dalraro help");
+        AddTopic("help-differences", HelpTopic.WhatsDifferentOnAPc, "M20-Help, What's different on a PC");
+        AddTopic("help-keys", HelpTopic.KeyboardShortcuts, "K01-Keys");
+        AddTopic("help-feedback", HelpTopic.SendFeedback, "M20-Help, Send feedback");
+        AddTopic("help-keys-narrow", HelpTopic.KeyboardShortcuts, "K01-Keys, one column", NarrowWidth);
 
         static void AddTopic(string name, HelpTopic topic, string board, int width = ContentWidth) =>
             Add(name, width, ContentHeight, () => HelpSample(topic), board);
@@ -421,25 +422,25 @@ internal static class GallerySamples
         Add("breathe-picker", 520, 560, () => BreatheSample(m =>
             BreatheState.Picker(m.Settings.Style, m.Settings.Length, m.CaptionsOn, m.Settings.SoundOn, BreatheLayout.Window)), "B03");
         Add("breathe-player", 520, 560, () => BreatheSample(m =>
-            Playing(m, BreathLength.Minute, 11, false, BreatheLayout.Window)), "WBreathe player");
+            Playing(m, BreathLength.One, 11, false, BreatheLayout.Window)), "WBreathe player");
         Add("breathe-paused", 520, 560, () => BreatheSample(m =>
-            Playing(m, BreathLength.Minute, 11, true, BreatheLayout.Window)), "WBreathe player, paused");
+            Playing(m, BreathLength.One, 11, true, BreatheLayout.Window)), "WBreathe player, paused");
         Add("breathe-after", 520, 560, () => BreatheSample(m =>
             BreatheState.After(true, m.Today.Breaths + 1, null, BreatheLayout.Window)), "B04");
         Add("breathe-after-early", 520, 560, () => BreatheSample(m =>
             BreatheState.After(false, m.Today.Breaths, Mood.Calmer, BreatheLayout.Window)), "WBreathe after, ended early");
         Add("breathe-full", 1536, 864, () => BreatheSample(m =>
-            Playing(m, BreathLength.Minutes3, 36, false, BreatheLayout.FullScreen)), "B05");
+            Playing(m, BreathLength.Three, 36, false, BreatheLayout.FullScreen)), "B05");
         Add("breathe-large", 1100, 740, () => BreatheSample(m =>
-            Playing(m, BreathLength.Minutes3, 36, false, BreatheLayout.Large)), "B05, maximised");
+            Playing(m, BreathLength.Three, 36, false, BreatheLayout.Large)), "B05, maximised");
         Add("floating-orb", 200, 200, () => FloatingSample(
-            FloatingState.Of(Moment(BreathLength.Minute, 20, true), BreathStyle.Classic), true), "B02");
+            FloatingState.Of(Moment(BreathLength.One, 20, true), BreathStyle.Calm), true), "B02");
         Add("floating-orb-still", 200, 200, () => FloatingSample(
-            FloatingState.Of(Moment(BreathLength.Minute, 20, true), BreathStyle.Classic), false), "B02, no pointer");
+            FloatingState.Of(Moment(BreathLength.One, 20, true), BreathStyle.Calm), false), "B02, no pointer");
         Add("floating-orb-ready", 200, 200, () => FloatingSample(
-            FloatingState.Ready(BreathStyle.Classic, BreathLength.Minute), false), "B02, before the breath");
+            FloatingState.Ready(BreathStyle.Calm, BreathLength.One), false), "B02, before the breath");
         Add("firstrun-welcome", 720, 560, () => FirstRunSample(FirstRunStep.Breathe), "F00");
-        Add("firstrun-breathing", 720, 560, () => FirstRunSample(FirstRunStep.Breathe, Moment(BreathLength.Minute, 11, true)), "F00, the breath");
+        Add("firstrun-breathing", 720, 560, () => FirstRunSample(FirstRunStep.Breathe, Moment(BreathLength.One, 11, true)), "F00, the breath");
         Add("firstrun-setup", 720, 560, () => FirstRunSample(FirstRunStep.ThisPc), "F01");
         Add("firstrun-orb", 720, 560, () => FirstRunSample(FirstRunStep.Orb), "F02");
         Add("firstrun-notify", 720, 560, () => FirstRunSample(FirstRunStep.Notifications), "F03");
@@ -510,7 +511,7 @@ internal static class GallerySamples
         {
             Label = Copy.Pause.Begin,
             KeyText = Copy.Pause.EnterKey,
-            Size = CapsuleSize.Emphasis,
+            Size = CapsuleSize.Veil,
             Width = 260,
         });
         stack.Children.Add(new QuietButton { Label = Copy.Pause.StayOff, KeyText = Copy.Pause.EscKey });
@@ -567,7 +568,7 @@ internal static class GallerySamples
             Label = "Breathe now · 1 min",
             ShowsOrb = true,
             KeyText = "Ctrl+Alt+Shift+B",
-            Size = CapsuleSize.Compact,
+            Size = CapsuleSize.Room,
             Width = 288,
         });
         stack.Children.Add(new NoticeBar
@@ -582,7 +583,7 @@ internal static class GallerySamples
 
     private static FrameworkElement HelpSample(HelpTopic topic)
     {
-        var model = Seeds.Model(Seed.Gentle);
+        var model = Seeds.Model(Seed.Running);
         var router = new Router { HelpTopic = topic };
         var page = new HelpPage(model, router) { About = BoardVersion };
         page.Render();
@@ -610,8 +611,8 @@ internal static class GallerySamples
 
     private static FrameworkElement InsightsFirst()
     {
-        var deps = Seeds.Environment(Seed.BlocksFirst, new SeedOptions { ClockRuns = false });
-        var now = Seeds.NowFor(Seed.BlocksFirst);
+        var deps = Seeds.Environment(Seed.FirstDay, new SeedOptions { ClockRuns = false });
+        var now = Seeds.NowFor(Seed.FirstDay);
         var slack = UnlockTarget.ForApp(new AppId("slack.exe"));
         for (var i = 0; i < 4; i++)
         {
@@ -623,11 +624,11 @@ internal static class GallerySamples
             if (i < 2)
             {
                 deps.Store.Append(new ActivityEvent.Breath(new BreathRecord(
-                    SessionKey.Default, BreathEntry.Voluntary, at.AddSeconds(5), 60, true, Mood.Calmer)));
+                    SessionKey.Default, BreathEntry.Breathe, at.AddSeconds(5), 60, true, Mood.Calmer)));
             }
 
             deps.Store.Append(new ActivityEvent.StayedOff(
-                i < 2 ? StayedOffSource.BreatheFirst : StayedOffSource.Immediate, at.AddSeconds(i < 2 ? 70 : 5)));
+                i < 2 ? StayedOffSource.CheckIn : StayedOffSource.Picker, at.AddSeconds(i < 2 ? 70 : 5)));
         }
 
         var model = new AppModel(deps);
@@ -642,7 +643,7 @@ internal static class GallerySamples
     internal static AppModel BoardWeeks()
     {
         UnlockTarget App(string id) => UnlockTarget.ForApp(new AppId(id));
-        var deps = Seeds.Environment(Seed.Gentle, new SeedOptions { ClockRuns = false });
+        var deps = Seeds.Environment(Seed.Running, new SeedOptions { ClockRuns = false });
         var calendar = deps.Calendar;
         var now = Seeds.DefaultNow;
         var today = calendar.Day(now);
@@ -690,7 +691,7 @@ internal static class GallerySamples
                 // day, offset 4, lands at 10:28.
                 var at = calendar.At(when, 9) + TimeSpan.FromMinutes(offset * 22);
                 store.Append(new ActivityEvent.Breath(new BreathRecord(
-                    new SessionKey(BreathStyle.Classic, length), BreathEntry.Voluntary,
+                    new SessionKey(BreathStyle.Calm, length), BreathEntry.Breathe,
                     at, length.Seconds, true, mood)));
             }
         }
@@ -748,8 +749,8 @@ internal static class GallerySamples
             // Sessions(19, 2, 7, 9, 7, 1) gives 2 five-minute breaths, 7 three-minute and 10
             // one-minute, and its moods are 9 Calmer, 7 Same, 1 Restless and 2 none.
             var length = index < fives
-                ? BreathLength.Minutes5
-                : index < fives + threes ? BreathLength.Minutes3 : BreathLength.Minute;
+                ? BreathLength.Five
+                : index < fives + threes ? BreathLength.Three : BreathLength.One;
             Mood? mood = index < calmer
                 ? Mood.Calmer
                 : index < calmer + same ? Mood.Same : index < calmer + same + restless ? Mood.Restless : null;
@@ -784,7 +785,7 @@ internal static class GallerySamples
                 // week.
                 if (index < stayedOff)
                 {
-                    store.Append(new ActivityEvent.StayedOff(StayedOffSource.BreatheFirst, at.AddSeconds(90)));
+                    store.Append(new ActivityEvent.StayedOff(StayedOffSource.CheckIn, at.AddSeconds(90)));
                 }
 
                 index++;
@@ -871,7 +872,7 @@ internal static class GallerySamples
     // Deleting Social, over the Lists page with Chat selected.
     private static FrameworkElement ListDeleteSample()
     {
-        var (model, router) = ListsCase(Seed.Gentle);
+        var (model, router) = ListsCase(Seed.Running);
         router.SelectedList = ReadyMadeId(model, ReadyMadeListId.Chat);
         var page = new ListsPage(model, router);
         page.Render();
@@ -1057,7 +1058,7 @@ internal static class GallerySamples
     // Ultra Hard, with the emergency exits already used.
     private static AppModel NoExitsLeft()
     {
-        var deps = Seeds.Environment(Seed.BlocksUltra, TodaySeedOptions);
+        var deps = Seeds.Environment(Seed.UltraHard, TodaySeedOptions);
         var now = deps.Clocks.Now();
         // Two exits in the last three days go into the ledger, so the emergency dialog opens with
         // none left to use.
@@ -1265,7 +1266,7 @@ internal static class GallerySamples
 
     private static BreathMoment Moment(BreathLength length, double elapsed, bool captions)
     {
-        var schedule = LiveBreathingFactory.Library().Script(new SessionKey(BreathStyle.Classic, length));
+        var schedule = LiveBreathingFactory.Library().Script(new SessionKey(BreathStyle.Calm, length));
         return BreathMoment.At(schedule, elapsed, captions);
     }
 
@@ -1283,13 +1284,13 @@ internal static class GallerySamples
         }
 
         return BreatheState.Playing(
-            new SessionKey(BreathStyle.Classic, length), moment, paused,
+            new SessionKey(BreathStyle.Calm, length), moment, paused,
             model.CaptionsOn, model.Settings.SoundOn, layout);
     }
 
     private static FrameworkElement BreatheSample(Func<AppModel, BreatheState> state)
     {
-        var model = Seeds.Model(Seed.Gentle);
+        var model = Seeds.Model(Seed.Running);
         var view = new BreatheView(null);
         var initial = state(model);
         // This renders on Loaded as well as right away, the same as Pause does.
@@ -1317,13 +1318,13 @@ internal static class GallerySamples
     // A first-run step, with the breath's moment when one is given.
     private static FrameworkElement FirstRunSample(FirstRunStep step, BreathMoment? moment = null)
     {
-        var model = Seeds.Model(Seed.BlocksFirst);
+        var model = Seeds.Model(Seed.FirstDay);
 
         // The orb visibility is reset only when the setup is the fake one. With any other setup,
         // the steps show what the model already had.
         if (model.Env.Setup is FakeSystemSetup fake)
         {
-            fake.OrbVisibility = OrbVisibility.Undetermined;
+            fake.OrbVisibility = OrbVisibility.Unknown;
             model.RecheckOrb();
         }
 

@@ -18,6 +18,7 @@ using Windows.Win32.Foundation;
 using Windows.Win32.Graphics.Gdi;
 using Windows.Win32.Storage.Xps;
 using WinRT.Interop;
+using Buffer = System.Buffer;
 
 namespace Dalraro.App.Gallery;
 

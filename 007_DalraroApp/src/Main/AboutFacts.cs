@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using Dalraro.Localization;
 using static Dalraro.Localization.Copy;
 
 namespace Dalraro.App.Main;
@@ -16,7 +17,7 @@ internal sealed record AboutFacts(string Version, string Build, string Architect
 {
     public static AboutFacts Current { get; } = Read();
 
-    public string Line => Settings.Version(Version, Build, Architecture);
+    public string Line => Copy.Settings.Version(Version, Build, Architecture);
 
     private static AboutFacts Read()
     {

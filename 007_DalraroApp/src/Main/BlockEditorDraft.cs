@@ -29,7 +29,7 @@ namespace Dalraro.App.Main
             else
             {
                 // A new block is made from its template and takes the usual strength from the settings.
-                var template = (editor as Editor.NewBlock)?.Template ?? BlockTemplate.Custom;
+                var template = (editor as Editor.NewBlock)?.Template ?? BlockTemplate.Blank;
                 Block = template.MakeBlock(
                     name: TemplateName(template),
                     availableLists: template.ListIds(model.Lists),
@@ -213,7 +213,7 @@ namespace Dalraro.App.Main
 
         // True when saving will ask for a switch-off of ultra hard that is on and not yet pending.
         public bool TurnsUltraHardOffLater => Original is { UltraHard: true, UltraHardOff: null } &&
-            !_wantsUltraHard && Block.Mode == Mode.UltraHard;
+            !_wantsUltraHard && Block.Mode == Mode.Firm;
 
         // A pending switch-off's promise, for display.
         public string? PendingTurnOff => Original?.UltraHardOff is { } off ? _model.RelativePhrase(off.EffectiveAt) : null;
@@ -232,9 +232,9 @@ namespace Dalraro.App.Main
             get
             {
                 var candidate = Block with { Name = Block.Name.Trim() };
-                // Any strength other than ultra hard clears both ultra-hard fields, so a saved
+                // Ultra hard rides on Firm: any other strength clears both ultra-hard fields, so a saved
                 // block never carries a stale switch-off.
-                if (candidate.Mode != Mode.UltraHard) return candidate with { UltraHard = false, UltraHardOff = null };
+                if (candidate.Mode != Mode.Firm) return candidate with { UltraHard = false, UltraHardOff = null };
                 // When ultra hard was already on and is no longer wanted, the candidate still
                 // keeps it on with the original pending switch-off, because turning it off only
                 // happens through the delayed switch-off requested after the save.
@@ -257,7 +257,7 @@ namespace Dalraro.App.Main
             // Captured before saving, because after the save Original no longer describes what was
             // stored and the same test could no longer be made.
             var settingStrongerLater = Original is { UltraHard: true, UltraHardOff: null } &&
-                !WantsUltraHard && Block.Mode == Mode.UltraHard;
+                !WantsUltraHard && Block.Mode == Mode.Firm;
             Refusal = _model.Save(Candidate);
             if (Refusal is not null) return false;
             // The switch-off is requested only after a successful save, so a refused save never

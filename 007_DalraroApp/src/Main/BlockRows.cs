@@ -179,7 +179,7 @@ internal static class BlocksText
     /// <returns>The words for the strictness.</returns>
     public static string Mode(Strictness strictness) => strictness switch
     {
-        Strictness.Flexible => Copy.Core.Gentle,
+        Strictness.Gentle => Copy.Core.Gentle,
         Strictness.Firm => Copy.Core.Firm,
         _ => Copy.Core.FirmUltraHard,
     };

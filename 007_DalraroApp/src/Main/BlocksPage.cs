@@ -201,7 +201,7 @@ internal sealed class BlocksPage : IMainPage
 		var button = new CapsuleButton
 		{
 			Label = Copy.Blocks.NewBlock,
-			Size = CapsuleSize.Control,
+			Size = CapsuleSize.Room,
 			Padding = new Thickness(18, 0, 18, 0),
 			VerticalAlignment = VerticalAlignment.Center,
 			KeyboardAcceleratorPlacementMode = KeyboardAcceleratorPlacementMode.Hidden

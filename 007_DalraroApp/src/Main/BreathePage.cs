@@ -180,7 +180,7 @@ internal sealed class BreathePage : IMainPage
 
     private UIElement StyleSwitch()
     {
-        var styles = new[] { BreathStyle.Box, BreathStyle.Reset, BreathStyle.Ground };
+        var styles = new[] { BreathStyle.Calm, BreathStyle.Reset, BreathStyle.Ground };
         return PageParts.Segments(Copy.BreathePage.StyleGroup, [.. styles.Select(RecentBreaths.StyleName)],
             Array.IndexOf(styles, _model.Settings.Style),
             index => Change(settings => settings with { Style = styles[index] }), _focus, "style");
@@ -212,7 +212,7 @@ internal sealed class BreathePage : IMainPage
 
     private UIElement Tiles()
     {
-        var lengths = new[] { BreathLength.Reset, BreathLength.Settle, BreathLength.Deep };
+        var lengths = new[] { BreathLength.One, BreathLength.Three, BreathLength.Five };
         var labels = new[] { Copy.Pause.Reset, Copy.Pause.Settle, Copy.Pause.Deep };
         // -1 when the stored length is not one of these three. No tile is then checked or a tab
         // stop.
@@ -273,7 +273,7 @@ internal sealed class BreathePage : IMainPage
     {
         var block = new StackPanel { Spacing = 16, HorizontalAlignment = HorizontalAlignment.Center };
         var begin = new CapsuleButton
-            { Label = Copy.Pause.Begin, KeyText = Copy.Pause.EnterKey, Size = CapsuleSize.Standard };
+            { Label = Copy.Pause.Begin, KeyText = Copy.Pause.EnterKey, Size = CapsuleSize.Room };
         if (Appearance.IsLargeText)
         {
             // NaN lets the button grow with large text. The corner radius then follows half the
@@ -316,7 +316,7 @@ internal sealed class BreathePage : IMainPage
             Array.IndexOf(voices, s.Voice),
             index => Change(settings => settings with { Voice = voices[index] }), _focus, "voice")));
         stack.Children.Add(PageParts.Hairline());
-        var sounds = new[] { Ambience.None, Ambience.Rain, Ambience.Ocean, Ambience.Room };
+        var sounds = new[] { Ambience.None, Ambience.Rain, Ambience.Ocean, Ambience.RoomTone };
         stack.Children.Add(Row(Copy.BreathePage.Sound, PageParts.Combo(Copy.BreathePage.Sound,
             [Copy.BreathePage.SoundNone, Copy.BreathePage.SoundRain,
                 Copy.BreathePage.SoundOcean, Copy.BreathePage.SoundRoom],
@@ -327,7 +327,7 @@ internal sealed class BreathePage : IMainPage
             s.Captions != CaptionsSetting.Off,
             on => Change(settings => settings with
             {
-                Captions = on ? CaptionsSetting.Silent : CaptionsSetting.Off
+                Captions = on ? CaptionsSetting.Always : CaptionsSetting.Off
             }), _focus, "captions")));
         var detail = PageParts.Label(Copy.BreathePage.CaptionsDetail, "WinCaption", "DalraroTextSecondaryBrush");
         detail.Margin = new Thickness(0, 6, 0, 0);

@@ -101,7 +101,7 @@ internal sealed class EndingDialog : IDisposable
                 _title.Text = emergency ? Localization.Copy.Ending.EmergencyTitle : Localization.Copy.Ending.EndingTitle(_name);
                 body.Children.Add(Dialogs.Paragraph(emergency ? Localization.Copy.Ending.EmergencyDetail(_name) : Localization.Copy.Ending.EndingDetail(_name), wrap: true));
                 if (emergency) body.Children.Add(TodayControls.Text(Localization.Copy.Ending.ExitsLeft(_model.EmergencyExitsLeft), "Footnote", "DalraroTextSecondaryBrush"));
-                body.Children.Add(Breath(emergency ? EmergencyExit.Breath : EndEarly.Breath, emergency ? BreathEntry.Emergency : BreathEntry.End));
+                body.Children.Add(Breath(emergency ? EmergencyExit.Breath : EndEarly.Breath, emergency ? BreathEntry.EmergencyExit : BreathEntry.EndEarly));
                 // No default button during the breath, so Enter cannot skip past it.
                 Buttons(null, null, Localization.Copy.Ending.Keep(_name), ContentDialogButton.None);
                 break;
@@ -157,7 +157,7 @@ internal sealed class EndingDialog : IDisposable
         _player = new BreathPlayer(key, entry, _model, DispatcherQueue.GetForCurrentThread());
         // Ended can fire after the dialog has moved on, so the step is checked first; the question
         // only follows when the rule for the breath record asks for it.
-        _player.Ended += (_, record) => { if (_step == Step.Breath && EndEarly.AfterBreath(record.Completed) == Domain.AfterBreath.AskWhenBreathingEnds) Go(Step.Question); };
+        _player.Ended += (_, record) => { if (_step == Step.Breath && EndEarly.AfterBreath(record.Completed) == Domain.AfterBreath.Confirm) Go(Step.Question); };
         breath.Attach(_player);
         return breath;
     }

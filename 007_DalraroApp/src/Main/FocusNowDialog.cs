@@ -23,9 +23,9 @@ internal sealed class FocusNowDialog : IDisposable
 {
     private static readonly FocusDuration[] Durations =
     [
-        FocusDuration.Minutes25,
-        FocusDuration.Minutes50,
-        FocusDuration.Minutes90,
+        FocusDuration.TwentyFive,
+        FocusDuration.Fifty,
+        FocusDuration.Ninety,
     ];
 
     private readonly XamlRoot _root;
@@ -579,13 +579,13 @@ internal sealed class FocusNowDialog : IDisposable
         if (previewElapsed is { } peek)
         {
             breaths.Preview(
-                _model.Env.Breathing.Script(key, SessionVariants.For(BreathEntry.FocusArrive)),
+                _model.Env.Breathing.Script(key, SessionVariants.For(BreathEntry.Arrive)),
                 peek,
                 _model.CaptionsOn);
             return;
         }
 
-        _player = new BreathPlayer(key, BreathEntry.FocusArrive, _model,
+        _player = new BreathPlayer(key, BreathEntry.Arrive, _model,
             DispatcherQueue.GetForCurrentThread());
         _player.Ended += (_, _) =>
         {

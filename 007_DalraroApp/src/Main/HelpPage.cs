@@ -54,7 +54,7 @@ internal sealed class HelpPage : IMainPage
         {
             // Setting the topic redraws through OnRouter rather than here; Handled stops the same
             // keys from reaching other accelerators.
-            _router.HelpTopic = HelpTopic.Keys;
+            _router.HelpTopic = HelpTopic.KeyboardShortcuts;
             e.Handled = true;
         };
         View.KeyboardAccelerators.Add(help);
@@ -79,10 +79,10 @@ internal sealed class HelpPage : IMainPage
     /// </summary>
     private static readonly HelpTopic[] Topics =
     [
-        HelpTopic.Answers,
-        HelpTopic.Differences,
-        HelpTopic.Keys,
-        HelpTopic.Feedback,
+        HelpTopic.DalraroHelp,
+        HelpTopic.WhatsDifferentOnAPc,
+        HelpTopic.KeyboardShortcuts,
+        HelpTopic.SendFeedback,
     ];
 
     public FrameworkElement View => _frame.Root;
@@ -118,9 +118,9 @@ internal sealed class HelpPage : IMainPage
         // instead of leaving the frame empty.
         IEnumerable<UIElement> body = _router.HelpTopic switch
         {
-            HelpTopic.Differences => Differences(),
-            HelpTopic.Keys => KeyboardMap(),
-            HelpTopic.Feedback => Feedback(),
+            HelpTopic.WhatsDifferentOnAPc => Differences(),
+            HelpTopic.KeyboardShortcuts => KeyboardMap(),
+            HelpTopic.SendFeedback => Feedback(),
             _ => Answers(),
         };
         // The tab index comes from Topics, so the order of names must match Topics one for one; a

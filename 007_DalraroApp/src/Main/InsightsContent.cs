@@ -2,6 +2,7 @@ using Dalraro.AppCore;
 using Dalraro.Domain;
 using Dalraro.Localization;
 using static Dalraro.Localization.Copy;
+using Insights = Dalraro.Localization.Copy.Insights;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -133,7 +133,7 @@ internal sealed class InsightsPage : IMainPage
         Copy.Insights.RangeGroup,
         [Copy.Insights.Week, Copy.Insights.ThirtyDays],
         _range != InsightsRange.Week ? 1 : 0,
-        index => _frame.Root.DispatcherQueue.TryEnqueue(() => Range = index == 0 ? InsightsRange.Week : InsightsRange.Month),
+        index => _frame.Root.DispatcherQueue.TryEnqueue(() => Range = index == 0 ? InsightsRange.Week : InsightsRange.ThirtyDays),
         _focus,
         "range");
 

@@ -35,7 +35,7 @@ internal sealed class ListDraft
         }
     }
 
-    private static AppList New(AppModel model) => new("", new Look(IdentityColor.Slate, IdentitySymbol.More), model.Now.Wall);
+    private static AppList New(AppModel model) => new("", new Look(IdentityColor.Periwinkle, IdentitySymbol.Sun), model.Now.Wall);
 
     /// <summary>Null until the list has been saved for the first time.</summary>
     public AppList? Original { get; }

@@ -662,7 +662,7 @@ internal sealed class ListEditorPage : IMainPage
         var candidates = paths
             .Select(item => item.Path)
             .Where(path => !string.IsNullOrEmpty(path))
-            .Select(path => Catalog.AppFromFile(path!))
+            .Select(path => Catalog.AppAt(path!))
             .OfType<InstalledApp>()
             .DistinctBy(app => app.Id)
             .ToArray();

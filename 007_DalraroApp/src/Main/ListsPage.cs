@@ -734,9 +734,9 @@ internal sealed class ListsPage : IMainPage
   }
 
   private async Task<InstalledApp[]> Resolve(DataPackageView data) =>
-    [.. (await data.TryGetStorageItemsAsync() ?? [])
+    [.. (await data.GetStorageItemsAsync() ?? [])
       .Select(static item => item.Path).Where(static path => !string.IsNullOrEmpty(path))
-      .Select(Catalog.You).OfType<InstalledApp>().DistinctBy(static app => app.Id)];
+      .Select(Catalog.AppAt).OfType<InstalledApp>().DistinctBy(static app => app.Id)];
 
   private Row? RowAt(DragEventArgs e)
   {

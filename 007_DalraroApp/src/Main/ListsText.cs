@@ -44,11 +44,11 @@ internal static class ListsText
         // Only your own list names its single app; a ready-made list always gives a count, even of
         // one.
         var apps = installed.Length == 1 && !list.IsReadyMade ? installed[0].Name
-            : installed.Length > 0 ? ListsPage.AppsOnThisPc(installed.Length) : null;
-        var webs = list.Websites.IsEmpty ? null : ListsPage.Websites(list.Websites.Length);
+            : installed.Length > 0 ? Copy.ListsPage.AppsOnThisPc(installed.Length) : null;
+        var webs = list.Websites.IsEmpty ? null : Copy.ListsPage.Websites(list.Websites.Length);
         // Both parts joined, else whichever exists, else the empty wording.
-        return apps is not null && webs is not null ? ListsPage.Joined(apps, webs)
-            : apps ?? webs ?? ListsPage.NothingYet;
+        return apps is not null && webs is not null ? Copy.ListsPage.Joined(apps, webs)
+            : apps ?? webs ?? Copy.ListsPage.NothingYet;
     }
 
     public static string Subtitle(IAppCatalog catalog, AppList list)
@@ -57,24 +57,24 @@ internal static class ListsText
         {
             var installed = Installed(catalog, list).Length;
             // A ready-made list's subtitle counts installed apps only and never mentions websites.
-            return installed is 0 ? ListsPage.ReadyMadeNoneInstalled : ListsPage.ReadyMadeIncludes(installed);
+            return installed is 0 ? Copy.ListsPage.ReadyMadeNoneInstalled : Copy.ListsPage.ReadyMadeIncludes(installed);
         }
 
-        return ListsPage.YoursSummary(Meta(catalog, list));
+        return Copy.ListsPage.YoursSummary(Meta(catalog, list));
     }
 
     /// <summary>The card's one caveat: who uses it, and what the picked categories do with it.</summary>
     public static string? Footer(AppModel model, AppList list)
     {
         var users = model.BlocksUsing(list.Id).Select(block => block.Name).ToList();
-        var used = users.Count is 0 ? ListsPage.NotUsed : ListsPage.UsedBy(Formats.List(users));
+        var used = users.Count is 0 ? Copy.ListsPage.NotUsed : Copy.ListsPage.UsedBy(Formats.List(users));
         if (!list.IsReadyMade)
         {
             return used;
         }
         // Empty categories means the list's apps are blocked as they install; any picked category
         // switches to the games wording.
-        var categories = list.Categories.IsEmpty ? ListsPage.BlockedOnInstall : ListsPage.PicksUpGames;
+        var categories = list.Categories.IsEmpty ? Copy.ListsPage.BlockedOnInstall : Copy.ListsPage.PicksUpGames;
         return used + Formats.SentenceGap + categories;
     }
 
@@ -124,11 +124,10 @@ internal static class ListsText
             return null;
         }
         var zone = model.Env.Calendar.TimeZone;
-        // A source counts only when it has some strictness and its block or the current focus
+        // A source counts only when its block or the current focus
         // holds this list.
         var source = model.Plan.Sources.FirstOrDefault(source =>
-            source.Strictness is not Strictness.None
-            && (source.BlockId is { } blockId && model.Block(blockId) is { } block && block.ListIds.Contains(list.Id)
+            (source.BlockId is { } blockId && model.Block(blockId) is { } block && block.ListIds.Contains(list.Id)
                 || source.FocusId is { } && model.Focus is { } focus && focus.ListIds.Contains(list.Id)));
         if (source is not null)
         {
@@ -137,7 +136,7 @@ internal static class ListsText
             return (source.Name, Formats.Time(until, zone));
         }
         // Nothing running right now — an inactive schedule blocking it, or a focus that hasn't started.
-        if (model.BlocksUsing(list.Id).FirstOrDefault(block => block.Mode is Mode.Focus) is { } focusBlock)
+        if (model.BlocksUsing(list.Id).FirstOrDefault(block => block.Mode is Mode.Firm) is { } focusBlock)
         {
             // Null when the schedule has no occurrence at this wall time, which falls through to a
             // planned focus.
@@ -153,7 +152,7 @@ internal static class ListsText
         }
         // Locked with no time found: a focus block's name, else the focus wording, with an empty
         // until.
-        return (model.BlocksUsing(list.Id).FirstOrDefault(block => block.Mode is Mode.Focus)
+        return (model.BlocksUsing(list.Id).FirstOrDefault(block => block.Mode is Mode.Firm)
                     ?.Name ?? Core.Focus, "");
     }
 

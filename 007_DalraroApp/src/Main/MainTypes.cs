@@ -52,3 +52,15 @@ internal enum TodayAction
     NewBlock,
     FocusNow,
 }
+
+/// <summary>
+/// The symbols each editor offers: the twelve of the day for a block, the kinds of app for a list.
+/// </summary>
+internal static class IdentitySymbols
+{
+    public static Dalraro.Domain.IdentitySymbol[] BlockSymbols { get; } =
+        [.. System.Enum.GetValues<Dalraro.Domain.IdentitySymbol>().Take(12)];
+
+    public static Dalraro.Domain.IdentitySymbol[] ListSymbols { get; } =
+        [.. System.Enum.GetValues<Dalraro.Domain.IdentitySymbol>().Skip(12)];
+}

@@ -329,8 +329,8 @@ internal sealed class MainWindow
         // page under Lists.
         var current = _router.Page switch
         {
-            Page.Editor => Page.Blocks,
-            Page.Fixes => Page.Lists,
+            Page.BlockEditor => Page.Blocks,
+            Page.ListEditor => Page.Lists,
             _ => _router.Page,
         };
         var needsAttention = _model.Fixes.Length > 0;
@@ -374,12 +374,12 @@ internal sealed class MainWindow
         var why = _model.Fixes;
         // Only one line is shown, in this priority order. With no matching fix it returns null and
         // no card is built.
-        if (why.Contains(Fix.Disabled)) return Copy.Main.FixSwitchedOff;
-        if (why.Contains(Fix.StartLogin)) return Copy.Main.FixStartup;
-        if (why.Contains(Fix.Block)) return Copy.Main.FixBlocking;
-        // FirstOrDefault on an empty set gives the default element. The call relies on Fix.Browser
+        if (why.Contains(Fix.SwitchedOff)) return Copy.Main.FixSwitchedOff;
+        if (why.Contains(Fix.StartupOff)) return Copy.Main.FixStartup;
+        if (why.Contains(Fix.BlockingFailed)) return Copy.Main.FixBlocking;
+        // FirstOrDefault on an empty set gives the default element. The call relies on Fix.BrowserUncovered
         // only appearing when at least one uncovered browser exists.
-        if (why.Contains(Fix.Browser)) return Copy.Main.FixBrowser(_model.UncoveredBrowsers.FirstOrDefault().DisplayName);
+        if (why.Contains(Fix.BrowserUncovered)) return Copy.Main.FixBrowser(_model.UncoveredBrowsers.FirstOrDefault().DisplayName);
         return null;
     }
 
@@ -566,7 +566,7 @@ internal sealed class MainWindow
             if (TodayDialogs.Handles(dialog) && _router.Page != Page.Today)
                 await TodayDialogs.ShowAsync(dialog, _model, _router, xaml);
             else if (dialog is (Dialog.DeleteBlock or Dialog.SafetyCheck)
-                     && _router.Page is not Page.Blocks and not Page.Editor)
+                     && _router.Page is not Page.Blocks and not Page.BlockEditor)
                 await BlockDialogs.HandleAsync(dialog, xaml, _model, _router);
         }
     }
@@ -602,7 +602,7 @@ internal sealed class MainWindow
             // The flag is set after the navigation, so the lists page can read it when it renders.
             _router.FocusListSearch = true;
         });
-        On(Slash, VirtualKeyModifiers.Control, () => _router.Show(HelpTopic.Blocks));
+        On(Slash, VirtualKeyModifiers.Control, () => _router.Show(HelpTopic.DalraroHelp));
 
         // 快捷键提示不显示
         _root.KeyboardAcceleratorPlacementMode = Microsoft.UI.Xaml.Input.KeyboardAcceleratorPlacementMode.Hidden;

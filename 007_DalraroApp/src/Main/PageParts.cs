@@ -157,7 +157,7 @@ internal static class PageParts
     /// </summary>
     public static StackPanel Switch(string name, bool on, Action<bool> changed, KeyedFocus focus, string key)
     {
-        var state = Label(on ? BreathePage.On : BreathePage.Off, "WinBody");
+        var state = Label(on ? Copy.BreathePage.On : Copy.BreathePage.Off, "WinBody");
         state.TextWrapping = TextWrapping.NoWrap;
         state.VerticalAlignment = VerticalAlignment.Center;
         // The toggle carries the name; otherwise the narrator would read the state twice.
@@ -191,7 +191,7 @@ internal static class PageParts
         AutomationProperties.SetName(toggle, name);
         focus.Track(toggle, key);
         // The visible label follows the switch before the change is reported.
-        toggle.Toggled += (_, _) => { state.Text = toggle.IsOn ? BreathePage.On : BreathePage.Off; changed(toggle.IsOn); };
+        toggle.Toggled += (_, _) => { state.Text = toggle.IsOn ? Copy.BreathePage.On : Copy.BreathePage.Off; changed(toggle.IsOn); };
         return new StackPanel { Orientation = Microsoft.UI.Xaml.Controls.Orientation.Horizontal, Spacing = 10,
             Children = { state, toggle } };
     }

@@ -70,7 +70,7 @@ internal static class RecentBreaths
     {
         switch (record.Entry)
         {
-            case BreathEntry.Gate:
+            case BreathEntry.Pause:
                 // The latest reach with a target that started at or before the breath and less
                 // than two minutes earlier wins; a reach exactly two minutes before does not
                 // count.
@@ -92,7 +92,7 @@ internal static class RecentBreaths
                 return Copies.BreathePage.FromArrive;
             case BreathEntry.EndEarly:
                 return Copies.BreathePage.FromEndEarly;
-            case BreathEntry.Emergency:
+            case BreathEntry.EmergencyExit:
                 return Copies.BreathePage.FromEmergency;
             // Any entry not listed here reads as coming from the widget.
             default:

@@ -173,7 +173,7 @@ internal sealed class SettingsPage : IMainPage
     {
         AppModel model = _model;
         WindowsSettings settings = model.Settings;
-        bool startupOff = model.Health.Startup == StartupState.DisabledForDalraro;
+        bool startupOff = model.Health.Startup == StartupState.TurnedOff;
 
         Border startup = SettingsUi.Card(
             Copy.Settings.StartWithWindows,
@@ -191,7 +191,7 @@ internal sealed class SettingsPage : IMainPage
         {
             OrbVisibility.Hidden => SettingsUi.ChipAndButton(
                 SettingsUi.Chip(Copy.Settings.OrbHidden, ChipTone.Notice), fixStartup),
-            OrbVisibility.Taskbar => SettingsUi.ChipAndButton(
+            OrbVisibility.Shown => SettingsUi.ChipAndButton(
                 SettingsUi.Chip(Copy.Settings.OrbShown, ChipTone.Fine), fixStartup),
             _ => fixStartup,
         };
@@ -265,9 +265,9 @@ internal sealed class SettingsPage : IMainPage
             note = Copy.Settings.TypeShortcutDetail;
         }
         else if (current is not null
-            && health is (HotkeyRegistration.TakenByAnother or HotkeyRegistration.Unavailable))
+            && health is (HotkeyRegistration.Taken or HotkeyRegistration.Unavailable))
         {
-            note = health == HotkeyRegistration.TakenByAnother
+            note = health == HotkeyRegistration.Taken
                 ? Copy.Settings.ShortcutTaken(Keys(current))
                 : Copy.Settings.ShortcutUnavailable(Keys(current));
             emphasized = true;
@@ -446,7 +446,7 @@ internal sealed class SettingsPage : IMainPage
 
         List<BrowserCoverage> browsers = Installed();
         // Resting counts as covered here; only Uncovered browsers are left out of the count.
-        int pagesCovered = browsers.Count(coverage => coverage.State != CoverageState.Uncovered);
+        int pagesCovered = browsers.Count(coverage => coverage.State != CoverageState.NotCoveredYet);
         yield return SettingsUi.Section(Copy.Settings.ThisPcSection,
             SettingsUi.Card(Copy.Settings.Websites, WebsitesLine(browsers),
                 browsers.Count == 0 ? null : SettingsUi.Link(_frame, "blocking.browsers",
@@ -488,23 +488,23 @@ internal sealed class SettingsPage : IMainPage
                     {
                         if (!on) model.LetGuardGo();
                     }));
-            case GuardState.Relaxing:
+            case GuardState.WaitingForAdministrator:
                 return SettingsUi.Card(
                     Copy.Settings.GuardRow, Copy.Settings.GuardWaitingDetail,
                     SettingsUi.Chip(Copy.Settings.GuardWaiting, ChipTone.Notice));
-            case GuardState.Unavailable:
+            case GuardState.StoppedByAdministrator:
                 return SettingsUi.Card(
                     Copy.Settings.GuardRow, Copy.Settings.GuardStoppedDetail,
                     SettingsUi.ChipAndButton(
                         SettingsUi.Chip(Copy.Settings.GuardStopped, ChipTone.Notice),
                         SettingsUi.Button(_frame, "blocking.guard", Copy.Settings.SetItUp, true,
-                            () => _router.Show(Page.About, new Dialog.GuardSetup(
+                            () => _router.Show(Page.Settings, new Dialog.GuardSetup(
                                 GuardSetupSteps.For(model.Guard))))));
             default:
                 return SettingsUi.Card(
                     Copy.Settings.GuardRow, Copy.Settings.GuardOffDetail,
                     SettingsUi.Button(_frame, "blocking.guard", Copy.Settings.SetItUp, true,
-                        () => _router.Show(Page.About, new Dialog.GuardSetup(
+                        () => _router.Show(Page.Settings, new Dialog.GuardSetup(
                             GuardSetupSteps.For(model.Guard)))));
         }
     }
@@ -527,9 +527,9 @@ internal sealed class SettingsPage : IMainPage
             .Select(coverage => coverage.Browser.DisplayName).ToList();
         if (browsers.Count == 0) return Copy.Settings.NoBrowsers;
 
-        List<string> covered = Named(CoverageState.FullyCaptured);
-        List<string> rests = Named(CoverageState.Resting);
-        List<string> exposed = Named(CoverageState.Uncovered);
+        List<string> covered = Named(CoverageState.Covered);
+        List<string> rests = Named(CoverageState.WindowRests);
+        List<string> exposed = Named(CoverageState.NotCoveredYet);
 
         // Covered and resting browsers share one sentence when both exist; uncovered ones get
         // their own, joined only when both parts have text.
@@ -559,9 +559,9 @@ internal sealed class SettingsPage : IMainPage
 
         List<Border> cards = Installed().Select(coverage => (Border)(coverage.State switch
         {
-            CoverageState.FullyCaptured => SettingsUi.Card(
+            CoverageState.Covered => SettingsUi.Card(
                 FullName(coverage.Browser), null, SettingsUi.Chip(Copy.Settings.Covered, ChipTone.Fine)),
-            CoverageState.Resting => SettingsUi.Card(
+            CoverageState.WindowRests => SettingsUi.Card(
                 FullName(coverage.Browser), Copy.Settings.WindowRestsDetail,
                 SettingsUi.Chip(Copy.Settings.WindowRests, ChipTone.Fine)),
             _ => SettingsUi.Card(FullName(coverage.Browser),
@@ -595,7 +595,7 @@ internal sealed class SettingsPage : IMainPage
     {
         AppModel model = _model;
         WindowsSettings settings = model.Settings;
-        BreathLength[] lengths = [BreathLength.Short, BreathLength.Medium, BreathLength.Long];
+        BreathLength[] lengths = [BreathLength.One, BreathLength.Three, BreathLength.Five];
 
         yield return SettingsUi.Section(Copy.Settings.BreathSection,
             SettingsUi.Card(Copy.Settings.Style, Copy.Settings.StyleDetail,
@@ -613,7 +613,7 @@ internal sealed class SettingsPage : IMainPage
 
         string? captionsLine = settings.Captions switch
         {
-            CaptionsSetting.NoHeadphones => Copy.Settings.CaptionsNoHeadphonesDetail,
+            CaptionsSetting.WhenNoHeadphones => Copy.Settings.CaptionsNoHeadphonesDetail,
             CaptionsSetting.Off => Copy.Settings.CaptionsOffDetail,
             _ => null,
         };
@@ -642,7 +642,7 @@ internal sealed class SettingsPage : IMainPage
         // The break is flagged only when it is switched on but Windows notifications are not fully
         // on, since the break cannot reach the person then.
         bool breakDisabledByNotifications = settings.BreatheBreak
-            && model.Notifications != NotificationSetting.On;
+            && model.Notifications != NotificationSetting.Enabled;
         yield return SettingsUi.Section(Copy.Settings.BreakSection,
             SettingsUi.Card(Copy.Settings.BreakRow,
                 breakDisabledByNotifications
@@ -664,7 +664,7 @@ internal sealed class SettingsPage : IMainPage
         AppModel model = _model;
         WindowsSettings settings = model.Settings;
 
-        if (model.Notifications != NotificationSetting.On)
+        if (model.Notifications != NotificationSetting.Enabled)
         {
             yield return SettingsUi.Banner(Copy.Settings.NotificationsOff, false,
                 Copy.Settings.OpenNotificationSettings,
@@ -896,7 +896,7 @@ internal sealed class SettingsPage : IMainPage
         // Navigation to first run only follows a confirmed reset that the model reports as done.
         if (decision == ContentDialogResult.Primary && _model.ResetAllData())
         {
-            _router.Show(Page.Home);
+            _router.Show(Page.Today);
             _router.Show(new Window.FirstRun());
         }
     }

@@ -371,11 +371,10 @@ internal sealed class TodayPage : IMainPage
     {
         switch (fix)
         {
-            case Dalraro.AppCore.Fix.RestoreRules: _model.RetryBlocking(); break;
+            case Dalraro.AppCore.Fix.BlockingFailed: _model.RetryBlocking(); break;
             // Both fixes turn startup back on.
-            case Dalraro.AppCore.Fix.TurnStartupOn: case Dalraro.AppCore.Fix.ShowAgain: _model.TurnStartupBackOn(); break;
-            case Dalraro.AppCore.Fix.OpenUpdate: _router.Show(SettingsPane.MyData); break;
-            case Dalraro.AppCore.Fix.ScreenTimeSettings: _model.OpenWindowsSettings(WindowsSettingsPage.ScreenTime); break;
+            case Dalraro.AppCore.Fix.StartupOff: case Dalraro.AppCore.Fix.SwitchedOff: _model.TurnStartupBackOn(); break;
+            case Dalraro.AppCore.Fix.OrbHidden: _model.OpenWindowsSettings(WindowsSettingsPage.Taskbar); break;
         }
     }
 

@@ -117,7 +117,7 @@ internal static class TodayText
     /// as its chip.
     /// </summary>
     private static string ModeSpoken(Strictness strictness)
-        => strictness == Strictness.FirmUltraHard ? Copy.Tray.UltraHardSpoken : ModeChip(strictness);
+        => strictness == Strictness.UltraHard ? Copy.Tray.UltraHardSpoken : ModeChip(strictness);
 
     /// <summary>
     /// How much of a session is left, as a fraction. Zero when the span
@@ -143,18 +143,18 @@ internal static class TodayText
         {
             switch (fix)
             {
-                case Fix.WrongOutside:
+                case Fix.BlockingFailed:
                     notices.Add(new TodayNotice(fix, Copy.Today.NoticeBlocking,
                                                 Copy.Today.TryAgain));
                     break;
 
-                case Fix.HelperDown:
+                case Fix.SwitchedOff:
                     // A stop made by the tray gets a plain notice; any
                     // other stop offers to turn it back on.
                     SwitchedOffNotice? switchedOff = model.SwitchedOff;
                     // The tray-handoff stop gets no button, so this returns early without the
                     // turn-back-on action.
-                    if (switchedOff is { By: SwitchedOffBy.TrayHandoff })
+                    if (switchedOff is { By: SwitchedOffBy.Administrator })
                     {
                         notices.Add(new TodayNotice(fix, Copy.Today.NoticeHelperStopped));
                         break;
@@ -162,19 +162,19 @@ internal static class TodayText
 
                     // When SwitchedOff is null, this falls back to the general switched-off
                     // wording.
-                    string word = switchedOff?.When == SwitchedOffWhen.OnAppClose
+                    string word = switchedOff?.When == SwitchedOffWhen.WhileClosed
                         ? Copy.Today.NoticeSwitchedOffClosed
                         : Copy.Today.NoticeSwitchedOff;
                     notices.Add(new TodayNotice(fix, word, Copy.Today.TurnBackOn,
                                                 turnBackOn: true));
                     break;
 
-                case Fix.LaunchAtLoginOff:
+                case Fix.StartupOff:
                     notices.Add(new TodayNotice(fix, Copy.Today.NoticeStartup,
                                                 Copy.Today.TurnBackOn, turnBackOn: true));
                     break;
 
-                case Fix.UncoveredBrowser:
+                case Fix.BrowserUncovered:
                     // The fix is still pending, but no notice appears unless the model names the
                     // uncovered browser.
                     if (model.UncoveredBrowserNotice is { } browser)
@@ -243,7 +243,7 @@ internal static class TodayText
                 Left = Left(started, until, now),
                 Action = Action(blocks.Strictness, isFocus: false),
                 ActionLabel = ActionLabel(blocks.Strictness, isFocus: false),
-                Note = blocks.Strictness == Strictness.FirmUltraHard
+                Note = blocks.Strictness == Strictness.UltraHard
                     ? Copy.Today.UltraNote(end)
                     : null,
                 Unlock = grant is null ? null : Unlock(model, grant, now),
@@ -270,7 +270,7 @@ internal static class TodayText
                 Left = Left(focus.Session.StartedAt, focus.Session.End, now),
                 Action = Action(focus.Session.Strictness, isFocus: true),
                 ActionLabel = ActionLabel(focus.Session.Strictness, isFocus: true),
-                Note = focus.Session.Strictness == Strictness.FirmUltraHard
+                Note = focus.Session.Strictness == Strictness.UltraHard
                     ? Copy.Today.UltraNote(Time(model, focus.Session.End))
                     : FocusNote(model, focus.Session),
                 FocusId = focus.Session.Id,
@@ -417,7 +417,7 @@ internal static class TodayText
             string status;
             if (active)
             {
-                status = source!.Strictness == Strictness.FirmUltraHard
+                status = source!.Strictness == Strictness.UltraHard
                     ? Copy.Today.UltraHardUntil(Time(model, source.UltraHardUntil ?? source.Interval.End))
                     : Copy.Today.Now;
             }

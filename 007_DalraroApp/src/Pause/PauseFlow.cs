@@ -24,8 +24,8 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
     /// </summary>
     private static readonly TimeSpan StayOffHold = TimeSpan.FromMilliseconds(1600);
     private static readonly TimeSpan RestBeforeCheckIn = TimeSpan.FromMilliseconds(600);
-    private static readonly BreathLength[] Lengths = [BreathLength.Quick, BreathLength.Medium, BreathLength.Long];
-    private static readonly Mood[] Moods = [Mood.Calmer, Mood.Same, Mood.More];
+    private static readonly BreathLength[] Lengths = [BreathLength.One, BreathLength.Three, BreathLength.Five];
+    private static readonly Mood[] Moods = [Mood.Calmer, Mood.Same, Mood.Restless];
 
     private readonly AppModel _model;
     private readonly DispatcherQueue _ui;
@@ -140,15 +140,15 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
 
     private VeilVariant Variant => Reach.Presentation switch
     {
-        Presentation.UltraHard => VeilVariant.UltraHard,
+        Presentation.TabPage => VeilVariant.Tab,
         Presentation.Room => VeilVariant.Room,
-        _ => VeilVariant.Windowed,
+        _ => VeilVariant.Veil,
     };
 
     private string? Note()
     {
         var name = TargetName;
-        if (Reach.Presentation == Presentation.Tab && Reach.Target is ReachTarget.Website site)
+        if (Reach.Presentation == Presentation.TabPage && Reach.Target is ReachTarget.Website site)
         {
             return Copy.Pause.TabWindow(site.Host, site.Browser.ToString());
         }
@@ -164,7 +164,7 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
             RoomReason.FullScreen => Reach.Target is ReachTarget.Website
                 ? Copy.Pause.RoomFullScreenBrowser
                 : Copy.Pause.RoomFullScreen(name),
-            RoomReason.Game => Copy.Pause.RoomGame(name),
+            RoomReason.ExclusiveFullScreen => Copy.Pause.RoomGame(name),
             RoomReason.Administrator => Copy.Pause.RoomAdministrator(name),
             _ => null,
         };
@@ -225,9 +225,9 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
         var cue = session.State is BreathSessionState.Paused ? Copy.Pause.CuePaused
             : session.Cue switch
             {
-                BreathCue.In => Copy.Pause.CueIn,
+                BreathCue.Inhale => Copy.Pause.CueIn,
                 BreathCue.Hold => Copy.Pause.CueHold,
-                BreathCue.Out => Copy.Pause.CueOut,
+                BreathCue.Exhale => Copy.Pause.CueOut,
                 _ => "",
             };
         // Progress 0.0 to 1.0 becomes a whole percent, for example 0.374 becomes 37.
@@ -295,7 +295,7 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
 
         // A fresh player per breath; Begin only runs from the picker, so a previous player has
         // already ended.
-        _player = new BreathPlayer(new SessionKey(BreathStyle.Box, _length), BreathEntry.Pause, _model, _ui);
+        _player = new BreathPlayer(new SessionKey(BreathStyle.Calm, _length), BreathEntry.Pause, _model, _ui);
         _player.Ticked += (_, _) => OnTick();
         _player.Ended += (_, r) => BreathEnded(r);
         _step = PauseStep.Player;
@@ -449,8 +449,8 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
         // Staying off from the player step is ignored; the breath must end or never have started.
         var source = _step switch
         {
-            PauseStep.Picker or PauseStep.Ended => StayedOffSource.KnowsTheConsequence,
-            PauseStep.CheckIn => StayedOffSource.CheckInOffer,
+            PauseStep.Picker or PauseStep.Ended => StayedOffSource.Picker,
+            PauseStep.CheckIn => StayedOffSource.CheckIn,
             _ => (StayedOffSource?)null,
         };
         if (source is not { } s)

@@ -48,15 +48,15 @@ public sealed class PauseView : UserControl, Dalraro.Blocking.Veil.IKeyboardTarg
         double NoteBottom);
 
     static readonly Metrics VeilMetrics = new(112, 196, 84, 96, 520, 22, 128, 92,
-        CapsuleSize.Default, 260, 440, 232,
+        CapsuleSize.Veil, 260, 440, 232,
         "VeilTitle", "VeilContext", "VeilTile", "VeilButton", "VeilCue", "VeilCaption", 28);
 
     static readonly Metrics TabMetrics = new(100, 180, 80, 88, 520, 20, 124, 88,
-        CapsuleSize.Default, 260, 440, 214,
+        CapsuleSize.Veil, 260, 440, 214,
         "VeilTitle", "VeilContext", "VeilTile", "VeilButton", "VeilCue", "VeilCaption", 28);
 
     static readonly Metrics RoomMetrics = new(168, 280, 120, 140, 600, 26, 150, 100,
-        CapsuleSize.Phone, 300, 560, 320,
+        CapsuleSize.Room, 300, 560, 320,
         "RoomTitle", "RoomContext", "RoomTile", "RoomButton", "RoomCue", "RoomCaption", 96);
 
     readonly VeilSurface _surface = new();

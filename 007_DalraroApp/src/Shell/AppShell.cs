@@ -25,6 +25,8 @@ using Dalraro.Shared;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Window = Dalraro.AppCore.Window;
+using BlockDialogs = Dalraro.App.Main.BlockDialogs;
+using BreatheWindow = Dalraro.App.Breathe.BreatheWindow;
 
 namespace Dalraro.App.Shell;
 
@@ -313,13 +315,13 @@ internal sealed class AppShell : ITrayCommands, IDisposable
     public void FocusNow()
     {
         OpenDalraro();
-        Router.Show(Dalraro.AppCore.Page.Home, new Dialog.FocusNow());
+        Router.Show(Dalraro.AppCore.Page.Today, new Dialog.FocusNow());
     }
 
     public void EndFocusEarly()
     {
         OpenDalraro();
-        Router.Show(Dalraro.AppCore.Page.Home, new Dialog.EndEarly(null, _model.RunningFocus?.Id));
+        Router.Show(Dalraro.AppCore.Page.Today, new Dialog.EndEarly(null, _model.RunningFocus?.Id));
     }
 
     public void OpenSettings()
@@ -339,11 +341,11 @@ internal sealed class AppShell : ITrayCommands, IDisposable
     /// </summary>
     public void Fix()
     {
-        if (_model.Fixes.Contains(Dalraro.AppCore.Fix.BlocksPages))
+        if (_model.Fixes.Contains(Dalraro.AppCore.Fix.SwitchedOff))
         {
             _model.TurnBackOnInStartupApps();
         }
-        else if (_model.Fixes.Contains(Dalraro.AppCore.Fix.NoStartup))
+        else if (_model.Fixes.Contains(Dalraro.AppCore.Fix.StartupOff))
         {
             _model.TurnStartupBackOn();
         }

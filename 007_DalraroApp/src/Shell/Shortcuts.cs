@@ -109,14 +109,14 @@ internal sealed class Shortcuts : IDisposable
         {
             m |= HOT_KEY_MODIFIERS.MOD_SHIFT;
         }
-        if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Win))
+        if (hotkey.Modifiers.HasFlag(HotkeyModifiers.Windows))
         {
             m |= HOT_KEY_MODIFIERS.MOD_WIN;
         }
 
         if (PInvoke.RegisterHotKey(new HWND(_window), id, m, (uint)hotkey.VirtualKey))
         {
-            return HotkeyRegistration.Held;
+            return HotkeyRegistration.Registered;
         }
 
         // GetLastWin32Error is only meaningful straight after the failed call, before any other

@@ -19,6 +19,7 @@ using Windows.UI;
 using Microsoft.UI.Xaml.Markup;
 using Windows.Foundation;
 using FontWeight = Windows.UI.Text.FontWeight;
+using Path = Microsoft.UI.Xaml.Shapes.Path;
 
 namespace Dalraro.App.Tray;
 

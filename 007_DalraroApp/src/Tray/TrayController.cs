@@ -130,9 +130,9 @@ internal sealed class TrayController : IDisposable
 
         // A fix is read in the flyout (Brand \u00A74.5); being switched off outranks
         // startup (\u00A78).
-        facts.Problem = _model.Fixes.Contains(Fix.Switching)
+        facts.Problem = _model.Fixes.Contains(Fix.SwitchedOff)
             ? TrayProblem.SwitchedOff
-            : _model.Fixes.Contains(Fix.Startup) ? TrayProblem.Startup : null;
+            : _model.Fixes.Contains(Fix.StartupOff) ? TrayProblem.Startup : null;
 
         // What keeps running when quitting is refused (\u00A74.5).
         if (_model.QuitDecision is QuitDecision.Refused { Refusal: var refusal })

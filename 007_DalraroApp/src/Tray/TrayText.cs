@@ -70,9 +70,9 @@ internal static class TrayText
     /// </summary>
     public static string Tooltip(TrayFacts f, DateTimeOffset now)
     {
-        // Only these two problems take over the tooltip. A switched-off state falls through to the
+        // Only the startup problem takes over the tooltip. A switched-off state falls through to the
         // usual lines and is shown in the flyout instead.
-        if (f.Problem is TrayProblem.Startup or TrayProblem.Corrupt)
+        if (f.Problem is TrayProblem.Startup)
             return CopyTray.TipFix(CopyTray.ProblemStartup);
 
         // An unlock is checked before the running block, so while one is open the tooltip talks

@@ -5,7 +5,7 @@ using System.Text.Json.Serialization;
 namespace Dalraro.Domain;
 
 /// <summary>The colour and symbol that identify a block or a list.</summary>
-public readonly record struct Look(IdentityColor Color, IdentitySymbol Symbol);
+public record struct Look(IdentityColor Color, IdentitySymbol Symbol);
 
 /// <summary>A named list of apps, app categories and websites that blocks and focus sessions cover.</summary>
 public sealed record AppList

@@ -84,7 +84,7 @@ public sealed class DalraroCalendar
     /// <param name="day">The day to zone.</param>
     /// <param name="hour">The hour to zone.</param>
     /// <param name="minute">The minute to zone.</param>
-    public DateTimeOffset At(DateOnly day, int hour, int minute) => Resolve(day.ToDateTime(new TimeOnly(hour, minute)));
+    public DateTimeOffset At(DateOnly day, int hour, int minute = 0) => Resolve(day.ToDateTime(new TimeOnly(hour, minute)));
 
     /// <summary>The instant a wall-clock reading lands on, resolving a gap to the first minute after it.</summary>
     /// <remarks>

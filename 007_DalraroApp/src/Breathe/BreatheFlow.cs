@@ -233,7 +233,7 @@ internal sealed class BreatheFlow : IDisposable
     public void ChooseMood(int? index)
     {
         // Indices outside Moods are ignored. A null index clears the mood.
-        if (Step != BreatheStep.After || index is < 0 or >= BreatheState.Moods.Length)
+        if (Step != BreatheStep.After || index is { } at && (at < 0 || at >= BreatheState.Moods.Length))
             return;
         var mood = index is { } i ? (Mood?)BreatheState.Moods[i] : null;
         // Choosing the same mood again does not store it again or raise Changed.

@@ -313,7 +313,8 @@ internal sealed class BreatheView : UserControl
             var chip = Chips.Make(
                 BreatheState.StyleName(BreatheState.Styles[i]),
                 $"{_group}style", i == _state.Style,
-                () => _actions?.SelectStyle(index));
+                () => _actions?.SelectStyle(index),
+                32, 14, 16, false, false);
             AutomationProperties.SetPositionInSet(chip, i + 1);
             AutomationProperties.SetSizeOfSet(chip, BreatheState.Styles.Length);
             _styles.Add(chip);

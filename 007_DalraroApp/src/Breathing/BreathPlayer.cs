@@ -18,6 +18,27 @@ internal sealed class BreathPlayer : IDisposable
     private readonly AppModel _model;
     private readonly DispatcherQueueTimer _driver;
 
+    /// <summary>
+    /// A session of the script the entry plays, with the sound and captions the settings ask for,
+    /// beaten sixty times a second on the UI thread.
+    /// </summary>
+    public BreathPlayer(SessionKey key, BreathEntry entry, AppModel model, DispatcherQueue ui)
+    {
+        _model = model;
+        Key = key;
+        Entry = entry;
+        var breathing = model.Env.Breathing;
+        Session = new BreathSession(
+            breathing.Script(key, SessionVariants.For(entry)), entry,
+            model.Settings.Voice ?? Voice.Lower, model.Settings.Ambience, model.Settings.SoundOn, model.CaptionsOn,
+            breathing.MakeAudio(), breathing.MakeAnnouncer(), breathing.MakeNowPlaying(),
+            wallClock: breathing.MakeClock);
+        Session.Finished += OnSessionFinished;
+        _driver = ui.CreateTimer();
+        _driver.Interval = TimeSpan.FromSeconds(1.0 / 60);
+        _driver.Tick += OnBeat;
+    }
+
     public BreathSession Session { get; }
     public SessionKey Key { get; }
     public BreathEntry Entry { get; }

@@ -34,6 +34,17 @@ internal sealed class FirstRunFlow : IDisposable
     public event EventHandler? Changed;
     public event EventHandler? Ticked;
 
+    /// <summary>Starts at the given step, with the Deep Work template's lists picked and the
+    /// mode new blocks take.</summary>
+    public FirstRunFlow(AppModel model, WinUIDispatcher ui, FirstRunStep start)
+    {
+        _model = model;
+        _ui = ui;
+        _lists = [.. BlockTemplate.DeepWork.SuggestedLists];
+        Mode = model.Settings.NewBlockMode;
+        Step = start;
+    }
+
     public AppModel Model => _model;
     public FirstRunStep Step { get; private set; }
     public BreathPlayer? Player { get; private set; }
@@ -115,8 +126,8 @@ internal sealed class FirstRunFlow : IDisposable
 
         var index = Array.IndexOf(Order, Step);
         // Steps already satisfied are passed over, so a user whose widget is already always
-        // visible never sees Stay. If every later step is satisfied, or the current step is the
-        // last, this lands on FirstOneMinute.
+        // visible never sees Orb. If every later step is satisfied, or the current step is the
+        // last, this lands on Done.
         var next = Order.Skip(index + 1)
             .FirstOrDefault(step => !IsSatisfied(step), FirstRunStep.Done);
         Move(next);
@@ -131,7 +142,7 @@ internal sealed class FirstRunFlow : IDisposable
 
     private void Move(FirstRunStep step)
     {
-        // Any pending rest timer is stopped, so a late Tick cannot pull the flow back to ForYou.
+        // Any pending rest timer is stopped, so a late Tick cannot pull the flow back to ThisPc.
         _rest?.Stop();
         Step = step;
         Changed?.Invoke(this, EventArgs.Empty);
@@ -176,7 +187,7 @@ internal sealed class FirstRunFlow : IDisposable
         // A blank or whitespace-only name falls back to the default block name. Otherwise the name
         // is trimmed.
         var name = string.IsNullOrWhiteSpace(Name) ? Copy.FirstRun.BlockName : Name.Trim();
-        // The Mornings template supplies the schedule. Only the name, the lists and the chosen
+        // The Deep Work template supplies the schedule. Only the name, the lists and the chosen
         // Mode come from this page.
         var block = BlockTemplate.DeepWork.MakeBlock(name, picked, _model.Now.Wall) with { Mode = Mode };
         // A non-null result from Save means the block was not saved. The flow then stays on

@@ -150,11 +150,11 @@ internal sealed class FirstRunWindow : IFirstRunActions, IDisposable
 
         // Centre on the monitor of the foreground window, or of this one when
         // there is none.
-        IntPtr on = Platform.Windows.Foreground();
+        IntPtr on = Dalraro.Blocking.Platform.Windows.Foreground();
         // A zero foreground handle means there is no foreground window to follow.
         IntPtr h = on != 0 ? on : Handle;
-        (_, Platform.PixelRect bounds) = Platform.Windows.Monitor(h);
-        double scale = Platform.Windows.Scale(h);
+        (_, Dalraro.Blocking.PixelRect bounds) = Dalraro.Blocking.Platform.Windows.Monitor(h);
+        double scale = Dalraro.Blocking.Platform.Windows.Scale(h);
         // Width and Height are in view pixels; MoveAndResize takes physical ones. At 150% scale,
         // 720 by 560 becomes 1080 by 840.
         int w = (int)Math.Round(Width * scale), height = (int)Math.Round(Height * scale);

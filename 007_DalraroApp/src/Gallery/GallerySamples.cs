@@ -178,7 +178,7 @@ internal static class GallerySamples
         }
 
         var model = new AppModel(deps);
-        model.Start(notify: false);
+        model.Start();
         var view = Pages.Make(Page.Breathe, model, new Router());
         view.Render();
         return view.View;
@@ -632,7 +632,7 @@ internal static class GallerySamples
         }
 
         var model = new AppModel(deps);
-        model.Start(notify: false);
+        model.Start();
         var view = Pages.Make(Page.Insights, model, new Router());
         view.Render();
         return view.View;
@@ -731,7 +731,7 @@ internal static class GallerySamples
         store.Append(new ActivityEvent.UltraHardBypassed(calendar.At(today.AddDays(-2), 20)));
 
         var model = new AppModel(deps);
-        model.Start(notify: false);
+        model.Start();
         return model;
     }
 
@@ -1068,7 +1068,7 @@ internal static class GallerySamples
             now - TimeSpan.FromDays(1),
         }.ToImmutableArray(), now);
         var model = new AppModel(deps);
-        model.Start(notify: false);
+        model.Start();
         return model;
     }
 
@@ -1331,7 +1331,7 @@ internal static class GallerySamples
         var state = FirstRunFlow.State(
             model, step, BlockTemplate.DeepWork.SuggestedLists, Mode.Gentle,
             Copy.FirstRun.BlockName, true,
-            breathMoment: moment, cueCommitted: moment is not null);
+            moment: moment, breathing: moment is not null);
         var view = new FirstRunView();
         // This renders on Loaded as well as right away, the same as Pause does.
         view.Loaded += (_, _) => view.Render(state);

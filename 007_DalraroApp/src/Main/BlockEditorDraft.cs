@@ -32,8 +32,8 @@ namespace Dalraro.App.Main
                 var template = (editor as Editor.NewBlock)?.Template ?? BlockTemplate.Blank;
                 Block = template.MakeBlock(
                     name: TemplateName(template),
-                    availableLists: template.ListIds(model.Lists),
-                    now: model.Now.Wall).WithMode(model.Settings.NewBlockMode);
+                    listIds: template.ListIds(model.Lists),
+                    createdAt: model.Now.Wall).WithMode(model.Settings.NewBlockMode);
             }
         }
 

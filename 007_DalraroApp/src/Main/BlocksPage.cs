@@ -208,7 +208,7 @@ internal sealed class BlocksPage : IMainPage
 		};
 		BlocksPage.Grow(button);
 
-		var shortcut = Formats.Shortcut(control: true, shift: false, alt: false, "N");
+		var shortcut = Formats.Shortcut(ctrl: true, alt: false, shift: false, "N");
 		ToolTipService.SetToolTip(button, Copy.Blocks.NewBlockTip(shortcut));
 		AutomationProperties.SetName(button, Copy.Blocks.NewBlock);
 		AutomationProperties.SetAcceleratorKey(button, shortcut);

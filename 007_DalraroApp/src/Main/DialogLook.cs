@@ -23,7 +23,7 @@ namespace Dalraro.App.Main;
 /// </summary>
 internal static class DialogLook
 {
-	public static ContentDialog Create(XamlRoot? root, string title, UIElement? body, string primary, string secondary, string close,double width, bool defaultIsClose = false,bool confirmation=false)
+	public static ContentDialog Create(XamlRoot? root, string title, UIElement? body, string? primary = null, string? secondary = null, string close = "",double width = Design.Dialogs.Standard, bool defaultIsClose = false,bool confirmation=false)
 	{
 		// Parameters pass straight to the design dialog, so any default the caller picks there is
 		// taken over by SetDefault below, not by the stock ContentDialog default.

@@ -99,7 +99,7 @@ internal sealed class EndingDialog : IDisposable
         {
             case Step.Breath:
                 _title.Text = emergency ? Localization.Copy.Ending.EmergencyTitle : Localization.Copy.Ending.EndingTitle(_name);
-                body.Children.Add(Dialogs.Paragraph(emergency ? Localization.Copy.Ending.EmergencyDetail(_name) : Localization.Copy.Ending.EndingDetail(_name), wrap: true));
+                body.Children.Add(Dialogs.Paragraph(emergency ? Localization.Copy.Ending.EmergencyDetail(_name) : Localization.Copy.Ending.EndingDetail(_name)));
                 if (emergency) body.Children.Add(TodayControls.Text(Localization.Copy.Ending.ExitsLeft(_model.EmergencyExitsLeft), "Footnote", "DalraroTextSecondaryBrush"));
                 body.Children.Add(Breath(emergency ? EmergencyExit.Breath : EndEarly.Breath, emergency ? BreathEntry.EmergencyExit : BreathEntry.EndEarly));
                 // No default button during the breath, so Enter cannot skip past it.
@@ -108,7 +108,7 @@ internal sealed class EndingDialog : IDisposable
 
             case Step.Question:
                 _title.Text = emergency ? Localization.Copy.Ending.EmergencyQuestion(_name) : Localization.Copy.Ending.StillWant(_name);
-                body.Children.Add(Dialogs.Paragraph(Detail(), wrap: true));
+                body.Children.Add(Dialogs.Paragraph(Detail()));
                 body.Children.Add(new Orb { Width = 64, Height = 64, HorizontalAlignment = HorizontalAlignment.Center, Margin = new Thickness(0, 6, 0, 0) });
                 // Primary is “keep going” and is the default, so pressing Enter keeps the block;
                 // ending needs the secondary button.
@@ -117,7 +117,7 @@ internal sealed class EndingDialog : IDisposable
 
             case Step.NoneLeft:
                 _title.Text = Localization.Copy.Ending.NoneLeftTitle(Localization.Formats.DayMonth(_model.EmergencyExitsReset));
-                body.Children.Add(Dialogs.Paragraph(NoneLeftDetail(), wrap: true));
+                body.Children.Add(Dialogs.Paragraph(NoneLeftDetail()));
                 Buttons(null, null, Localization.Copy.Ending.Ok);
                 break;
 

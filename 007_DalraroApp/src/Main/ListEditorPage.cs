@@ -566,7 +566,7 @@ internal sealed class ListEditorPage : IMainPage
             foreach (var app in matched)
             {
                 var row = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8 };
-                row.Children.Add(new AppIconView(Catalog, app.Id, 20) { VerticalAlignment = VerticalAlignment.Center });
+                row.Children.Add(new AppIconView(Catalog, app.Id, 20, 5, true) { VerticalAlignment = VerticalAlignment.Center });
                 var words = ListParts.Words(app.Name, "WinBody", "DalraroTextPrimaryBrush");
                 words.VerticalAlignment = VerticalAlignment.Center;
                 row.Children.Add(words);

@@ -5,10 +5,11 @@ using Dalraro.Domain;
 using Dalraro.Localization;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
+using Microsoft.UI.Xaml.Automation.Peers;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Markup;
 using Microsoft.UI.Xaml.Media;
-using Microsoft.UI.Xaml.Shapes;
+using Path = Microsoft.UI.Xaml.Shapes.Path;
 
 namespace Dalraro.App.Main;
 
@@ -61,17 +62,22 @@ internal static class ListParts
         field.Foreground = B("DalraroTextPrimaryBrush");
     }
 
-    public static PlainButton Standard(string label, double minWidth = 96, double padding = 20)
+    public static PlainButton Standard(string label, double minWidth = 96, double padding = 12)
     {
-        var button = new PlainButton { Content = label, MinWidth = minWidth, Padding = new Thickness(padding, 6, padding, 6) };
-        AutomationProperties.SetName(button, label);
+        var button = WinButton.Standard(label);
+        button.MinWidth = minWidth;
+        button.Padding = new Thickness(padding, 0, padding, 0);
         return button;
     }
 
-    public static CapsuleButton Capsule(string label, double minWidth = 120)
+    /// <summary>The page's one strong action: a standard button in the accent fill, rounded.</summary>
+    public static PlainButton Capsule(string label, double minWidth = 120)
     {
-        var button = new CapsuleButton { Label = label, MinWidth = minWidth };
-        AutomationProperties.SetName(button, label);
+        var button = Standard(label, minWidth, 20);
+        button.Background = B("DalraroAccentFillBrush");
+        button.BorderThickness = new Thickness(0);
+        button.CornerRadius = new CornerRadius(16);
+        if (button.Content is StackPanel { Children: [.., TextBlock words] }) words.Foreground = B("DalraroAccentOnBrush");
         return button;
     }
 

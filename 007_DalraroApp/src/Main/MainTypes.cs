@@ -64,3 +64,6 @@ internal static class IdentitySymbols
     public static Dalraro.Domain.IdentitySymbol[] ListSymbols { get; } =
         [.. System.Enum.GetValues<Dalraro.Domain.IdentitySymbol>().Skip(12)];
 }
+
+/// <summary>A list its readers cannot add to or take from.</summary>
+internal sealed class Immutable<T>(IList<T> items) : System.Collections.ObjectModel.ReadOnlyCollection<T>(items);

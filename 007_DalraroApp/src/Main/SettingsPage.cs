@@ -214,13 +214,13 @@ internal sealed class SettingsPage : IMainPage
                 zoom > 0 ? Copy.Settings.TextSizeZoomed(Formats.N(zoom)) : Copy.Settings.TextSizeDetail,
                 SettingsUi.Value((Appearance.TextScale).ToString("P0", Formats.Numbers))));
 
-        IReadOnlyList<string> names = Strings.Shipped.Select(language => language.DisplayName).ToList();
+        IReadOnlyList<string> names = Strings.Shipped.Select(language => language.Name).ToList();
         // Index 0 of the choice is the "system" entry, so a shipped language sits one above its
         // position in Strings.Shipped. An unknown tag gives FindIndex -1, so +1 makes it 0 and the
         // choice falls back to "system".
         int currentLanguage = settings.Language == "system"
             ? 0
-            : Strings.Shipped.ToList().FindIndex(language => language.Tag == settings.Language) + 1;
+            : Strings.Shipped.ToList().FindIndex(language => language.Code == settings.Language) + 1;
 
         yield return SettingsUi.Section(Copy.Settings.LanguageSection,
             SettingsUi.Card(Copy.Settings.LanguageRow, Copy.Settings.LanguageDetail,
@@ -232,7 +232,7 @@ internal sealed class SettingsPage : IMainPage
                         {
                             Language = index == 0
                                 ? "system"
-                                : Strings.Shipped[index - 1].Tag,
+                                : Strings.Shipped[index - 1].Code,
                         }))));
     }
 
@@ -424,7 +424,7 @@ internal sealed class SettingsPage : IMainPage
             string until = model.SettingsLockUntil ?? "";
             yield return SettingsUi.Banner(source.Strictness == Strictness.UltraHard
                 ? Copy.Settings.LockedUltraHard(source.Name, until)
-                : Copy.Settings.LockedFirm(source.Name, until));
+                : Copy.Settings.LockedFirm(source.Name, until), locked: true);
         }
 
         yield return SettingsUi.Section(Copy.Settings.NewBlocksSection,
@@ -839,7 +839,7 @@ internal sealed class SettingsPage : IMainPage
                         : Copy.Settings.UpdateWaits(source?.Name ?? Copy.Core.Focus,
                             model.SettingsLockUntil ?? ""),
                     SettingsUi.Button(_frame, "about.install",
-                        Copy.Settings.InstallUpdate, model.CanInstallUpdate, model.InstallUpdate))
+                        Copy.Settings.InstallUpdate, model.CanInstallUpdate, () => model.InstallUpdate()))
                 : null;
 
             yield return SettingsUi.Section(Copy.Settings.UpdatesSection,

@@ -89,7 +89,7 @@ internal static class SettingsUi
         return intro;
     }
 
-    public static StackPanel Section(string? title, params UIElement?[] cards)
+    public static StackPanel Section(string? title = null, params UIElement?[] cards)
     {
         StackPanel section = new() { Spacing = 4 };
         if (title is not null)
@@ -105,7 +105,7 @@ internal static class SettingsUi
     }
 
     /// <summary>Label on the left (with optional detail beneath), control on the right: one grid so every row aligns.</summary>
-    public static Border Card(string title, string? detail, FrameworkElement? control, bool notice = false, bool dim = false)
+    public static Border Card(string title, string? detail, FrameworkElement? control = null, bool emphasized = false, bool dim = false)
     {
         // In high contrast a dimmed row is recoloured with GrayText instead of faded, because half
         // opacity would break the system colour pairs; the card then keeps full opacity.
@@ -116,7 +116,7 @@ internal static class SettingsUi
         text.Children.Add(titleText);
         if (detail is { Length: > 0 })
         {
-            TextBlock d = Words(detail, "WinCaption", notice ? "DalraroNoticeTextBrush" : "DalraroTextSecondaryBrush");
+            TextBlock d = Words(detail, "WinCaption", emphasized ? "DalraroNoticeTextBrush" : "DalraroTextSecondaryBrush");
             if (muted) d.Foreground = Gray();
             text.Children.Add(d);
         }
@@ -353,9 +353,9 @@ internal static class SettingsUi
         return button;
     }
 
-    public static PlainButton Button(PaneFrame frame, string id, string label, bool enabled, Action click, bool external = false, string? help = null)
+    public static PlainButton Button(PaneFrame frame, string id, string label, bool enabled, Action click, bool opensExternally = false, string? accent = null)
     {
-        PlainButton button = frame.Register(id, SettingsButton(label, external));
+        PlainButton button = frame.Register(id, SettingsButton(label, opensExternally));
         button.IsEnabled = enabled;
         // High-contrast disabled buttons are recoloured piece by piece instead of faded; buttons
         // without StackPanel content are left unchanged in high contrast.
@@ -370,19 +370,19 @@ internal static class SettingsUi
             }
         }
         else if (!enabled) button.Opacity = 0.5;
-        if (help is not null) AutomationProperties.SetHelpText(button, help);
+        if (accent is not null) AutomationProperties.SetHelpText(button, accent);
         button.Click += (_, _) => click();
         return button;
     }
 
     /// <summary>Accent text link, optionally marked external, with a 32px hit target.</summary>
-    public static PlainButton Link(PaneFrame frame, string id, string label, Action click, bool external = true, string? help = null)
+    public static PlainButton Link(PaneFrame frame, string id, string label, Action click, bool opensExternally = true, string? accent = null)
     {
         StackPanel content = new() { Orientation = Microsoft.UI.Xaml.Controls.Orientation.Horizontal, Spacing = 6, VerticalAlignment = Microsoft.UI.Xaml.VerticalAlignment.Center };
         TextBlock body = Words(label, "SettingsStrong", "DalraroAccentTextBrush");
         body.TextWrapping = TextWrapping.NoWrap;
         content.Children.Add(body);
-        if (external) content.Children.Add(External("DalraroAccentTextBrush"));
+        if (opensExternally) content.Children.Add(External("DalraroAccentTextBrush"));
         // Negative margins keep the 32px target from growing the row beyond the text's line height.
         double slack = System.Math.Max(0, 32 - Text.Find("SettingsStrong").LineHeight) / 2;
         PlainButton link = frame.Register(id, new PlainButton
@@ -395,7 +395,7 @@ internal static class SettingsUi
             VerticalAlignment = Microsoft.UI.Xaml.VerticalAlignment.Center
         });
         AutomationProperties.SetName(link, label);
-        if (help is not null) AutomationProperties.SetHelpText(link, help);
+        if (accent is not null) AutomationProperties.SetHelpText(link, accent);
         FocusRing(link);
         link.Click += (_, _) => click();
         return link;
@@ -445,7 +445,7 @@ internal static class SettingsUi
 
     /// <summary>Shortcut field: clicking starts listening for keys; a trailing clear button removes an assigned
     /// shortcut, and a conflicting shortcut gets a 2px notice border.</summary>
-    public static Border ShortcutBox(PaneFrame frame, string id, string name, string keys, bool hasKeys, bool taken, bool listening, Action listen, Action clear, KeyEventHandler typed, Action stopped)
+    public static Border ShortcutBox(PaneFrame frame, string id, string name, string keys, bool hasKeys, bool taken, bool listening, Action onClick, Action onClear, KeyEventHandler onKey, Action onLostFocus)
     {
         TextBlock field = Words(keys, "SettingsKeys", listening ? "DalraroTextSecondaryBrush" : "DalraroTextPrimaryBrush");
         field.TextWrapping = TextWrapping.NoWrap;
@@ -460,16 +460,16 @@ internal static class SettingsUi
         AutomationProperties.SetName(box, Localization.Copy.Settings.ShortcutSpoken(name, keys));
         AutomationProperties.SetHelpText(box, listening ? Localization.Copy.Settings.TypeShortcutDetail : Localization.Copy.Settings.ShortcutHelp);
         FocusRing(box);
-        box.Click += (_, _) => listen();
+        box.Click += (_, _) => onClick();
         if (listening)
         {
             // Key handlers exist only on a box built in listening mode; leaving listening means
             // building a new box, because these handlers are never removed.
-            box.PreviewKeyDown += typed;
+            box.PreviewKeyDown += onKey;
             box.ProcessKeyboardAccelerators += (_, a) => a.Handled = true;  // Keyboard accelerators are suppressed while listening.
             // Losing focus ends listening, so tabbing or clicking away does not leave the field
             // capturing keys.
-            box.LostFocus += (_, _) => stopped();
+            box.LostFocus += (_, _) => onLostFocus();
         }
         StackPanel seat = new() { Orientation = Microsoft.UI.Xaml.Controls.Orientation.Horizontal };
         seat.Children.Add(box);
@@ -483,7 +483,7 @@ internal static class SettingsUi
             });
             AutomationProperties.SetName(unset, Localization.Copy.Settings.ClearShortcut(name));
             FocusRing(unset);
-            unset.Click += (_, _) => clear();
+            unset.Click += (_, _) => onClear();
             seat.Children.Add(unset);
         }
         return new Border

@@ -9,7 +9,7 @@ internal sealed record TodayNotice
     /// OpensSettings and Secondary are optional arguments, so most notices pass only Fix, Message
     /// and Action.
     /// </summary>
-    public TodayNotice(Fix Fix, string Message, string Action, bool OpensSettings = false, string Secondary = null)
+    public TodayNotice(Fix Fix, string Message, string Action = null, bool OpensSettings = false, string Secondary = null)
     {
         this.Fix = Fix; this.Message = Message; this.Action = Action; this.OpensSettings = OpensSettings; this.Secondary = Secondary;
     }

@@ -310,7 +310,7 @@ internal sealed class TodayPage : IMainPage
         };
         if (notice.Action is { } action)
         {
-            var button = WinButton.Standard(action, null, accent: true);
+            var button = WinButton.Standard(action, null, notice: true);
             // The external-link icon is appended only when the button content is a StackPanel;
             // other content is left as is.
             if (notice.OpensSettings && button.Content is StackPanel content)

@@ -166,12 +166,12 @@ internal static class TodayText
                         ? Copy.Today.NoticeSwitchedOffClosed
                         : Copy.Today.NoticeSwitchedOff;
                     notices.Add(new TodayNotice(fix, word, Copy.Today.TurnBackOn,
-                                                turnBackOn: true));
+                                                OpensSettings: true));
                     break;
 
                 case Fix.StartupOff:
                     notices.Add(new TodayNotice(fix, Copy.Today.NoticeStartup,
-                                                Copy.Today.TurnBackOn, turnBackOn: true));
+                                                Copy.Today.TurnBackOn, OpensSettings: true));
                     break;
 
                 case Fix.BrowserUncovered:
@@ -193,7 +193,7 @@ internal static class TodayText
 
                 case Fix.OrbHidden:
                     notices.Add(new TodayNotice(fix, Copy.Today.NoticeOrbHidden,
-                                                Copy.Today.OpenTaskbarSettings, turnBackOn: true,
+                                                Copy.Today.OpenTaskbarSettings, OpensSettings: true,
                                                 Copy.Today.KeepItHidden));
                     break;
             }

@@ -360,7 +360,7 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
 
             // Settle the orb where it stopped rather than leaving its last
             // transition running past the freeze.
-            View.AnimateOrb(Pose(_player.Session.LivePose), TimeSpan.Zero, settle: true);
+            View.AnimateOrb(Pose(_player.Session.LivePose), TimeSpan.Zero, linear: true);
         }
 
         Render();

@@ -66,7 +66,7 @@ public sealed record PauseState
     public string Mood { get; init; }
 
     /// <summary>The feelings that are ready to say, each with its pose.</summary>
-    public IReadOnlyList<(string Words, string Pose)> Moods { get; init; }
+    public IReadOnlyList<(string Label, string Description)> Moods { get; init; }
         = Array.Empty<(string, string)>();
 
     /// <summary>The small line over the open-pause rows.</summary>

@@ -298,7 +298,7 @@ public sealed class PauseView : UserControl, Dalraro.Blocking.Veil.IKeyboardTarg
         if (_player is not null) AutomationProperties.SetName(_player, _state.PlayerLabel);
     }
 
-    public void AnimateOrb(OrbPose target, TimeSpan duration, bool linear) => _orb?.AnimateTo(target, duration, linear);
+    public void AnimateOrb(OrbPose target, TimeSpan duration, bool linear = false) => _orb?.AnimateTo(target, duration, linear);
 
     UIElement CheckIn()
     {

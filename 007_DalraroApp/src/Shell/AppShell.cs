@@ -90,8 +90,8 @@ internal sealed class AppShell : ITrayCommands, IDisposable
         _setup = signing ? new SystemSetup(UiThread.Of(_ui), new SystemSetupOptions
         {
             OrbGuid = OrbGuid,
-            GuardServiceName = GuardProtocol.ServiceName(),
-            GuardPipeName = GuardProtocol.PipeName(),
+            GuardServiceName = GuardProtocol.ServiceName(Debug),
+            GuardPipeName = GuardProtocol.PipeName(Debug),
             Log = log,
         }) : null;
         _updates = new Updates(new UpdatesOptions { Language = Strings.Language, PublicKey = Release.UpdatePublicKey,
@@ -103,7 +103,7 @@ internal sealed class AppShell : ITrayCommands, IDisposable
         var scheduler = new DispatcherQueueScheduler(_ui);
         bool live = !_options.IsTestRun;
         // Test runs open no reload event, so ReloadWidgets does nothing there.
-        _widgetReload = live ? WidgetReload.Open() : null;
+        _widgetReload = live ? WidgetReload.Open(Debug) : null;
 
         var environment = new AppEnvironment
         {
@@ -113,7 +113,7 @@ internal sealed class AppShell : ITrayCommands, IDisposable
             Blocking = _blocking,
             Notifier = new Notifier(new NotifierOptions
             {
-                AppUserModelId = AppUserModel.Id(),
+                AppUserModelId = AppUserModel.Id(Debug),
                 DisplayName = "Dalraro",
                 LinkScheme = scheme,
                 Clocks = clocks, Log = log,
@@ -146,7 +146,7 @@ internal sealed class AppShell : ITrayCommands, IDisposable
             _blocking.Browsers(),
             setup.StartupState,
             setup.WatcherRegistered,
-            FilterState: null);
+            Failure: null);
         // A change in startup state makes the blocking health be read again.
         setup.StartupStateChanged += (_, __) => _blocking.RecheckHealth();
         _blocking.TabPageLook = TabPageLook;
@@ -297,7 +297,7 @@ internal sealed class AppShell : ITrayCommands, IDisposable
         var view = new PauseView();
         // When time ran out mid-use, the begun line is used, falling back to the resting line when
         // it is null.
-        bool begun = situation == BlockDecision.Resting.RanOutMidUse;
+        bool begun = situation == BlockDecision.Resting.Begun;
         view.Render(new PauseState
         {
             Step = PauseStep.Resting,
@@ -466,7 +466,7 @@ internal sealed class AppShell : ITrayCommands, IDisposable
         {
             return;
         }
-        JumpList.Commit(AppUserModel.Id(), exe, JumpList.Tasks(scheme), log);
+        JumpList.Commit(AppUserModel.Id(Debug), exe, JumpList.Tasks(scheme), log);
     }
 
     public void Dispose()

@@ -56,7 +56,7 @@ internal sealed class NotifyIcon : IDisposable
         _breath.Tick += (_, _) => BreathTick();
     }
 
-    public nint Handle => (nint)_window.Value;
+    public unsafe nint Handle => (nint)_window.Value;
 
     /// <summary>Creates the message window on the calling (UI) thread and adds the icon.</summary>
     public unsafe void Start()

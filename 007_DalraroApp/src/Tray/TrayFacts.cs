@@ -48,23 +48,23 @@ internal sealed record TrayFacts
 {
     public TrayRunning? Running { get; init; }
     public TrayUnlock? Unlock { get; init; }
-    public (string App, DateTimeOffset At)? Next { get; init; }
+    public (string Name, DateTimeOffset At)? Next { get; init; }
     /// <summary>
     /// Null leaves the tray without a local date, so nothing that depends on today can be shown.
     /// </summary>
-    public (int Year, int Month, int Day)? Today { get; init; }
+    public (int Breaths, int Minutes, int Distractions)? Today { get; set; }
     /// <summary>
     /// Defaults to one minute so a fact built without breathing settings still shows a usable
     /// length.
     /// </summary>
-    public int BreatheMinutes { get; init; } = 1;
-    public string? BreatheKey { get; init; }
-    public string FocusKey { get; init; } = TrayController.ShortcutText(Hotkey.FocusNow)!;
-    public TrayProblem? Problem { get; init; }
+    public int BreatheMinutes { get; set; } = 1;
+    public string? BreatheKey { get; set; }
+    public string FocusKey { get; set; } = TrayController.ShortcutText(Hotkey.FocusNow)!;
+    public TrayProblem? Problem { get; set; }
     /// <summary>
     /// Null when nothing is keeping the blocker running.
     /// </summary>
-    public (string What, DateTimeOffset Until, bool Infrastructure)? KeepsRunning { get; init; }
+    public (string Name, DateTimeOffset Until, bool UltraHard)? KeepsRunning { get; init; }
     /// <summary>
     /// Times are held as offsets; this zone turns them into the user's local day and clock for
     /// display.

@@ -24,7 +24,7 @@ internal sealed class TrayPopup
     private readonly Window _window = new();
     private readonly Grid _host = new();
 
-    public TrayPopup(FrameworkElement content, double width, double maxHeight)
+    public TrayPopup(FrameworkElement content, double width, double maxHeight = double.PositiveInfinity)
     {
         _content = content;
         _width = width;

@@ -372,9 +372,29 @@ internal static class BlockDialogs
                 }
 
                 return true;
+            case Dialog.GuardSetup { Step: var step }:
+                Done(router, dialog);
+                await GuardSetupAsync(root, model, step);
+                return true;
             default:
                 return false;
         }
+    }
+
+    /// <summary>The Guard's set-up, at the step its state gives: asked, it is set up (which asks
+    /// for an administrator); while waiting or once running it says so; stopped, it offers again.</summary>
+    public static async Task GuardSetupAsync(XamlRoot root, AppModel model, GuardSetupStep step)
+    {
+        var (title, detail, offer) = step switch
+        {
+            GuardSetupStep.Waiting => (Dalraro.Localization.Copy.Settings.GuardWaiting, Dalraro.Localization.Copy.Settings.GuardWaitingDetail, (string?)null),
+            GuardSetupStep.Done => (Dalraro.Localization.Copy.Settings.GuardRow, Dalraro.Localization.Copy.Settings.GuardOnDetail, null),
+            GuardSetupStep.Failed => (Dalraro.Localization.Copy.Settings.GuardStopped, Dalraro.Localization.Copy.Settings.GuardStoppedDetail, Dalraro.Localization.Copy.Settings.SetItUp),
+            _ => (BlockCopy.GuardTitle, BlockCopy.GuardDetail, BlockCopy.GuardSetUp),
+        };
+        var dialog = DialogLook.Create(root, title, Design.Dialogs.Paragraph(detail), offer, null, BlockCopy.Cancel, width: 440);
+        if (await dialog.ShowAsync() == ContentDialogResult.Primary) await model.SetUpGuard();
+        else model.CheckGuard();
     }
 
     /// <summary>Deletes an unguarded block once it has been asked about.</summary>

@@ -568,6 +568,8 @@ internal sealed class MainWindow
             else if (dialog is (Dialog.DeleteBlock or Dialog.SafetyCheck)
                      && _router.Page is not Page.Blocks and not Page.BlockEditor)
                 await BlockDialogs.HandleAsync(dialog, xaml, _model, _router);
+            else if (dialog is Dialog.GuardSetup)
+                await BlockDialogs.HandleAsync(dialog, xaml, _model, _router);
         }
     }
 

@@ -83,7 +83,7 @@ internal sealed class NotifyIcon : IDisposable
     {
         _state = state;
         _tip = tooltip;
-        Draw(_breath.IsRunning ? state with { Breath = OrbIconRenderer.BreathAt(DateTime.UtcNow - _breathStarted) } : state);
+        Draw(_breath.IsRunning ? Breathing(DateTime.UtcNow - _breathStarted) : state);
     }
 
     /// <summary>One eleven-second breath of the icon (see OrbIconRenderer.BreathAt).</summary>
@@ -116,8 +116,10 @@ internal sealed class NotifyIcon : IDisposable
             Draw(_state);
             return;
         }
-        Draw(_state with { Breath = OrbIconRenderer.BreathAt(elapsed) });
+        Draw(Breathing(elapsed));
     }
+
+    private OrbIconState Breathing(TimeSpan elapsed) => _state with { Breath = OrbIconRenderer.BreathAt(elapsed) };
 
     private unsafe void Draw(OrbIconState state)
     {
@@ -129,9 +131,12 @@ internal sealed class NotifyIcon : IDisposable
         data.hIcon = icon;
         var tip = _tip.Length < 128 ? _tip : _tip[..127];
         for (var i = 0; i < tip.Length; i++) data.szTip[i] = tip[i];
-        _added = PInvoke.Shell_NotifyIcon(_added ? NIM_MODIFY : NIM_ADD, data) || _added;
-        data.uVersion = 4; // NOTIFYICON_VERSION_4
-        PInvoke.Shell_NotifyIcon(NIM_SETVERSION, data);
+        if (_added) PInvoke.Shell_NotifyIcon(NIM_MODIFY, data);
+        else if (_added = PInvoke.Shell_NotifyIcon(NIM_ADD, data))
+        {
+            data.uVersion = 4; // NOTIFYICON_VERSION_4, set once on adding
+            PInvoke.Shell_NotifyIcon(NIM_SETVERSION, data);
+        }
         if (!_shown.IsNull) PInvoke.DestroyIcon(_shown);
         _shown = icon;
     }

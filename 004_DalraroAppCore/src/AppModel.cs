@@ -2125,8 +2125,8 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     {
         ArgumentNullException.ThrowIfNull(reach);
         Record(new ActivityEvent.StayedOff(source, Env.Clocks.Now()));
-        if (Settings.MinimiseOnStayOff || reach.Presentation == Presentation.Room)
-            Env.Blocking.Finish(reach, new PauseOutcome.StayOff());
+        // Blocking reads MinimiseOnStayOff itself when it finishes the reach.
+        Env.Blocking.Finish(reach, new PauseOutcome.StayOff());
     }
 
     /// <summary>Stay off by closing the blocked app.</summary>

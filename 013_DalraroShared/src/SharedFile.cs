@@ -13,7 +13,8 @@ public sealed class SharedFile<T>(string path, JsonTypeInfo<T> type) where T : c
     {
         try
         {
-            using var stream = File.OpenRead(Path);
+            // Sharing delete and write lets the writer move a new file over this one mid-read.
+            using var stream = new FileStream(Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
             return JsonSerializer.Deserialize(stream, type);
         }
         catch (Exception error) when (error is IOException or UnauthorizedAccessException or JsonException)

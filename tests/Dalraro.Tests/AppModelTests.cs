@@ -102,8 +102,11 @@ public class AppModelTests
         Assert.False(_model.CheckInOptions(reach, completed: false).CanOpen);
         Assert.True(_model.CheckInOptions(reach, completed: true).CanOpen);
 
+        // Blocking finishes the reach whatever the setting says; it reads the setting itself.
+        _model.Update(settings => settings with { MinimiseOnStayOff = false });
         _model.StayOff(reach, StayedOffSource.CheckIn);
         Assert.Equal(1, _model.Today.StayedOff);
+        Assert.Contains("finish slack.exe StayOff", ((FakeBlockingService)_model.Env.Blocking).Log);
 
         _model.Open(reach, UnlockWindow.Five);
         var grant = Assert.Single(_model.Grants);
@@ -130,6 +133,31 @@ public class AppModelTests
     {
         _model.Update(settings => settings with { MinimiseOnStayOff = false });
         Assert.False(_model.Env.Store.Value(WindowsSettings.Key)!.MinimiseOnStayOff);
+    }
+
+    [Fact]
+    public void TextSizeStepsByTwoBetweenActualSizeAndEight()
+    {
+        for (var i = 0; i < 5; i++) _model.BiggerText();
+        Assert.Equal(8, _model.Settings.TextZoom);
+        _model.SmallerText();
+        Assert.Equal(6, _model.Settings.TextZoom);
+        _model.ActualSizeText();
+        _model.SmallerText();
+        Assert.Equal(0, _model.Settings.TextZoom);
+    }
+
+    [Fact]
+    public void AnEndingSessionIsToldOnlyToAGuardThatHoldsAnUltraHardBlock()
+    {
+        var setup = (FakeSystemSetup)_model.Env.Setup;
+        setup.GuardState = GuardState.Running;
+        _model.SessionIsEnding();
+        Assert.DoesNotContain(new SetupCall.GuardSessionEnding(), setup.Calls);
+
+        _model.Save(ChatBlock() with { UltraHard = true });
+        _model.SessionIsEnding();
+        Assert.Contains(new SetupCall.GuardSessionEnding(), setup.Calls);
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Dalraro.App;
 using Dalraro.App.FirstRun;
 using Dalraro.App.Main;
+using Dalraro.App.Shell;
 using Dalraro.App.Tray;
 using Dalraro.AppCore;
 using Dalraro.Domain;
@@ -59,6 +60,9 @@ public class AppTests
         var facts = Facts(idle);
         Assert.Null(facts.Running);
         Assert.Equal(OrbIconKind.None, TrayText.Icon(facts, idle.Now.Wall).Kind);
+        // Breathe now starts the session the settings name.
+        idle.Update(settings => settings with { Length = BreathLength.Three });
+        Assert.Equal(3, Facts(idle).BreatheMinutes);
 
         var running = Seeded(Seed.Running);
         facts = Facts(running);
@@ -72,6 +76,16 @@ public class AppTests
         var icon = TrayText.Icon(facts, focus.Now.Wall);
         Assert.Equal(OrbIconKind.Focus, icon.Kind);
         Assert.InRange(icon.Left, 0, 1);
+    }
+
+    [Fact]
+    public void EndingAGentleFocusFromTheTrayEndsItAtOnce()
+    {
+        var model = Seeded(Seed.Focus);
+        var shell = (AppShell)RuntimeHelpers.GetUninitializedObject(typeof(AppShell));
+        typeof(AppShell).GetField("_model", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(shell, model);
+        ((ITrayCommands)shell).EndFocusEarly();
+        Assert.Null(model.RunningFocus);
     }
 
     [Fact]

@@ -32,7 +32,7 @@ internal sealed class BreathPlayer : IDisposable
             breathing.Script(key, SessionVariants.For(entry)), entry,
             model.Settings.Voice ?? Voice.Lower, model.Settings.Ambience, model.Settings.SoundOn, model.CaptionsOn,
             breathing.MakeAudio(), breathing.MakeAnnouncer(), breathing.MakeNowPlaying(),
-            wallClock: breathing.MakeClock);
+            wallClock: breathing.MakeClock, now: model.Now.Wall);
         Session.Finished += OnSessionFinished;
         _driver = ui.CreateTimer();
         _driver.Interval = TimeSpan.FromSeconds(1.0 / 60);

@@ -72,9 +72,9 @@ internal sealed class BlockEditorPage : IMainPage
         // Read by Render: returning after leaving always rebuilds, even when the editor target is
         // the same.
         _left = true;
-        // Only a trip to Lists keeps the remembered list ids. Going anywhere else drops them, so
-        // coming back does not merge lists into the draft.
-        if (_router.Page != Page.Lists) _listsBefore = null;
+        // Only a trip to Lists or the list editor keeps the remembered list ids. Going anywhere
+        // else drops them, so coming back does not merge lists into the draft.
+        if (_router.Page is not (Page.Lists or Page.ListEditor)) _listsBefore = null;
     }
 
     /// <summary>

@@ -1020,8 +1020,7 @@ internal sealed class ListEditorPage : IMainPage
         Leave(_draft?.Original?.Id);
     }
 
-    // Go back to the block the edit came from while it still exists, otherwise to Lists with
-    // the list selected.
+    // Go back to the block the edit came from, otherwise to Lists with the list selected.
     private void Leave(Guid? list)
     {
         var block = _draft?.ForBlock;
@@ -1029,8 +1028,9 @@ internal sealed class ListEditorPage : IMainPage
         // list.
         _draft = null;
         _editor = null;
-        // The block is returned to only if it still exists in the model.
-        if (block is { } id && _model.Block(id) is not null)
+        // The block editor keeps the block's draft, a new block's included, while the list is
+        // made, so the block is returned to even when it is not saved in the model yet.
+        if (block is { } id)
         {
             _router.Edit(new Editor.EditBlock(id));
             return;

@@ -42,6 +42,8 @@ internal sealed class MainWindow
 
     private const VirtualKey Comma = (VirtualKey)188;
     private const VirtualKey Slash = (VirtualKey)191;
+    private const VirtualKey Equal = (VirtualKey)187;
+    private const VirtualKey Minus = (VirtualKey)189;
 
     private readonly AppModel _model;
     private readonly Router _router;
@@ -604,7 +606,10 @@ internal sealed class MainWindow
             // The flag is set after the navigation, so the lists page can read it when it renders.
             _router.FocusListSearch = true;
         });
-        On(Slash, VirtualKeyModifiers.Control, () => _router.Show(HelpTopic.DalraroHelp));
+        On(Slash, VirtualKeyModifiers.Control, () => _router.Show(HelpTopic.KeyboardShortcuts));
+        On(Equal, VirtualKeyModifiers.Control, _model.BiggerText);
+        On(Minus, VirtualKeyModifiers.Control, _model.SmallerText);
+        On(VirtualKey.Number0, VirtualKeyModifiers.Control, _model.ActualSizeText);
 
         // 快捷键提示不显示
         _root.KeyboardAcceleratorPlacementMode = Microsoft.UI.Xaml.Input.KeyboardAcceleratorPlacementMode.Hidden;

@@ -375,6 +375,7 @@ internal sealed class TodayPage : IMainPage
             // Both fixes turn startup back on.
             case Dalraro.AppCore.Fix.StartupOff: case Dalraro.AppCore.Fix.SwitchedOff: _model.TurnStartupBackOn(); break;
             case Dalraro.AppCore.Fix.OrbHidden: _model.OpenWindowsSettings(WindowsSettingsPage.Taskbar); break;
+            case Dalraro.AppCore.Fix.BrowserUncovered: _router.Show(SettingsPane.Browsers); break;
         }
     }
 

@@ -140,7 +140,6 @@ internal sealed class PauseFlow : IPauseActions, IDisposable
 
     private VeilVariant Variant => Reach.Presentation switch
     {
-        Presentation.TabPage => VeilVariant.Tab,
         Presentation.Room => VeilVariant.Room,
         _ => VeilVariant.Veil,
     };

@@ -158,6 +158,8 @@ internal sealed class AppShell : ITrayCommands, IDisposable
         // Whether the last run ended cleanly is noticed before the model starts.
         _model.NoticeHowLastRunEnded(relaunched);
         _model.Start(relaunched);
+        // The saved text size applies outside test runs, where --zoom sets it instead.
+        if (live) Appearance.TextZoom = _model.Settings.TextZoom;
         _updates.ReadyToInstall += OnUpdateReady;
         _updates.Start();
         _widgetFeed = new WidgetFeed(_model);
@@ -181,6 +183,7 @@ internal sealed class AppShell : ITrayCommands, IDisposable
             {
                 // This is the one place a settings change reaches the written language file.
                 Settings.Language.Write(_model.Settings.Language);
+                if (live) Appearance.TextZoom = _model.Settings.TextZoom;
                 // false is passed here and true at first registration below.
                 _shortcuts?.Update(false);
             }
@@ -205,6 +208,7 @@ internal sealed class AppShell : ITrayCommands, IDisposable
                 FocusNow();
             }
         };
+        _tray.Icon.SessionEnding += (_, _) => _model.SessionIsEnding();
         // This assumes the shortcuts already exist, since the lambda reads the field without a
         // null check.
         Router.SetShortcutsSuspended = suspended => _shortcuts.Suspend(suspended);
@@ -320,6 +324,12 @@ internal sealed class AppShell : ITrayCommands, IDisposable
 
     public void EndFocusEarly()
     {
+        // A Gentle focus ends at once, as Today's "End focus" does; a Firm one asks first.
+        if (_model.RunningFocus is { Mode: Mode.Gentle })
+        {
+            _model.StopGentleFocus();
+            return;
+        }
         OpenDalraro();
         Router.Show(Dalraro.AppCore.Page.Today, new Dialog.EndEarly(null, _model.RunningFocus?.Id));
     }

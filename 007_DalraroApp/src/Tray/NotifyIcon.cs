@@ -19,17 +19,17 @@ internal readonly record struct OrbIconState(
 /// <summary>One gesture on the tray icon, with the point the taskbar gives for it.</summary>
 internal sealed record TrayInvoke(TrayGesture Gesture, PointInt32 Anchor);
 
-/// <summary>The tray icon and the hidden message window behind it. The same window takes the
-/// global hotkeys and the arguments a second instance hands over.</summary>
+/// <summary>The tray icon and the hidden top-level window behind it. The same window takes the
+/// global hotkeys, the arguments a second instance hands over, and the session's end.</summary>
 internal sealed class NotifyIcon : IDisposable
 {
     private const string ClassName = "Dalraro.TrayWindow";
     private const uint CallbackMessage = 0x8000 + 1; // WM_APP + 1
     private const uint WM_COPYDATA = 0x004A, WM_HOTKEY = 0x0312, WM_CONTEXTMENU = 0x007B, WM_LBUTTONDBLCLK = 0x0203;
+    private const uint WM_QUERYENDSESSION = 0x0011;
     private const uint NIN_SELECT = 0x0400, NIN_KEYSELECT = 0x0401;
     private const uint NIM_ADD = 0, NIM_MODIFY = 1, NIM_DELETE = 2, NIM_SETVERSION = 4;
     private const uint NIF_MESSAGE = 0x1, NIF_ICON = 0x2, NIF_TIP = 0x4, NIF_SHOWTIP = 0x80, NIF_GUID = 0x20;
-    private static readonly HWND MessageOnly = new(-3);
 
     /// <summary>The one icon of this process, for the window procedure.</summary>
     private static NotifyIcon? s_icon;
@@ -47,6 +47,7 @@ internal sealed class NotifyIcon : IDisposable
     public event EventHandler<TrayInvoke>? Invoked;
     public event EventHandler<string[]>? ArgumentsReceived;
     public event EventHandler<int>? HotkeyPressed;
+    public event EventHandler? SessionEnding;
 
     public NotifyIcon(Guid guid, DispatcherQueue ui)
     {
@@ -58,7 +59,8 @@ internal sealed class NotifyIcon : IDisposable
 
     public unsafe nint Handle => (nint)_window.Value;
 
-    /// <summary>Creates the message window on the calling (UI) thread and adds the icon.</summary>
+    /// <summary>Creates the window on the calling (UI) thread and adds the icon. It is a top-level
+    /// window that is never shown, so broadcasts such as TaskbarCreated reach it.</summary>
     public unsafe void Start()
     {
         s_icon = this;
@@ -74,7 +76,7 @@ internal sealed class NotifyIcon : IDisposable
                 lpszClassName = name,
             };
             PInvoke.RegisterClassEx(wc);
-            _window = PInvoke.CreateWindowEx(0, name, name, 0, 0, 0, 0, 0, MessageOnly, default, new HINSTANCE(module.Value), null);
+            _window = PInvoke.CreateWindowEx(0, name, name, 0, 0, 0, 0, 0, default, default, new HINSTANCE(module.Value), null);
         }
     }
 
@@ -97,7 +99,7 @@ internal sealed class NotifyIcon : IDisposable
     /// none yet.</summary>
     public static unsafe bool HandOver(string[] args)
     {
-        var window = PInvoke.FindWindowEx(MessageOnly, default, ClassName, null);
+        var window = PInvoke.FindWindowEx(default, default, ClassName, null);
         if (window.IsNull) return false;
         var text = string.Join('\0', args);
         fixed (char* chars = text)
@@ -177,6 +179,9 @@ internal sealed class NotifyIcon : IDisposable
                     var data = (COPYDATASTRUCT*)lParam.Value;
                     var text = new string((char*)data->lpData, 0, (int)data->cbData / sizeof(char));
                     icon.ArgumentsReceived?.Invoke(icon, text.Length == 0 ? [] : text.Split('\0'));
+                    return (LRESULT)1;
+                case WM_QUERYENDSESSION:
+                    icon.SessionEnding?.Invoke(icon, EventArgs.Empty);
                     return (LRESULT)1;
                 case var created when created == s_taskbarCreated:
                     // Explorer restarted: the icon has to be added again.

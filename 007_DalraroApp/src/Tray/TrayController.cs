@@ -124,7 +124,7 @@ internal sealed class TrayController : IDisposable
         facts.Today = !_model.IsFirstDay || _model.Today is not { Breaths: 0, StayedOff: 0, SecondsBreathed: 0 }
             ? (_model.Today.Breaths, _model.Today.MinutesBreathed, _model.Today.StayedOff)
             : null;
-        facts.BreatheMinutes = 1;
+        facts.BreatheMinutes = _model.Settings.Session.Length.Minutes;
         facts.BreatheKey = ShortcutText(_model.Settings.BreatheShortcut);
         facts.FocusKey = ShortcutText(_model.Settings.FocusShortcut);
 

@@ -1,4 +1,3 @@
-using Dalraro.Breathing;
 using System;
 using System.Numerics;
 using Microsoft.UI;

@@ -2,7 +2,6 @@ using System;
 using Dalraro.App.Breathing;
 using Dalraro.Design;
 using Dalraro.Domain;
-using OrbPose = Dalraro.Breathing.OrbPose;
 
 namespace Dalraro.App.Breathe;
 

@@ -93,7 +93,7 @@ internal sealed class BreathPlayer : IDisposable
 /// One beat of a breath, as the orb draws it.
 /// </summary>
 internal sealed record BreathMoment(
-    string Cue, string Caption, double Progress, TimeSpan Left, Dalraro.Breathing.OrbPose Pose, double CueOpacity = 1)
+    string Cue, string Caption, double Progress, TimeSpan Left, Dalraro.Design.OrbPose Pose, double CueOpacity = 1)
 {
     /// <summary>
     /// One beat of a <b>live</b> session.
@@ -141,7 +141,7 @@ internal sealed record BreathMoment(
         _ => "",
     };
 
-    public static Dalraro.Breathing.OrbPose ToDesign(Dalraro.Breathing.OrbPose p) =>
+    public static Dalraro.Design.OrbPose ToDesign(Dalraro.Breathing.OrbPose p) =>
         new(p.Scale, p.Brightness, p.PoolScale, p.PoolOpacity);
 }
 

@@ -167,6 +167,6 @@ internal sealed class BreathPlayerView : UserControl
     /// where it was.</summary>
     public void Rest()
     {
-        _orb.AnimateTo(new OrbPose(1, 1, 1, 1), DalraroTokens.Durations.WinVeilOrbTravel, false);
+        _orb.AnimateTo(new Dalraro.Design.OrbPose(1, 1, 1, 1), DalraroTokens.Durations.WinVeilOrbTravel, false);
     }
 }

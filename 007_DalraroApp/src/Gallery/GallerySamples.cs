@@ -17,7 +17,6 @@ using Dalraro.Design;
 using Dalraro.Domain;
 using Dalraro.Localization;
 using Page = Dalraro.AppCore.Page;
-using OrbPose = Dalraro.Breathing.OrbPose;
 
 // The screens the Gallery draws. Each is the real control built over
 // seeded data, registered by name with its size and the board frame it

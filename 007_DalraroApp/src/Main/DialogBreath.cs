@@ -28,7 +28,7 @@ internal sealed class DialogBreath:ContentControl
 	/// -1 matches no phase index, so the first running Follow always starts an orb animation.
 	/// </summary>
 	private int phase=-1;
-	private Dalraro.Breathing.OrbPose pose=Dalraro.Breathing.OrbPose.Rest;
+	private Design.OrbPose pose=Design.OrbPose.Rest;
 
 	public DialogBreath(int minutes)
 	{
@@ -78,7 +78,7 @@ internal sealed class DialogBreath:ContentControl
 
 		Dalraro.Breathing.OrbPose pose=script.Pose(elapsed);
 		// A zero-length script shows full progress so the ring never divides by zero.
-		Show(pause?BreathCue.None:found.Phase.Cue,false,captions?script.Caption(elapsed)?.Text:null,script.Duration>0?elapsed/script.Duration:1,Math.Max(0,script.Duration-elapsed),captions,new Dalraro.Breathing.OrbPose(pose.Scale,pose.Brightness,pose.PoolScale,pose.PoolOpacity),setPose:true);
+		Show(pause?BreathCue.None:found.Phase.Cue,false,captions?script.Caption(elapsed)?.Text:null,script.Duration>0?elapsed/script.Duration:1,Math.Max(0,script.Duration-elapsed),captions,new Design.OrbPose(pose.Scale,pose.Brightness,pose.PoolScale,pose.PoolOpacity),setPose:true);
 	}
 
 	private void Follow()
@@ -98,14 +98,14 @@ internal sealed class DialogBreath:ContentControl
 			phase=at.Index;
 			double end=at.Start+at.Duration;
 			Dalraro.Breathing.OrbPose target=session.Script.Pose(end);
-			orb.AnimateTo(new Dalraro.Breathing.OrbPose(target.Scale,target.Brightness,target.PoolScale,target.PoolOpacity),TimeSpan.FromSeconds(Math.Max(0,end-session.LiveElapsed)));
+			orb.AnimateTo(new Design.OrbPose(target.Scale,target.Brightness,target.PoolScale,target.PoolOpacity),TimeSpan.FromSeconds(Math.Max(0,end-session.LiveElapsed)));
 		}
 
 		Dalraro.Breathing.OrbPose now=session.LivePose;
-		Show(session.Cue,session.State is BreathSessionState.Paused,session.Caption,session.LiveProgress,Math.Max(0,session.Script.Duration-session.LiveElapsed),session.CaptionsOn,new Dalraro.Breathing.OrbPose(now.Scale,now.Brightness,now.PoolScale,now.PoolOpacity),setPose:false);
+		Show(session.Cue,session.State is BreathSessionState.Paused,session.Caption,session.LiveProgress,Math.Max(0,session.Script.Duration-session.LiveElapsed),session.CaptionsOn,new Design.OrbPose(now.Scale,now.Brightness,now.PoolScale,now.PoolOpacity),setPose:false);
 	}
 
-	private void Show(BreathCue cueName,bool paused,string? captionText,double progress,double remaining,bool captions,Dalraro.Breathing.OrbPose pose,bool setPose=true)
+	private void Show(BreathCue cueName,bool paused,string? captionText,double progress,double remaining,bool captions,Design.OrbPose pose,bool setPose=true)
 	{
 		string word=paused?Dalraro.Localization.Copy.Pause.CuePaused:(cueName switch
 		{
@@ -165,7 +165,7 @@ internal sealed class DialogBreath:ContentControl
 				Dalraro.Breathing.OrbPose pose=_player.Session.LivePose;
 				// Stops the orb at once on its live pose, so it does not keep going to the phase
 				// target while paused.
-				orb.AnimateTo(new Dalraro.Breathing.OrbPose(pose.Scale,pose.Brightness,pose.PoolScale,pose.PoolOpacity),TimeSpan.Zero,true);
+				orb.AnimateTo(new Design.OrbPose(pose.Scale,pose.Brightness,pose.PoolScale,pose.PoolOpacity),TimeSpan.Zero,true);
 				break;
 			}
 		}

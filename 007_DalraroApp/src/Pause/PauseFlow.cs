@@ -7,7 +7,7 @@ using Dalraro.Domain;
 using Microsoft.UI.Dispatching;
 using Copy = Dalraro.Localization.Copy;
 using Formats = Dalraro.Localization.Formats;
-using OrbPose = Dalraro.Breathing.OrbPose;
+using OrbPose = Dalraro.Design.OrbPose;
 
 namespace Dalraro.App.Pause;
 

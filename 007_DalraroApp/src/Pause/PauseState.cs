@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dalraro.Breathing;
 using Dalraro.Design;
 
 namespace Dalraro.App.Pause;

@@ -10,7 +10,6 @@ using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Shapes;
 using Windows.System;
-using Dalraro.Breathing;
 using Dalraro.Design;
 
 namespace Dalraro.App.Pause;

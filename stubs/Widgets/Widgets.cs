@@ -1,13 +1,12 @@
 // Stand-in for the Windows Widgets provider API (Microsoft.Windows.Widgets.Providers, part of the
 // Windows App SDK), which no package serves here. It holds the members the Widgets board provider
-// (008) calls. Windows' own WidgetManager sends cards to the Widgets board; this one keeps what it
-// is given (the pinned cards and every update) so that a caller can see it.
+// (008) calls. Windows' own WidgetManager lists the cards pinned on the Widgets board and sends
+// them their updates; with no board here, no card is pinned, and the updates sent are kept.
 namespace Microsoft.Windows.Widgets
 {
     public enum WidgetSize
     {
         Small,
-        Medium,
         Large,
     }
 }
@@ -39,11 +38,9 @@ namespace Microsoft.Windows.Widgets.Providers
         public WidgetContext WidgetContext { get; } = widgetContext;
     }
 
-    public sealed class WidgetActionInvokedArgs(string widgetId, string verb, string data = "")
+    public sealed class WidgetActionInvokedArgs(string verb)
     {
-        public string WidgetId { get; } = widgetId;
         public string Verb { get; } = verb;
-        public string Data { get; } = data;
     }
 
     public sealed class WidgetContextChangedArgs(WidgetContext widgetContext)
@@ -54,7 +51,6 @@ namespace Microsoft.Windows.Widgets.Providers
     /// <summary>A card's new template and data, for one widget.</summary>
     public sealed class WidgetUpdateRequestOptions(string widgetId)
     {
-        public string WidgetId { get; } = widgetId;
         public string? Template { get; set; }
         public string? Data { get; set; }
     }
@@ -79,21 +75,6 @@ namespace Microsoft.Windows.Widgets.Providers
         {
             ArgumentNullException.ThrowIfNull(options);
             using (_gate.EnterScope()) _updates.Add(options);
-        }
-
-        /// <summary>Every update sent, oldest first.</summary>
-        public IReadOnlyList<WidgetUpdateRequestOptions> Updates
-        {
-            get
-            {
-                using (_gate.EnterScope()) return [.. _updates];
-            }
-        }
-
-        /// <summary>Pins a card, as a person does on the board.</summary>
-        public void Pin(WidgetContext context)
-        {
-            using (_gate.EnterScope()) _pinned.Add(new WidgetInfo(context));
         }
     }
 }

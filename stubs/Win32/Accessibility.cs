@@ -14,7 +14,6 @@ internal readonly struct HWINEVENTHOOK
     internal readonly nint Value;
     internal static HWINEVENTHOOK Null => default;
     internal bool IsNull => Value == 0;
-    public static implicit operator nint(HWINEVENTHOOK value) => value.Value;
     public static bool operator ==(HWINEVENTHOOK left, HWINEVENTHOOK right) => left.Value == right.Value;
     public static bool operator !=(HWINEVENTHOOK left, HWINEVENTHOOK right) => left.Value != right.Value;
     public override bool Equals(object? obj) => obj is HWINEVENTHOOK other && other.Value == Value;
@@ -28,10 +27,7 @@ internal enum OBJECT_IDENTIFIER
 
 internal enum TreeScope
 {
-    TreeScope_Element = 1,
-    TreeScope_Children = 2,
     TreeScope_Descendants = 4,
-    TreeScope_Subtree = 7,
 }
 
 internal enum UIA_PATTERN_ID

@@ -15,7 +15,6 @@ namespace Windows.Win32.Graphics.Gdi
 {
     internal enum MONITOR_FROM_FLAGS : uint
     {
-        MONITOR_DEFAULTTONULL = 0,
         MONITOR_DEFAULTTOPRIMARY = 1,
         MONITOR_DEFAULTTONEAREST = 2,
     }
@@ -26,8 +25,6 @@ namespace Windows.Win32.UI.HiDpi
     internal enum MONITOR_DPI_TYPE
     {
         MDT_EFFECTIVE_DPI = 0,
-        MDT_ANGULAR_DPI = 1,
-        MDT_RAW_DPI = 2,
     }
 }
 
@@ -36,7 +33,6 @@ namespace Windows.Win32.Storage.Xps
     [Flags]
     internal enum PRINT_WINDOW_FLAGS : uint
     {
-        PW_CLIENTONLY = 1,
         PW_RENDERFULLCONTENT = 2,
     }
 }
@@ -64,10 +60,7 @@ namespace Windows.Win32.Graphics.Dwm
 
     internal enum DWM_WINDOW_CORNER_PREFERENCE
     {
-        DWMWCP_DEFAULT = 0,
-        DWMWCP_DONOTROUND = 1,
         DWMWCP_ROUND = 2,
-        DWMWCP_ROUNDSMALL = 3,
     }
 }
 
@@ -107,7 +100,6 @@ namespace Windows.Win32.UI.WindowsAndMessaging
 {
     internal enum SYS_COLOR_INDEX
     {
-        COLOR_WINDOW = 5,
         COLOR_WINDOWTEXT = 8,
     }
 

@@ -12,10 +12,7 @@ namespace Windows.Win32.Foundation
         internal static readonly HRESULT S_OK = new(0);
         internal bool Succeeded => Value >= 0;
         internal bool Failed => Value < 0;
-        public static implicit operator int(HRESULT value) => value.Value;
         public static implicit operator HRESULT(int value) => new(value);
-        public static bool operator ==(HRESULT left, HRESULT right) => left.Value == right.Value;
-        public static bool operator !=(HRESULT left, HRESULT right) => !(left == right);
         public bool Equals(HRESULT other) => Value == other.Value;
         public override bool Equals(object? obj) => obj is HRESULT other && Equals(other);
         public override int GetHashCode() => Value;
@@ -35,17 +32,6 @@ namespace Windows.Win32.System.Com
     internal unsafe struct IUnknown
     {
         private Vtbl* lpVtbl;
-
-        internal HRESULT QueryInterface(in Guid riid, out void* ppvObject)
-        {
-            fixed (Guid* iid = &riid)
-            fixed (void** result = &ppvObject)
-            {
-                return lpVtbl->QueryInterface_1((IUnknown*)Unsafe.AsPointer(ref this), iid, result);
-            }
-        }
-
-        internal uint AddRef() => lpVtbl->AddRef_2((IUnknown*)Unsafe.AsPointer(ref this));
 
         internal uint Release() => lpVtbl->Release_3((IUnknown*)Unsafe.AsPointer(ref this));
 

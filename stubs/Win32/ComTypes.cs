@@ -9,9 +9,6 @@ namespace Windows.Win32.System.Com
     [Flags]
     internal enum DISPATCH_FLAGS : ushort
     {
-        DISPATCH_METHOD = 1,
-        DISPATCH_PROPERTYGET = 2,
-        DISPATCH_PROPERTYPUT = 4,
     }
 
     internal unsafe struct DISPPARAMS
@@ -51,8 +48,6 @@ namespace Windows.Win32.System.Com
     internal enum STGM : uint
     {
         STGM_READ = 0x00000000,
-        STGM_WRITE = 0x00000001,
-        STGM_READWRITE = 0x00000002,
     }
 
     /// <summary>Type information; handed on by pointer, never called here.</summary>
@@ -70,47 +65,23 @@ namespace Windows.Win32.System.TaskScheduler
 {
     internal enum TASK_LOGON_TYPE
     {
-        TASK_LOGON_NONE = 0,
-        TASK_LOGON_PASSWORD = 1,
-        TASK_LOGON_S4U = 2,
         TASK_LOGON_INTERACTIVE_TOKEN = 3,
-        TASK_LOGON_GROUP = 4,
-        TASK_LOGON_SERVICE_ACCOUNT = 5,
-        TASK_LOGON_INTERACTIVE_TOKEN_OR_PASSWORD = 6,
     }
 
     internal enum TASK_RUNLEVEL_TYPE
     {
-        TASK_RUNLEVEL_LUA = 0,
-        TASK_RUNLEVEL_HIGHEST = 1,
     }
 
     internal enum TASK_INSTANCES_POLICY
     {
-        TASK_INSTANCES_PARALLEL = 0,
-        TASK_INSTANCES_QUEUE = 1,
-        TASK_INSTANCES_IGNORE_NEW = 2,
-        TASK_INSTANCES_STOP_EXISTING = 3,
     }
 
     internal enum TASK_COMPATIBILITY
     {
-        TASK_COMPATIBILITY_AT = 0,
-        TASK_COMPATIBILITY_V1 = 1,
-        TASK_COMPATIBILITY_V2 = 2,
-        TASK_COMPATIBILITY_V2_1 = 3,
-        TASK_COMPATIBILITY_V2_2 = 4,
-        TASK_COMPATIBILITY_V2_3 = 5,
-        TASK_COMPATIBILITY_V2_4 = 6,
     }
 
     internal enum TASK_STATE
     {
-        TASK_STATE_UNKNOWN = 0,
-        TASK_STATE_DISABLED = 1,
-        TASK_STATE_QUEUED = 2,
-        TASK_STATE_READY = 3,
-        TASK_STATE_RUNNING = 4,
     }
 
     /// <summary>A task's definition; handed on by pointer, never called here.</summary>
@@ -167,11 +138,6 @@ namespace Windows.Win32.UI.WindowsAndMessaging
 {
     internal enum SHOW_WINDOW_CMD
     {
-        SW_HIDE = 0,
-        SW_SHOWNORMAL = 1,
-        SW_SHOWMINIMIZED = 2,
-        SW_SHOWMAXIMIZED = 3,
-        SW_SHOWMINNOACTIVE = 7,
     }
 }
 
@@ -197,17 +163,12 @@ namespace Windows.Win32.UI.Shell
     [Flags]
     internal enum SIIGBF
     {
-        SIIGBF_RESIZETOFIT = 0x00,
         SIIGBF_BIGGERSIZEOK = 0x01,
         SIIGBF_ICONONLY = 0x04,
-        SIIGBF_THUMBNAILONLY = 0x08,
-        SIIGBF_SCALEUP = 0x100,
     }
 
     internal enum KNOWNDESTCATEGORY
     {
-        KDC_FREQUENT = 1,
-        KDC_RECENT = 2,
     }
 }
 

@@ -8,14 +8,10 @@ namespace Windows.Win32.Foundation;
 [DebuggerDisplay("{Value}")]
 internal readonly struct BOOL : IEquatable<BOOL>
 {
-    internal BOOL(int value) => Value = value;
     internal BOOL(bool value) => Value = value ? 1 : 0;
     internal readonly int Value;
     public static implicit operator bool(BOOL value) => value.Value != 0;
     public static implicit operator BOOL(bool value) => new(value);
-    public static explicit operator BOOL(int value) => new(value);
-    public static bool operator ==(BOOL left, BOOL right) => left.Value == right.Value;
-    public static bool operator !=(BOOL left, BOOL right) => !(left == right);
     public bool Equals(BOOL other) => Value == other.Value;
     public override bool Equals(object? obj) => obj is BOOL other && Equals(other);
     public override int GetHashCode() => Value;
@@ -26,12 +22,8 @@ internal readonly struct HANDLE : IEquatable<HANDLE>
 {
     internal HANDLE(nint value) => Value = value;
     internal readonly nint Value;
-    internal static HANDLE Null => default;
-    internal bool IsNull => Value == 0;
     public static implicit operator nint(HANDLE value) => value.Value;
     public static explicit operator HANDLE(nint value) => new(value);
-    public static bool operator ==(HANDLE left, HANDLE right) => left.Value == right.Value;
-    public static bool operator !=(HANDLE left, HANDLE right) => !(left == right);
     public bool Equals(HANDLE other) => Value == other.Value;
     public override bool Equals(object? obj) => obj is HANDLE other && Equals(other);
     public override int GetHashCode() => Value.GetHashCode();
@@ -44,7 +36,6 @@ internal readonly unsafe struct HLOCAL : IEquatable<HLOCAL>
     internal readonly void* Value;
     internal bool IsNull => Value == null;
     public static explicit operator HLOCAL(nint value) => new((void*)value);
-    public static implicit operator nint(HLOCAL value) => (nint)value.Value;
     public bool Equals(HLOCAL other) => Value == other.Value;
     public override bool Equals(object? obj) => obj is HLOCAL other && Equals(other);
     public override int GetHashCode() => ((nint)Value).GetHashCode();
@@ -55,7 +46,6 @@ internal readonly unsafe struct PCWSTR
 {
     internal PCWSTR(char* value) => Value = value;
     internal readonly char* Value;
-    public static implicit operator char*(PCWSTR value) => value.Value;
     public static implicit operator PCWSTR(char* value) => new(value);
     public override string? ToString() => Value is null ? null : new string(Value);
 }
@@ -65,9 +55,7 @@ internal readonly unsafe struct PWSTR
 {
     internal PWSTR(char* value) => Value = value;
     internal readonly char* Value;
-    public static implicit operator char*(PWSTR value) => value.Value;
     public static implicit operator PWSTR(char* value) => new(value);
-    public static implicit operator PCWSTR(PWSTR value) => new(value.Value);
     public override string? ToString() => Value is null ? null : new string(Value);
 }
 
@@ -80,8 +68,6 @@ internal readonly unsafe struct HWND : IEquatable<HWND>
     internal static HWND Null => default;
     internal bool IsNull => Value == null;
     public static implicit operator nint(HWND value) => (nint)value.Value;
-    public static explicit operator HWND(nint value) => new(value);
-    public static implicit operator HANDLE(HWND value) => new((nint)value.Value);
     public static bool operator ==(HWND left, HWND right) => left.Value == right.Value;
     public static bool operator !=(HWND left, HWND right) => !(left == right);
     public bool Equals(HWND other) => Value == other.Value;
@@ -101,7 +87,6 @@ internal readonly struct LPARAM
 {
     internal LPARAM(nint value) => Value = value;
     internal readonly nint Value;
-    public static implicit operator nint(LPARAM value) => value.Value;
     public static implicit operator LPARAM(nint value) => new(value);
 }
 
@@ -117,10 +102,6 @@ internal readonly struct LRESULT
 internal enum WAIT_EVENT : uint
 {
     WAIT_OBJECT_0 = 0,
-    WAIT_ABANDONED_0 = 0x80,
-    WAIT_IO_COMPLETION = 0xC0,
-    WAIT_TIMEOUT = 0x102,
-    WAIT_FAILED = 0xFFFFFFFF,
 }
 
 [DebuggerDisplay("{Value}")]
@@ -128,7 +109,6 @@ internal readonly struct HINSTANCE
 {
     internal HINSTANCE(nint value) => Value = value;
     internal readonly nint Value;
-    public static implicit operator nint(HINSTANCE value) => value.Value;
     public static explicit operator HINSTANCE(nint value) => new(value);
 }
 
@@ -155,20 +135,12 @@ internal readonly unsafe struct BSTR
 
 internal readonly struct VARIANT_BOOL
 {
-    internal VARIANT_BOOL(short value) => Value = value;
     internal readonly short Value;
-    internal static readonly VARIANT_BOOL VARIANT_TRUE = new(-1);
-    internal static readonly VARIANT_BOOL VARIANT_FALSE = new(0);
-    public static implicit operator bool(VARIANT_BOOL value) => value.Value != 0;
-    public static implicit operator VARIANT_BOOL(bool value) => value ? VARIANT_TRUE : VARIANT_FALSE;
 }
 
 internal enum WIN32_ERROR : uint
 {
     NO_ERROR = 0,
-    ERROR_SUCCESS = 0,
-    ERROR_ACCESS_DENIED = 5,
-    ERROR_INSUFFICIENT_BUFFER = 122,
 }
 
 internal struct RECT

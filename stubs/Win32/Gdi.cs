@@ -6,9 +6,7 @@ namespace Windows.Win32.Graphics.Gdi;
 
 internal readonly struct HDC
 {
-    internal HDC(nint value) => Value = value;
     internal readonly nint Value;
-    internal bool IsNull => Value == 0;
 }
 
 internal readonly struct HGDIOBJ
@@ -22,14 +20,12 @@ internal readonly struct HBITMAP
 {
     internal HBITMAP(nint value) => Value = value;
     internal readonly nint Value;
-    internal bool IsNull => Value == 0;
     public static implicit operator HGDIOBJ(HBITMAP value) => new(value.Value);
     public static explicit operator HBITMAP(nint value) => new(value);
 }
 
 internal readonly struct HMONITOR
 {
-    internal HMONITOR(nint value) => Value = value;
     internal readonly nint Value;
 }
 

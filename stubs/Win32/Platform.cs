@@ -9,19 +9,12 @@ namespace Windows.Win32.Security
     [Flags]
     internal enum TOKEN_ACCESS_MASK : uint
     {
-        TOKEN_QUERY = 0x00000008,
     }
 
     internal enum TOKEN_INFORMATION_CLASS
     {
-        TokenElevationType = 18,
-        TokenElevation = 20,
     }
 
-    internal struct TOKEN_ELEVATION
-    {
-        internal uint TokenIsElevated;
-    }
 }
 
 namespace Windows.Win32.System.Registry
@@ -47,18 +40,12 @@ namespace Windows.Win32.UI.Shell
     [Flags]
     internal enum KNOWN_FOLDER_FLAG : uint
     {
-        KF_FLAG_DEFAULT = 0,
     }
 
     internal enum QUERY_USER_NOTIFICATION_STATE
     {
-        QUNS_NOT_PRESENT = 1,
-        QUNS_BUSY = 2,
         QUNS_RUNNING_D3D_FULL_SCREEN = 3,
-        QUNS_PRESENTATION_MODE = 4,
-        QUNS_ACCEPTS_NOTIFICATIONS = 5,
         QUNS_QUIET_TIME = 6,
-        QUNS_APP = 7,
     }
 }
 
@@ -75,7 +62,6 @@ namespace Windows.Win32.System.Com
 {
     internal enum COINIT : uint
     {
-        COINIT_APARTMENTTHREADED = 0x2,
         COINIT_MULTITHREADED = 0x0,
     }
 

@@ -7,9 +7,7 @@ namespace Windows.Win32.System.Services
 {
     internal readonly struct SERVICE_STATUS_HANDLE
     {
-        internal SERVICE_STATUS_HANDLE(nint value) => Value = value;
         internal readonly nint Value;
-        internal bool IsNull => Value == 0;
     }
 
     [Flags]
@@ -21,7 +19,6 @@ namespace Windows.Win32.System.Services
     internal enum SERVICE_START_TYPE : uint
     {
         SERVICE_AUTO_START = 2,
-        SERVICE_DEMAND_START = 3,
     }
 
     internal enum SERVICE_ERROR : uint
@@ -66,9 +63,7 @@ namespace Windows.Win32.Security
 
     internal readonly unsafe struct PSECURITY_DESCRIPTOR
     {
-        internal PSECURITY_DESCRIPTOR(void* value) => Value = value;
         internal readonly void* Value;
-        public static implicit operator PSECURITY_DESCRIPTOR(void* value) => new(value);
     }
 
     [Flags]
@@ -83,8 +78,6 @@ namespace Windows.Win32.Storage.FileSystem
     [Flags]
     internal enum MOVE_FILE_FLAGS : uint
     {
-        MOVEFILE_REPLACE_EXISTING = 0x00000001,
-        MOVEFILE_DELAY_UNTIL_REBOOT = 0x00000004,
     }
 }
 

@@ -13,7 +13,6 @@ internal enum PROCESS_ACCESS_RIGHTS : uint
 internal enum PROCESS_NAME_FORMAT : uint
 {
     PROCESS_NAME_WIN32 = 0,
-    PROCESS_NAME_NATIVE = 1,
 }
 
 [Flags]

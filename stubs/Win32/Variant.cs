@@ -7,10 +7,7 @@ namespace Windows.Win32.System.Variant;
 
 internal enum VARENUM : ushort
 {
-    VT_EMPTY = 0,
     VT_I4 = 3,
-    VT_BSTR = 8,
-    VT_BOOL = 11,
 }
 
 /// <summary>A tagged value: its type, and sixteen bytes of data.</summary>

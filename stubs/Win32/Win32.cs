@@ -11,12 +11,4 @@ internal struct VariableLengthInlineArray<T> where T : unmanaged
 {
     internal T e0;
 
-    internal ref T this[int index]
-    {
-        [UnscopedRef]
-        get => ref Unsafe.Add(ref e0, index);
-    }
-
-    [UnscopedRef]
-    internal Span<T> AsSpan(int length) => MemoryMarshal.CreateSpan(ref e0, length);
 }

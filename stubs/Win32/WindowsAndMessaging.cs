@@ -22,7 +22,6 @@ internal struct MSG
 
 internal enum PEEK_MESSAGE_REMOVE_TYPE : uint
 {
-    PM_NOREMOVE = 0,
     PM_REMOVE = 1,
 }
 
@@ -57,9 +56,6 @@ internal unsafe struct WNDCLASSEXW
 [Flags]
 internal enum WINDOW_STYLE : uint
 {
-    WS_OVERLAPPED = 0x00000000,
-    WS_POPUP = 0x80000000,
-    WS_VISIBLE = 0x10000000,
 }
 
 [Flags]
@@ -68,5 +64,4 @@ internal enum WINDOW_EX_STYLE : uint
     WS_EX_TOPMOST = 0x00000008,
     WS_EX_TOOLWINDOW = 0x00000080,
     WS_EX_APPWINDOW = 0x00040000,
-    WS_EX_NOACTIVATE = 0x08000000,
 }

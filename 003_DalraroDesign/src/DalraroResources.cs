@@ -8,7 +8,7 @@ namespace Dalraro.Design;
 /// <summary>
 /// What the design puts in the application's resources at start: a <c>Dalraro…Brush</c> for every
 /// colour token, one per appearance, and the default style of each control that sets its own
-/// DefaultStyleKey. The XAML compiler isn't used, so the styles are read from XAML text.
+/// DefaultStyleKey, each read from its XAML text with XamlReader.
 /// </summary>
 public static class DalraroResources
 {

@@ -32,10 +32,7 @@ public sealed record UltraHardHold(DateTimeOffset Until, DateTimeOffset Started)
 public sealed record Refusal(string Message);
 
 /// <summary>What something asked from outside came to: its value, or a refusal.</summary>
-public sealed record Outcome<T>(T? Value, Refusal? Refusal)
-{
-    public bool Succeeded => Refusal is null;
-}
+public sealed record Outcome<T>(T? Value, Refusal? Refusal);
 
 public static class Outcome
 {

@@ -46,8 +46,8 @@ internal sealed class SeedBuilder(Seed seed, DateTimeOffset now, DalraroCalendar
         // depend only on the other seeds.
         if (seed != Seed.Empty)
         {
-            // Limit, Unlock and SwitchedOff run Deep Work in limit mode; SwitchedOff is also
-            // UltraHard.
+            // Running, Unlock and SwitchedOff run Deep Work as Gentle, the rest as Firm; SwitchedOff
+            // is also UltraHard.
             var limits = seed is Seed.Running or Seed.Unlock or Seed.SwitchedOff;
             var deep = BlockTemplate.DeepWork.MakeBlock("Deep Work", [entertainment.Id, games.Id], Created)
                 with { Mode = limits ? Mode.Gentle : Mode.Firm, UltraHard = seed is Seed.UltraHard or Seed.SwitchedOff };
@@ -118,8 +118,8 @@ internal sealed class SeedBuilder(Seed seed, DateTimeOffset now, DalraroCalendar
                 // days never hit this break.
                 if (at >= now) { break; }
                 events.Add(new ActivityEvent.ReachedFor(UnlockTarget.ForApp(new AppId(apps[round % apps.Length])), at));
-                // Round parity picks the breath length and duration (even: Short, 60; odd: Long,
-                // 180); round % 3 picks Better, SameAsBefore, then no mood.
+                // Round parity picks the breath length and duration (even: One, 60; odd: Three,
+                // 180); round % 3 picks Calmer, Same, then no mood.
                 events.Add(new ActivityEvent.Breath(new BreathRecord(new SessionKey(BreathStyle.Calm, round % 2 == 0 ? BreathLength.One : BreathLength.Three), BreathEntry.Breathe, at.AddSeconds(5), round % 2 == 0 ? 60 : 180, true, round % 3 == 0 ? Mood.Calmer : round % 3 == 1 ? Mood.Same : null)));
                 events.Add(new ActivityEvent.StayedOff(StayedOffSource.Picker, at.AddSeconds(200)));
                 if (round == 1) { events.Add(new ActivityEvent.StayedOff(StayedOffSource.CheckIn, at.AddSeconds(1200))); }

@@ -1,5 +1,5 @@
-// Hand-written in place of what the XAML compiler generates from App.xaml (BUILD.md): the
-// application's resources, and the metadata provider that lets XAML find WinUI's control types.
+// App.xaml's part of App: InitializeComponent fills the application's resources as App.xaml lists
+// them, and the metadata provider lets XAML find WinUI's control types.
 using Dalraro.Design;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;

@@ -1,6 +1,7 @@
-// Stand-in for the CsWin32 source generator's declarations of the Win32 calls the tray app (007)
-// makes beyond 010's checked-in PInvoke.cs: icons, the taskbar's place, DPI, window capture for the
-// gallery, hot keys, the UI language, the popups' corners and the tray icon's window and notify-icon calls.
+// Stand-in for the CsWin32 source generator's declarations of the Win32 calls the tray app (007) and
+// blocking (011) make beyond 010's checked-in PInvoke.cs: icons, the taskbar's place, monitors, DPI,
+// window capture for the gallery, hot keys, the UI language, the popups' corners, the foreground and
+// the tray icon's window and notify-icon calls.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;
 using Windows.Win32.Graphics.Dwm;

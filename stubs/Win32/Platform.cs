@@ -9,12 +9,13 @@ namespace Windows.Win32.Security
     [Flags]
     internal enum TOKEN_ACCESS_MASK : uint
     {
+        TOKEN_QUERY = 0x00000008,
     }
 
     internal enum TOKEN_INFORMATION_CLASS
     {
+        TokenElevation = 20,
     }
-
 }
 
 namespace Windows.Win32.System.Registry

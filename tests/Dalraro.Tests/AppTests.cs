@@ -153,7 +153,7 @@ public class AppTests
     {
         var model = Seeded(Seed.Running);
         var today = TodayText.Build(model);
-        Assert.NotNull(today.Now);
+        Assert.Equal("Deep Work", today.Now?.Name);
 
         var insights = InsightsContent.From(model, InsightsRange.Week);
         Assert.NotEqual(InsightsContent.Phase.Loading, insights.Stage);
@@ -170,8 +170,7 @@ public class AppTests
         flow.Skip();
         Assert.Equal(FirstRunStep.ThisPc, flow.Step);
         flow.Next();
-        Assert.Equal(model.OrbVisibility == OrbVisibility.Shown ? FirstRunStep.Notifications : FirstRunStep.Orb, flow.Step);
-        if (flow.Step == FirstRunStep.Orb) flow.Next();
+        // The seeded taskbar shows the orb, so its step is skipped.
         Assert.Equal(FirstRunStep.Notifications, flow.Step);
         flow.Next();
         Assert.Equal(FirstRunStep.FirstBlock, flow.Step);

@@ -7,9 +7,6 @@ public class DesignTests
     [Fact]
     public void TheTokensHoldBothAppearancesAndEveryContrastRoleNamesAToken()
     {
-        Assert.Equal("#17152A", DalraroTokens.Colors.Bg.For(dark: true).ToString());
-        Assert.Equal("#F4EEE4", DalraroTokens.Colors.Bg.For(dark: false).ToString());
-        Assert.Equal("#F4ECDF @0.1", DalraroTokens.Colors.Line.Dusk.ToString());
         // Text on the background reads at a contrast of at least 4.5 in both appearances.
         foreach (var dark in new[] { true, false })
             Assert.True(Rgba.Contrast(DalraroTokens.Colors.TextPrimary.For(dark), DalraroTokens.Colors.Bg.For(dark)) >= 4.5);

@@ -93,7 +93,7 @@ public class LiveTests
         Assert.Null(toasts.Posted[1].At);
         Assert.Equal(Now.AddMinutes(1), toasts.Posted[1].Toast.Expires);
         Assert.Equal(64, Notifier.Tag(new string('x', 65)).Length);
-        Assert.Equal(Notifier.Tag(new string('x', 65)), Notifier.Tag(new string('x', 65)));
+        Assert.Equal(new string('x', 64), Notifier.Tag(new string('x', 64)));
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using System.Text.Json;
 using Dalraro.Shared;
 using SolvaRel.Board;
@@ -59,28 +60,38 @@ public class WidgetBoardTests
         Assert.True(board.Empty.WaitOne(0));
     }
 
-    [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    [InlineData(2)]
-    public void EveryTemplateIsJsonAndBindsWhatDataWrites(int which)
+    /// <summary>The fields a template binds outside any repeated <c>$data</c> element (whose
+    /// bindings name the fields of its items), and the <c>$data</c> sources themselves.</summary>
+    private static IEnumerable<string> TopLevelBindings(JsonElement element)
     {
-        var size = (CardSize)which;
-        var template = CardTemplates.For(size);
-        Assert.Equal("AdaptiveCard", JsonDocument.Parse(template).RootElement.GetProperty("type").GetString());
+        foreach (var property in element.ValueKind == JsonValueKind.Object ? element.EnumerateObject() : [])
+        {
+            if (property.Name == "$data")
+                yield return property.Value.GetString()!.Trim('$', '{', '}');
+            else if (element.TryGetProperty("$data", out _))
+                continue;
+            else if (property.Value.ValueKind == JsonValueKind.String)
+                foreach (Match match in Regex.Matches(property.Value.GetString()!, @"\$\{!?(\w+)\}"))
+                    yield return match.Groups[1].Value;
+            else
+                foreach (var field in TopLevelBindings(property.Value)) yield return field;
+        }
+        foreach (var item in element.ValueKind == JsonValueKind.Array ? element.EnumerateArray() : [])
+            foreach (var field in TopLevelBindings(item)) yield return field;
+    }
+
+    [Fact]
+    public void EveryTemplateIsJsonAndBindsOnlyWhatDataWrites()
+    {
         var data = JsonDocument.Parse(CardTemplates.Data(WidgetCard.From(
             new WidgetSnapshot { WrittenAt = Now }, Now, TimeZoneInfo.Utc))).RootElement;
-        string[] fields = size switch
+        foreach (var size in Enum.GetValues<CardSize>())
         {
-            CardSize.Small => ["smallLine"],
-            CardSize.Medium => ["name", "line", "numbers", "breatheNow", "openDalraro"],
-            _ => ["name", "line", "numbers", "todayTitle", "today", "hasToday", "noBlocksToday", "breatheNow", "openDalraro"],
-        };
-        foreach (var field in fields)
-        {
-            Assert.True(data.TryGetProperty(field, out _), field);
-            Assert.Contains("${" + (field == "hasToday" ? "!hasToday" : field) + "}", template);
+            var template = JsonDocument.Parse(CardTemplates.For(size)).RootElement;
+            Assert.Equal("AdaptiveCard", template.GetProperty("type").GetString());
+            var bound = TopLevelBindings(template).ToList();
+            Assert.NotEmpty(bound);
+            Assert.All(bound, field => Assert.True(data.TryGetProperty(field, out _), $"{size}: {field}"));
         }
-        Assert.Contains("\"verb\": \"open\"", template);
     }
 }

@@ -210,7 +210,7 @@ internal sealed class FirstRunFlow : IDisposable
     public FirstRunState State()
     {
         var player = Player;
-        // A moment is read only while a player exists and the step is still Breathing.
+        // A moment is read only while a player exists and the step is still Breathe.
         BreathMoment? moment = player is not null && Step == FirstRunStep.Breathe
             ? BreathMoment.Of(player.Session!)
             : null;
@@ -304,7 +304,7 @@ internal sealed class FirstRunFlow : IDisposable
 
     private static List<FirstRunNeed> Needs(AppModel model)
     {
-        // Only browsers whose coverage is Applied count as ready for website blocking.
+        // Only browsers whose coverage is Covered count as ready for website blocking.
         var noTrap = model.InstalledBrowsers
             .Where(b => b.State == CoverageState.Covered)
             .Select(b => b.Browser.DisplayName)

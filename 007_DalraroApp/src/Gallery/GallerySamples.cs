@@ -39,12 +39,12 @@ internal static class GallerySamples
     // Friday 16 October 2026 at 15:00, whatever the host's real clock says.
     private static DateTimeOffset Friday => Seeds.Calendar.At(new DateOnly(2026, 10, 16), 15);
 
-    // The seeded Blocks, with Evening Routine switched off.
+    // The seeded Blocks, with the Wind Down block switched off.
     private static AppModel BlocksModel(Seed seed, DateTimeOffset? now = null)
     {
         var model = Seeds.Model(seed, new SeedOptions { Now = now });
         var evening = model.Blocks.FirstOrDefault(block => block.Template == BlockTemplate.WindDown);
-        // Seeds without an Evening Routine block are left as they are.
+        // Seeds without a Wind Down block are left as they are.
         if (evening is not null)
         {
             model.SetEnabled(evening.Id, false);

@@ -445,7 +445,7 @@ internal sealed class SettingsPage : IMainPage
                 SettingsUi.Value(Copy.Settings.TheRoom), false, locked));
 
         List<BrowserCoverage> browsers = Installed();
-        // Resting counts as covered here; only Uncovered browsers are left out of the count.
+        // Resting counts as covered here; only browsers NotCoveredYet are left out of the count.
         int pagesCovered = browsers.Count(coverage => coverage.State != CoverageState.NotCoveredYet);
         yield return SettingsUi.Section(Copy.Settings.ThisPcSection,
             SettingsUi.Card(Copy.Settings.Websites, WebsitesLine(browsers),

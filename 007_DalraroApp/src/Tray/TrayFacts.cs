@@ -36,11 +36,10 @@ internal sealed record TrayRunning(
 /// </summary>
 internal sealed record TrayUnlock(string App, DateTimeOffset Started, DateTimeOffset Until);
 
-// `BreatheKey` is the daily breathing rite's key for the local today; it is null when the
-// user has turned breathing off, which makes the menu item disappear. Separate from the
-// breathing session tray item so the two can be on or off independently.
+// `BreatheKey` is the Breathe shortcut's text; it is null when no Breathe shortcut is set, and the
+// Breathe now item then shows no key.
 //
-// `FocusKey` is the timer's fixed key; it is always present because the feature is always offered,
+// `FocusKey` is the Focus shortcut's text; it is always present because the feature is always offered,
 // with a default configuration. Shipped off, the item reads as available and Start turns the switch
 // on itself the same way an app block turns a list on itself. A button that refuses and names the
 // setting is an honest "not ready", and a shipped-off feature is not that.
@@ -50,7 +49,8 @@ internal sealed record TrayFacts
     public TrayUnlock? Unlock { get; init; }
     public (string Name, DateTimeOffset At)? Next { get; init; }
     /// <summary>
-    /// Null leaves the tray without a local date, so nothing that depends on today can be shown.
+    /// The day's breaths, minutes breathed and times stayed off; null on a first day with nothing
+    /// counted yet, so no count is shown.
     /// </summary>
     public (int Breaths, int Minutes, int Distractions)? Today { get; set; }
     /// <summary>

@@ -244,8 +244,6 @@ internal static class TrayText
         rows.Add(new FlyoutRow(CopyCore.DalraroForPhone, null, TrayCommand.DalraroForPhone, CopySettings.OpensBrowser));
         state = state with { Rows = rows };
 
-        // A corrupt problem sets no fix line here, even though the tooltip treats it like a
-        // startup problem.
         state = f.Problem switch
         {
             TrayProblem.Startup => state with { FixLine = CopyTray.FixStartup, FixAction = CopyTray.TurnBackOn },

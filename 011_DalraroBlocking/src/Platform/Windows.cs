@@ -2,6 +2,7 @@ using System.Runtime.InteropServices;
 using global::Windows.Win32;
 using global::Windows.Win32.Foundation;
 using global::Windows.Win32.Graphics.Gdi;
+using global::Windows.Win32.Security;
 using global::Windows.Win32.UI.Shell;
 using global::Windows.Win32.UI.WindowsAndMessaging;
 
@@ -21,7 +22,6 @@ public static class Windows
     private const uint WmClose = 0x0010;
     private const uint DwmwaExtendedFrameBounds = 9;
     private const uint DwmwaCloaked = 14;
-    private const uint MonitorDefaultToNearest = 2;
 
     /// <summary>The window in front, or 0.</summary>
     public static nint Foreground() => PInvoke.GetForegroundWindow();
@@ -106,7 +106,7 @@ public static class Windows
 
     /// <summary>The window's rectangle as GetWindowRect gives it, shadow included.</summary>
     public static PixelRect WindowRect(nint hwnd) =>
-        GetWindowRect(hwnd, out var rect) != 0 ? From(rect) : default;
+        PInvoke.GetWindowRect(new HWND(hwnd), out var rect) ? From(rect) : default;
 
     /// <summary>The window's visible frame, without the invisible resize border.</summary>
     public static unsafe PixelRect Frame(nint hwnd)
@@ -121,7 +121,7 @@ public static class Windows
     public static (PixelRect Bounds, PixelRect Work) Monitor(nint hwnd)
     {
         var info = new MONITORINFO { cbSize = (uint)Marshal.SizeOf<MONITORINFO>() };
-        return GetMonitorInfo(MonitorFromWindow(hwnd, MonitorDefaultToNearest), ref info) != 0
+        return PInvoke.GetMonitorInfo(MonitorFromWindow(hwnd, MONITOR_FROM_FLAGS.MONITOR_DEFAULTTONEAREST), ref info)
             ? (From(info.rcMonitor), From(info.rcWork))
             : (default, default);
     }
@@ -143,7 +143,7 @@ public static class Windows
     /// <summary>Physical pixels per device-independent unit for the window.</summary>
     public static double Scale(nint hwnd)
     {
-        var dpi = GetDpiForWindow(hwnd);
+        var dpi = PInvoke.GetDpiForWindow(new HWND(hwnd));
         return dpi == 0 ? 1 : dpi / 96d;
     }
 
@@ -154,7 +154,7 @@ public static class Windows
     {
         if (!Exists(hwnd)) return false;
         if (IsIconic(hwnd) != 0) ShowWindow(hwnd, SwRestore);
-        SetForegroundWindow(hwnd);
+        PInvoke.SetForegroundWindow(new HWND(hwnd));
         return Foreground() == hwnd;
     }
 
@@ -202,14 +202,14 @@ public static class Windows
         if (process == 0) return true;
         try
         {
-            nint token;
-            if (OpenProcessToken(process, TokenQuery, &token) == 0) return true;
+            HANDLE token;
+            if (!PInvoke.OpenProcessToken(new HANDLE(process), TOKEN_ACCESS_MASK.TOKEN_QUERY, &token)) return true;
             try
             {
                 uint elevated = 0, size;
-                return GetTokenInformation(token, TokenElevation, &elevated, sizeof(uint), &size) == 0 || elevated != 0;
+                return !PInvoke.GetTokenInformation(token, TOKEN_INFORMATION_CLASS.TokenElevation, &elevated, sizeof(uint), &size) || elevated != 0;
             }
-            finally { PInvoke.CloseHandle(new HANDLE(token)); }
+            finally { PInvoke.CloseHandle(token); }
         }
         finally { PInvoke.CloseHandle(new HANDLE(process)); }
     }
@@ -217,8 +217,6 @@ public static class Windows
     private static PixelRect From(RECT rect) => new(rect.left, rect.top, rect.right, rect.bottom);
 
     private const uint ProcessQueryLimitedInformation = 0x1000;
-    private const uint TokenQuery = 0x0008;
-    private const int TokenElevation = 20;
 
     [DllImport("USER32.dll")] private static extern unsafe int EnumWindows(delegate* unmanaged[Stdcall]<nint, nint, int> callback, nint state);
     [DllImport("USER32.dll")] private static extern unsafe int EnumChildWindows(nint parent, delegate* unmanaged[Stdcall]<nint, nint, int> callback, nint state);
@@ -229,17 +227,11 @@ public static class Windows
     [DllImport("USER32.dll")] private static extern nint GetAncestor(nint hwnd, int flags);
     [DllImport("USER32.dll", EntryPoint = "GetWindowLongPtrW")] private static extern nint GetWindowLongPtr(nint hwnd, int index);
     [DllImport("USER32.dll", EntryPoint = "SetWindowLongPtrW")] private static extern nint SetWindowLongPtr(nint hwnd, int index, nint value);
-    [DllImport("USER32.dll")] private static extern int GetWindowRect(nint hwnd, out RECT rect);
-    [DllImport("USER32.dll")] private static extern nint MonitorFromWindow(nint hwnd, uint flags);
-    [DllImport("USER32.dll", EntryPoint = "GetMonitorInfoW")] private static extern int GetMonitorInfo(nint monitor, ref MONITORINFO info);
-    [DllImport("USER32.dll")] private static extern uint GetDpiForWindow(nint hwnd);
+    [DllImport("USER32.dll")] private static extern HMONITOR MonitorFromWindow(nint hwnd, MONITOR_FROM_FLAGS flags);
     [DllImport("USER32.dll")] private static extern int ShowWindow(nint hwnd, int command);
-    [DllImport("USER32.dll")] private static extern int SetForegroundWindow(nint hwnd);
     [DllImport("USER32.dll", EntryPoint = "PostMessageW")] private static extern int PostMessage(nint hwnd, uint message, nuint wParam, nint lParam);
     [DllImport("DWMAPI.dll")] private static extern unsafe int DwmGetWindowAttribute(nint hwnd, uint attribute, void* value, uint size);
     [DllImport("KERNEL32.dll")] private static extern nint OpenProcess(uint access, int inherit, uint pid);
     [DllImport("KERNEL32.dll", EntryPoint = "QueryFullProcessImageNameW")] private static extern unsafe int QueryFullProcessImageName(nint process, uint flags, char* name, uint* size);
     [DllImport("KERNEL32.dll")] private static extern unsafe int GetPackageFullName(nint process, uint* length, char* name);
-    [DllImport("ADVAPI32.dll")] private static extern unsafe int OpenProcessToken(nint process, uint access, nint* token);
-    [DllImport("ADVAPI32.dll")] private static extern unsafe int GetTokenInformation(nint token, int information, void* value, uint length, uint* returned);
 }

@@ -19,15 +19,15 @@ public static class Copy
         // "Under a minute", someone who was away less than that.
         public static string UnderAMinute => Strings.Get("Durations.UnderAMinute");
 
-        // "45 minutes".
+        // "45 min", the compact form Formats.Remaining shows.
         public static string Minutes(string minutes) =>
             Strings.Format("Durations.Minutes", ("minutes", minutes));
 
-        // "3 hours".
+        // "3 h".
         public static string Hours(string hours) =>
             Strings.Format("Durations.Hours", ("hours", hours));
 
-        // "3 hours and 5 minutes".
+        // "3 h 5 min".
         public static string HoursMinutes(string hours, string minutes) =>
             Strings.Format("Durations.HoursMinutes", ("hours", hours), ("minutes", minutes));
 

@@ -7,34 +7,38 @@ namespace Dalraro.Domain;
 public sealed class CamelCaseEnumConverter<T>() : JsonStringEnumConverter<T>(JsonNamingPolicy.CamelCase)
     where T : struct, Enum;
 
-/// <summary>An app id written as its spelling, as a value and as a dictionary key.</summary>
-public sealed class AppIdJsonConverter : JsonConverter<AppId>
+/// <summary>A value written as one string, as a value and as a dictionary key.</summary>
+public abstract class StringJsonConverter<T>(string nullMessage) : JsonConverter<T>
 {
-    public override AppId Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
-        new(reader.GetString() ?? throw new JsonException("An app id can't be null."));
+    private protected abstract T From(string text);
 
-    public override void Write(Utf8JsonWriter writer, AppId value, JsonSerializerOptions options) =>
-        writer.WriteStringValue(value.Value);
+    private protected abstract string Text(T value);
 
-    public override AppId ReadAsPropertyName(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
+    public override T Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
+        From(reader.GetString() ?? throw new JsonException(nullMessage));
+
+    public override void Write(Utf8JsonWriter writer, T value, JsonSerializerOptions options) =>
+        writer.WriteStringValue(Text(value));
+
+    public override T ReadAsPropertyName(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
         Read(ref reader, typeToConvert, options);
 
-    public override void WriteAsPropertyName(Utf8JsonWriter writer, AppId value, JsonSerializerOptions options) =>
-        writer.WritePropertyName(value.Value);
+    public override void WriteAsPropertyName(Utf8JsonWriter writer, T value, JsonSerializerOptions options) =>
+        writer.WritePropertyName(Text(value));
 }
 
-/// <summary>An app category written as its identifier, as a value and as a dictionary key.</summary>
-public sealed class AppCategoryJsonConverter : JsonConverter<AppCategory>
+/// <summary>An app id written as its spelling.</summary>
+public sealed class AppIdJsonConverter() : StringJsonConverter<AppId>("An app id can't be null.")
 {
-    public override AppCategory Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
-        new(reader.GetString() ?? throw new JsonException("An app category can't be null."));
+    private protected override AppId From(string text) => new(text);
 
-    public override void Write(Utf8JsonWriter writer, AppCategory value, JsonSerializerOptions options) =>
-        writer.WriteStringValue(value.Identifier);
+    private protected override string Text(AppId value) => value.Value;
+}
 
-    public override AppCategory ReadAsPropertyName(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
-        Read(ref reader, typeToConvert, options);
+/// <summary>An app category written as its identifier.</summary>
+public sealed class AppCategoryJsonConverter() : StringJsonConverter<AppCategory>("An app category can't be null.")
+{
+    private protected override AppCategory From(string text) => new(text);
 
-    public override void WriteAsPropertyName(Utf8JsonWriter writer, AppCategory value, JsonSerializerOptions options) =>
-        writer.WritePropertyName(value.Identifier);
+    private protected override string Text(AppCategory value) => value.Identifier;
 }

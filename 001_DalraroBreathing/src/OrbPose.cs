@@ -2,7 +2,7 @@ namespace Dalraro.Breathing;
 
 /// The orb's animation state at a moment. Scale and brightness are the orb at rest baseline
 /// = 1 and 1, so a caller applies its own sizes to the scale.
-public record struct OrbPose(
+public readonly record struct OrbPose(
     double Scale,
     double Brightness,
     double PoolScale,

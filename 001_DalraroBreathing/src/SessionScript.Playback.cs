@@ -80,7 +80,7 @@ public sealed record SessionScript
             {
                 var held = OrbPose.High;
                 // Brightness fades from 1.08 to 1.04 over the hold, e.g. 1.06 halfway.
-                held.Brightness = 1.08 - 0.04 * position.Progress;
+                held = held with { Brightness = 1.08 - 0.04 * position.Progress };
                 return held;
             }
             case BreathPhase.Exhale:
@@ -90,7 +90,7 @@ public sealed record SessionScript
                 {
                     // Starts at 1.04, where the hold before it ended, so brightness does not jump
                     // at the change.
-                    from.Brightness = 1.04;
+                    from = @from with { Brightness = 1.04 };
                 }
                 return from.Interpolated(OrbPose.Low, eased);
             }
@@ -98,7 +98,7 @@ public sealed record SessionScript
             {
                 var resting = OrbPose.Low;
                 // Resting brightness dims from 0.82 to 0.80 over the span.
-                resting.Brightness = 0.82 - 0.02 * position.Progress;
+                resting = resting with { Brightness = 0.82 - 0.02 * position.Progress };
                 return resting;
             }
         }

@@ -84,9 +84,12 @@ public sealed class BreathRing : Grid
 		double r = side / 2 - Math.Max(_trackThickness, _arcThickness) / 2;
 		// The thinner track is inset by half the width difference so its centre line matches the
 		// arc's radius r.
-		_track.Margin = new Thickness((Math.Max(_trackThickness, _arcThickness) - _trackThickness) / 2);
+		double inset = (Math.Max(_trackThickness, _arcThickness) - _trackThickness) / 2;
+		_track.Margin = new Thickness(inset);
+		_track.Width = Math.Max(0, side - 2 * inset);
+		_track.Height = Math.Max(0, side - 2 * inset);
 
-		var center = new Point(side / 2, side / 2);
+		var center = new Point(ActualWidth / 2, ActualHeight / 2);
 
 		if (_progress <= 0)
 		{

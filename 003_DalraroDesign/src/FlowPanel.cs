@@ -60,7 +60,6 @@ public sealed partial class FlowPanel : Panel
     protected override Windows.Foundation.Size ArrangeOverride(Windows.Foundation.Size finalSize)
     {
         double y = 0;
-        bool rightToLeft = FlowDirection == FlowDirection.RightToLeft;
         int index = 0;
         foreach (int length in _rowLengths)
         {
@@ -74,9 +73,9 @@ public sealed partial class FlowPanel : Panel
             foreach (var child in row)
             {
                 var d = child.DesiredSize;
-                double left = rightToLeft ? finalSize.Width - x - d.Width : x;
+                // The framework mirrors arrangement for right-to-left flow, so x is used as is.
                 // Shorter children are centred vertically within the row's tallest height.
-                child.Arrange(new Windows.Foundation.Rect(left, y + (rowHeight - d.Height) / 2,
+                child.Arrange(new Windows.Foundation.Rect(x, y + (rowHeight - d.Height) / 2,
                     d.Width, d.Height));
                 x += d.Width + Spacing;
             }

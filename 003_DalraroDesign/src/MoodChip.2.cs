@@ -7,7 +7,7 @@ namespace Dalraro.Design;
 /// One chip of the mood grid, with its label and the key legend drawn at the
 /// chip's bottom-right edge.
 /// </summary>
-public class MoodChip : RadioButton
+public partial class MoodChip : RadioButton
 {
     /// <summary>
     /// RadioButton gives single selection within a group. Label and KeyText only supply the chip's

@@ -164,7 +164,7 @@ public partial class Orb : Grid
             {
                 if (!reveal)
                 {
-                    resourceKey = resourceKey[..(revealAt + 1)] + "From" + resourceKey[(revealAt + 3 + 8)..];
+                    resourceKey = resourceKey[..(revealAt + 1)] + "From" + resourceKey[(revealAt + 3 + revealMid.Length)..];
                     icon.SetValue(PathIcon.DataProperty, Application.Current.Resources[mapPrefix + resourceKey]);
                 }
 

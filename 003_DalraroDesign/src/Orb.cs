@@ -187,8 +187,10 @@ public sealed class Orb : Grid
         _poolBrush.ColorStops.Add(_compositor.CreateColorGradientStop(0.62f,
             Color.FromArgb(0, poolBase.R, poolBase.G, poolBase.B)));
 
-        // While breathing, the running animations own scale and colour; SetPose would stop them.
-        if (!_ambient) SetPose(_pose);
+        // While breathing, the animations own scale and colour, so they are started again with the
+        // current colours; SetPose would stop them.
+        if (_ambient) SetAmbient(true);
+        else SetPose(_pose);
     }
 
     static Color[] BaseColors()

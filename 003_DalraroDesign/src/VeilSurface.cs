@@ -101,9 +101,9 @@ public sealed class VeilSurface : Grid
 				// содержимого спорил с ним и создавал «громкое» окно в окне — внешний корневой экран
 				// всё равно несёт эфирную подложку, повторять её внутри таба не нужно.
 				Background = new SolidColorBrush(DalraroTokens.Colors.Bg.For(dark).ToColor());
-				// Falls through to the glow code, so the Tab variant keeps the glow over a flat
-				// background but gets no edge.
-				break;
+				// Returns before the glow code, so the Tab variant stays a flat background with
+				// neither glow nor edge.
+				return;
 			default:
 				// VeilVariant.Key — лицевая Главная: эфирная подложка и окантовка.
 				var veil = new RadialGradientBrush

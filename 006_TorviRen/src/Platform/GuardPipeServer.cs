@@ -100,8 +100,7 @@ internal sealed class GuardPipeServer
 
     /// <summary>
     /// SYSTEM, the local administrators, and the interactive user; nobody else. The interactive
-    /// user may also create another instance, because the client waits on the pipe name and the
-    /// name is reused as soon as one request is answered.
+    /// user may connect but not create instances, so only the service can serve this name.
     /// </summary>
     private NamedPipeServerStream Create()
     {
@@ -114,12 +113,12 @@ internal sealed class GuardPipeServer
         security.AddAccessRule(new PipeAccessRule(
             new SecurityIdentifier(WellKnownSidType.InteractiveSid, null),
             PipeAccessRights.ReadData | PipeAccessRights.WriteData
-                | PipeAccessRights.CreateNewInstance | PipeAccessRights.ReadExtendedAttributes
+                | PipeAccessRights.ReadExtendedAttributes
                 | PipeAccessRights.WriteExtendedAttributes | PipeAccessRights.ReadAttributes
                 | PipeAccessRights.WriteAttributes | PipeAccessRights.ReadPermissions,
             AccessControlType.Allow));
 
-        // MaxAllowedServerInstances lets a client's own new instance coexist with the server's.
+        // MaxAllowedServerInstances places no limit on the instances the service opens.
         // Zero buffer sizes leave buffering to the system.
         return NamedPipeServerStreamAcl.Create(
             _pipeName,

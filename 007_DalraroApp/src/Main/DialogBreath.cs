@@ -120,7 +120,7 @@ internal sealed class DialogBreath:ContentControl
 		if (cue.Text!=word)
 		{
 			cue.Text=word;
-			AutomationProperties.SetName(cue,cueName switch{BreathCue.Inhale=>Dalraro.Localization.Copy.Announce.Inhale,BreathCue.Hold=>Dalraro.Localization.Copy.Announce.Hold,BreathCue.Exhale=>Dalraro.Localization.Copy.Announce.Exhale,_=>word});
+			AutomationProperties.SetName(cue,paused?word:cueName switch{BreathCue.Inhale=>Dalraro.Localization.Copy.Announce.Inhale,BreathCue.Hold=>Dalraro.Localization.Copy.Announce.Hold,BreathCue.Exhale=>Dalraro.Localization.Copy.Announce.Exhale,_=>word});
 
 			if (word.Length>0)
 			{

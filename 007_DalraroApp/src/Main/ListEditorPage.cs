@@ -649,6 +649,12 @@ internal sealed class ListEditorPage : IMainPage
                 ShowZone(true);
             }
         }
+        catch (Exception)
+        {
+            // A package that cannot be resolved refuses the drop, and the next DragOver reads it again.
+            _dragApps = null;
+            e.AcceptedOperation = DataPackageOperation.None;
+        }
         finally
         {
             deferral.Complete();
@@ -689,6 +695,11 @@ internal sealed class ListEditorPage : IMainPage
                 RefreshApps();
                 RefreshNote();
             }
+        }
+        catch (Exception)
+        {
+            // A package that cannot be resolved adds nothing.
+            e.AcceptedOperation = DataPackageOperation.None;
         }
         finally
         {

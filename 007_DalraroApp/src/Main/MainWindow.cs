@@ -122,6 +122,7 @@ internal sealed class MainWindow
                 // 语言取一次就定死了；切换后所有页面都重建
                 _built.Clear();
                 Restyle();
+                Show(_router.Page);
             });
         Restyle();
         Show(_router.Page);
@@ -369,6 +370,9 @@ internal sealed class MainWindow
         if (_fitSpacer is not null) _nav.SizeChanged -= _fitSpacer;
         _fitSpacer = (_, e) => Resize(e.NewSize.Height);
         _nav.SizeChanged += _fitSpacer;
+        // Without a resize the nav raises no SizeChanged, so the new spacer is also sized once
+        // it has been laid out.
+        spacer.Loaded += (_, _) => Resize(_nav.ActualHeight);
     }
 
     private string? FixLine()

@@ -203,7 +203,6 @@ internal sealed class TodayWrapRow : Panel
             rows.Add((current, rowHeight));
 
         double y = 0;
-        bool mirrored = FlowDirection == FlowDirection.RightToLeft;
         foreach (var (items, height) in rows)
         {
             double x = 0;
@@ -213,9 +212,9 @@ internal sealed class TodayWrapRow : Panel
                 // A child wider than the panel is clipped to the panel's width.
                 double width = Math.Min(size.Width, finalSize.Width);
                 double top = CentreInRow ? y + (height - size.Height) / 2 : y;
-                // In right-to-left flow, x is measured from the right edge. Each row then starts
-                // at the right and runs leftward.
-                child.Arrange(new Rect(mirrored ? finalSize.Width - x - width : x, top, width, size.Height));
+                // In right-to-left flow, the framework mirrors the panel, so x ends up measured from the
+                // right edge. Each row then starts at the right and runs leftward.
+                child.Arrange(new Rect(x, top, width, size.Height));
                 x += width + Spacing;
             }
             y += height + RowSpacing;

@@ -52,17 +52,15 @@ internal sealed class WrapRow : Panel {
         double lineWidth = 0, y = 0, lineHeight = 0;
         var line = new List<UIElement>();
 
-        var wpfDirection = FlowDirection == FlowDirection.RightToLeft;
         void ArrangeLine() {
             double x = 0;
             foreach (var child in line) {
                 var size = child.DesiredSize;
-                // Under right-to-left flow x counts from the right edge: in a 300 wide panel a 100
-                // wide first child lands at 200.
-                var childX = wpfDirection ? finalSize.Width - x - size.Width : x;
+                // Under right-to-left flow the framework mirrors the panel's coordinates, so x
+                // counts from the left edge here and lands on the right edge on screen.
                 // Each child is centred in its line: a 20 high child in a 32 high line sits 6
                 // below the line top.
-                child.Arrange(new Rect(childX, y + (lineHeight - size.Height) / 2, size.Width, size.Height));
+                child.Arrange(new Rect(x, y + (lineHeight - size.Height) / 2, size.Width, size.Height));
                 x += size.Width + Spacing;
             }
         }

@@ -70,7 +70,7 @@ sealed class FlyoutView : UserControl
     {
         // This posts to the control's dispatcher queue, so the repaint runs on the UI thread and
         // re-renders the last state.
-        DispatcherQueue.TryEnqueue(() => Render(_state));
+        DispatcherQueue.TryEnqueue(() => { _countdown = null; Render(_state); });
     }
 
     // ---------------------------------------------------------------------

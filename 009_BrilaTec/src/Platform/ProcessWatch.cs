@@ -167,6 +167,8 @@ internal sealed partial class ProcessWatch : IProcessWatch, IDisposable
                 }
             }
 
+            Pump();
+
             // Checked after a full scan, so a matching new process found in the same round still
             // wins over a session end.
             if (_sessionEnding)

@@ -31,7 +31,9 @@ internal static class Png
 
         // The decoder output is premultiplied, so the Pixels record says so and the encoder is
         // told the same alpha mode.
-        return await Encode(Pad(new Pixels(pixels.DetachPixelData(), width, height, true), size)).ConfigureAwait(false);
+        // The scale applies before the EXIF rotation, so a quarter turn swaps the output sides.
+        bool turned = decoder.OrientedPixelWidth != decoder.PixelWidth;
+        return await Encode(Pad(new Pixels(pixels.DetachPixelData(), turned ? height : width, turned ? width : height, true), size)).ConfigureAwait(false);
     }
 
     public static async Task<byte[]> Square(Pixels pixels, int size)

@@ -40,7 +40,9 @@ internal sealed class RegistryWatcher : IDisposable
     {
         _stop.Set();
         // Joining from the watcher's own thread, such as from a callback, would deadlock.
-        if (Thread.CurrentThread != _thread) _thread.Join(TimeSpan.FromSeconds(5));
+        // The watcher's own thread leaves the event to Run, which disposes it on its way out.
+        if (Thread.CurrentThread == _thread) return;
+        _thread.Join(TimeSpan.FromSeconds(5));
         // The event may be disposed while a thread that did not stop within five seconds still
         // waits on it.
         _stop.Dispose();
@@ -86,6 +88,7 @@ internal sealed class RegistryWatcher : IDisposable
         {
             foreach (var key in keys) key?.Dispose();
             foreach (var change in changes) change.Dispose();
+            _stop.Dispose();
         }
     }
 

@@ -62,17 +62,16 @@ internal partial struct IRegistrationInfo : IVTable<Windows.Win32.System.TaskSch
         fixed (Windows.Win32.Foundation.PWSTR* rgszNamesLocal = &rgszNames.GetPinnableReference())
         fixed (global::System.Guid* riidLocal = &riid)
         {
-            // The length check only runs when both spans are non-empty. With an empty span, the
-            // fixed statement pins a null pointer, and the count is then taken from the other
-            // span.
-            if (!rgszNames.IsEmpty && !rgDispId.IsEmpty && rgszNames.Length != rgDispId.Length)
+            // The lengths must always match. With an empty span, the fixed statement pins a null
+            // pointer, so an empty span is accepted only when the other span is empty too.
+            if (rgszNames.Length != rgDispId.Length)
             {
                 throw new global::System.ArgumentException();
             }
 
             // The element count passed to native code comes from rgDispId unless that span is
-            // empty. For example, three names with three ids pass 3, two names with an empty id
-            // span pass 2, and three names with two ids throw before the call is made.
+            // empty. For example, three names with three ids pass 3, while two names with an empty
+            // id span, or three names with two ids, throw before the call is made.
             GetIDsOfNames(riidLocal, rgszNamesLocal, (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length), lcid, rgDispIdLocal);
         }
     }

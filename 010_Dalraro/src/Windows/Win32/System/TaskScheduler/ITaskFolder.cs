@@ -54,17 +54,15 @@ namespace Windows.Win32.System.TaskScheduler
                 {
                     fixed (global::System.Guid* riidLocal = &riid)
                     {
-                        // Both spans must have the same length unless one of them is empty. Three
-                        // names with two slots throws, while three names with an empty result span
-                        // passes a count of 3.
-                        if (!rgszNames.IsEmpty && !rgDispId.IsEmpty && rgszNames.Length != rgDispId.Length)
+                        // Both spans must have the same length. Three names with two slots throws,
+                        // and so do three names with an empty result span.
+                        if (rgszNames.Length != rgDispId.Length)
                         {
                             throw new global::System.ArgumentException();
                         }
 
                         // The count comes from the result span unless that span is empty, in which
-                        // case it falls back to the name count. For example, two names with an
-                        // empty result span give a count of 2.
+                        // case it falls back to the name count. Both are equal at this point.
                         uint count = (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length);
                         GetIDsOfNames(riidLocal, rgszNamesLocal, count, lcid, rgDispIdLocal);
                     }

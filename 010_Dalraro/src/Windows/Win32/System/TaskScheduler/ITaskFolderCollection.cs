@@ -84,8 +84,8 @@ internal partial struct ITaskFolderCollection : IVTable<ITaskFolderCollection, I
     }
 
     /// <summary>
-    /// An empty span pins to a null pointer, so either array may be empty and the native side then
-    /// sees null.
+    /// An empty span pins to a null pointer, so when both arrays are empty the native side sees
+    /// null.
     /// </summary>
     internal unsafe void GetIDsOfNames(
         in global::System.Guid riid,
@@ -97,9 +97,8 @@ internal partial struct ITaskFolderCollection : IVTable<ITaskFolderCollection, I
         fixed (Windows.Win32.Foundation.PWSTR* __local_rgszNames_native = &rgszNames.GetPinnableReference())
         fixed (global::System.Guid* __local_riid_native = &riid)
         {
-            // The lengths only have to match when both spans are non-empty. For example, 3 names
-            // with an empty rgDispId passes a count of 3.
-            if (!rgszNames.IsEmpty && !rgDispId.IsEmpty && rgszNames.Length != rgDispId.Length)
+            // The lengths must always match, because one count describes both arrays.
+            if (rgszNames.Length != rgDispId.Length)
             {
                 throw new global::System.ArgumentException();
             }

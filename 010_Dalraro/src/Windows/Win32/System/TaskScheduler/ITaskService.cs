@@ -116,7 +116,7 @@ internal partial struct ITaskService : IVTable<ITaskService, ITaskService.Vtbl>,
     }
 
     /// <summary>
-    /// Either span may be empty, and an empty one reaches native code as a null pointer.
+    /// Both spans must have the same length, and an empty one reaches native code as a null pointer.
     /// </summary>
     internal unsafe void GetIDsOfNames(
         in global::System.Guid riid,
@@ -128,9 +128,8 @@ internal partial struct ITaskService : IVTable<ITaskService, ITaskService.Vtbl>,
         fixed (Windows.Win32.Foundation.PWSTR* __local_rgszNames_native = &rgszNames.GetPinnableReference())
         fixed (global::System.Guid* __local_riid_native = &riid)
         {
-            // If both spans are given, their lengths must agree. Otherwise the count comes from
-            // whichever span is non-empty.
-            if (!rgszNames.IsEmpty && !rgDispId.IsEmpty && rgszNames.Length != rgDispId.Length)
+            // The lengths of both spans must agree, and that length is passed as the count.
+            if (rgszNames.Length != rgDispId.Length)
             {
                 throw new global::System.ArgumentException();
             }

@@ -72,7 +72,7 @@ namespace Windows.Win32.UI.Shell
         {
             phbm = new DeleteObjectHBITMAPSafeHandle((nint)0, true);
             HBITMAP phbmLocal;
-            GetImage(size, flags, &phbmLocal);
+            GetImage(size, flags, &phbmLocal).ThrowOnFailure();
             Marshal.InitHandle(phbm, (nint)phbmLocal.Value);
         }
     }

@@ -25,6 +25,9 @@ public static class BrowserAddress
         if (text.Any(char.IsWhiteSpace)) return null;
 
         var scheme = text.IndexOf("://", StringComparison.Ordinal);
+        // A separator found only after the path, query or fragment began is not this address's scheme.
+        var pathStart = text.IndexOfAny(['/', '?', '#', '\\']);
+        if (pathStart >= 0 && pathStart < scheme) scheme = -1;
         if (scheme >= 0)
         {
             if (!text[..scheme].Equals("http", StringComparison.OrdinalIgnoreCase)

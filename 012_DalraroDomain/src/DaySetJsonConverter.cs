@@ -7,8 +7,8 @@ namespace Dalraro.Domain;
 /// <summary>Reads and writes a schedule's days as a full English weekday-name array.</summary>
 /// <remarks>
 /// A persisted or wireline day set is a text array of full English weekday names, case-insensitive on
-/// input and canonical-cased on output. An unknown or missing name is a domain validation error, not a
-/// deserializer failure.
+/// input and canonical-cased on output. An unknown or missing name is rejected with a
+/// <see cref="JsonException"/>.
 /// </remarks>
 /// <seealso cref="Schedule.Days"/>
 public sealed class DaySetJsonConverter : JsonConverter<ImmutableHashSet<DayOfWeek>>
@@ -26,7 +26,7 @@ public sealed class DaySetJsonConverter : JsonConverter<ImmutableHashSet<DayOfWe
     /// <param name="reader">The JSON reader, positioned at the start of an array.</param>
     /// <param name="typeToConvert">The day-set type to produce.</param>
     /// <param name="options">The serializer options in effect.</param>
-    /// <returns>The immutable day set; unknown names read as a null day so the domain rejects them.</returns>
+    /// <returns>The immutable day set; unknown names are rejected with a JsonException.</returns>
     public override ImmutableHashSet<DayOfWeek> Read(
         ref Utf8JsonReader reader,
         Type typeToConvert,
@@ -48,13 +48,18 @@ public sealed class DaySetJsonConverter : JsonConverter<ImmutableHashSet<DayOfWe
                 throw new JsonException("days entries must be JSON strings.");
             }
 
-            var day = reader.GetString() ?? string.Empty;
-            DayOfWeek? parsed = Enum.TryParse<DayOfWeek>(day.Trim(), ignoreCase: true, out var value)
-                ? value
+            var day = (reader.GetString() ?? string.Empty).Trim();
+            int index = Array.FindIndex(Names, name => string.Equals(name, day, StringComparison.OrdinalIgnoreCase));
+            DayOfWeek? parsed = index >= 0
+                ? (DayOfWeek)index
                 : null;
-            // An unknown name leaves parsed null, and .Value then throws InvalidOperationException
-            // rather than JsonException.
-            builder.Add(parsed!.Value);
+            // An unknown name leaves parsed null and is rejected as invalid JSON content.
+            if (parsed is null)
+            {
+                throw new JsonException("days entries must be full weekday names.");
+            }
+
+            builder.Add(parsed.Value);
         }
 
         return builder.ToImmutable();

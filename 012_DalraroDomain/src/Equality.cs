@@ -78,10 +78,10 @@ internal static class Equality
     /// <summary>A hash of an immutable hash set's elements, independent of order.</summary>
     public static int Hash<T>(ImmutableHashSet<T>? items)
     {
-        // A null set hashes to 0; an empty set hashes to HashCode.Combine(0, 0).
+        // A null set hashes the same as an empty set, HashCode.Combine(0, 0).
         if (items is null)
         {
-            return 0;
+            return HashCode.Combine(0, 0);
         }
 
         var combined = 0;

@@ -254,7 +254,8 @@ public sealed record Schedule
             // 01:00-03:00 at 60..180.
             var coveringStart = otherStart + shift;
             var coveringEnd = coveringStart + otherLength;
-            if (coveringStart <= start && start + length <= coveringEnd)
+            if (coveringStart <= start && start + length <= coveringEnd &&
+                Days.All(day => other.Days.Contains((DayOfWeek)(((int)day + shift / 1440 + 7) % 7))))
             {
                 return true;
             }

@@ -276,7 +276,8 @@ internal sealed class NoticeLayout : Panel
         if (Sentence is null || Buttons is null)
             return finalSize;
 
-        bool ltr = FlowDirection == FlowDirection.LeftToRight;
+        // In right-to-left flow the framework mirrors the panel, so the left-to-right places land
+        // on the mirrored sides.
         var sentence = Sentence.DesiredSize;
         var buttons = Buttons.DesiredSize;
         if (_sideBySide)
@@ -285,8 +286,8 @@ internal sealed class NoticeLayout : Panel
             double textWidth = Math.Max(0, finalSize.Width - buttons.Width - Gap);
             // Both parts are centred vertically within the taller of the two. The sentence takes
             // whatever width the buttons leave, on the side where the flow starts.
-            Sentence.Arrange(new Rect(ltr ? 0 : finalSize.Width - textWidth, (height - sentence.Height) / 2, textWidth, sentence.Height));
-            Buttons.Arrange(new Rect(ltr ? finalSize.Width - buttons.Width : 0, (height - buttons.Height) / 2, buttons.Width, buttons.Height));
+            Sentence.Arrange(new Rect(0, (height - sentence.Height) / 2, textWidth, sentence.Height));
+            Buttons.Arrange(new Rect(finalSize.Width - buttons.Width, (height - buttons.Height) / 2, buttons.Width, buttons.Height));
         }
         else
         {
@@ -294,7 +295,7 @@ internal sealed class NoticeLayout : Panel
             double width = Math.Min(buttons.Width, finalSize.Width);
             // When stacked, the buttons sit under the sentence at the edge where the flow starts,
             // and are never wider than the line.
-            Buttons.Arrange(new Rect(ltr ? 0 : finalSize.Width - width, sentence.Height + RowGap, width, buttons.Height));
+            Buttons.Arrange(new Rect(0, sentence.Height + RowGap, width, buttons.Height));
         }
         return finalSize;
     }

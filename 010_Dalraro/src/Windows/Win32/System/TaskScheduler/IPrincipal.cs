@@ -55,21 +55,20 @@ internal unsafe partial struct IPrincipal : IVTable<IPrincipal, IPrincipal.Vtbl>
 
     internal void GetIDsOfNames(in global::System.Guid riid, global::System.ReadOnlySpan<global::Windows.Win32.Foundation.PWSTR> rgszNames, uint lcid, global::System.Span<int> rgDispId)
     {
-        // Pinning an empty span gives a null pointer, which lets callers pass an empty rgDispId or
-        // rgszNames and have null reach the native method.
+        // Pinning an empty span gives a null pointer, which reaches the native method only when
+        // both spans are empty.
         fixed (int* local_rgDispId = &rgDispId.GetPinnableReference())
         fixed (global::Windows.Win32.Foundation.PWSTR* local_rgszNames = &rgszNames.GetPinnableReference())
         fixed (global::System.Guid* local_riid = &riid)
         {
-            // Lengths are compared only when both spans are non-empty; the native call takes a
-            // single count for both arrays.
-            if (!rgszNames.IsEmpty && !rgDispId.IsEmpty && (rgszNames.Length != rgDispId.Length))
+            // Lengths are always compared; the native call takes a single count for both arrays.
+            if (rgszNames.Length != rgDispId.Length)
             {
                 throw new global::System.ArgumentException();
             }
 
             // The count comes from rgDispId unless it is empty, then from rgszNames. For example,
-            // 3 names and 3 IDs pass 3; 2 names and no IDs pass 2.
+            // 3 names and 3 IDs pass 3; 2 names and no IDs throw above.
             GetIDsOfNames(
                 local_riid,
                 local_rgszNames,

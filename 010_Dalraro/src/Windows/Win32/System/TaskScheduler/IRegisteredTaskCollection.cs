@@ -55,15 +55,13 @@ namespace Windows.Win32.System.TaskScheduler {
             fixed (Windows.Win32.Foundation.PWSTR* rgszNamesLocal = &rgszNames.GetPinnableReference())
             fixed (global::System.Guid* riidLocal = &riid)
             {
-                // Only rejects a length mismatch when both spans are non-empty; if one side is
-                // empty, the count passed below comes from the other span.
-                if (!rgszNames.IsEmpty &&!rgDispId.IsEmpty && rgszNames.Length != rgDispId.Length)
+                // Rejects any length mismatch, an empty span beside a non-empty one included.
+                if (rgszNames.Length != rgDispId.Length)
                 {
                     throw new global::System.ArgumentException();
                 }
                 // The count passed natively is the names length when no ID buffer was supplied,
-                // otherwise the ID buffer length; after the check above those agree whenever both
-                // are present.
+                // otherwise the ID buffer length; after the check above those agree.
                 GetIDsOfNames(
                     riidLocal,
                     rgszNamesLocal,

@@ -46,7 +46,7 @@ namespace Windows.Win32.System.TaskScheduler
 			fixed(PWSTR* __rgszNames = &rgszNames.GetPinnableReference())
 			fixed(Guid* __riid = &riid)
 			{
-				if(!rgszNames.IsEmpty && !rgDispId.IsEmpty && rgszNames.Length != rgDispId.Length)
+				if(rgszNames.Length != rgDispId.Length)
 				throw new ArgumentException();
 				GetIDsOfNames(__riid, __rgszNames, (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length), lcid, __rgDispId);
 			}

@@ -86,7 +86,7 @@ internal unsafe partial struct ITaskSettings : IVTable<ITaskSettings, ITaskSetti
         fixed (PWSTR* rgszNamesLocal = &rgszNames.GetPinnableReference())
         fixed (Guid* riidLocal = &riid)
         {
-            if (!rgszNames.IsEmpty && !rgDispId.IsEmpty && rgszNames.Length != rgDispId.Length)
+            if (rgszNames.Length != rgDispId.Length)
             {
                 throw new ArgumentException();
             }

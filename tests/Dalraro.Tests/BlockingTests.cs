@@ -42,6 +42,7 @@ public class BlockingTests
     [Theory]
     [InlineData("https://www.youtube.com/watch?v=1", "youtube.com")]
     [InlineData("youtube.com/feed", "youtube.com")]
+    [InlineData("youtube.com/redirect?q=https://x.com", "youtube.com")]
     [InlineData("http://user:pw@Example.COM:8080/a", "example.com")]
     [InlineData("localhost:3000", null)]
     [InlineData("how to breathe", null)]

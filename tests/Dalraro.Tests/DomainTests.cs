@@ -89,6 +89,10 @@ public class DomainTests
         Assert.Equal<Weakening>([new Weakening.RemovesList(list.Id), new Weakening.LowersMode()],
             EditPolicy.Weakenings(block, weaker, At(Monday10)));
         Assert.Empty(EditPolicy.Weakenings(block, block with { ExtraWebsites = ["x.com"] }, At(Monday10)));
+        // A Monday-only night does not reach back over Monday's early hours, which only Sunday's night would.
+        var early = block with { Schedule = Schedule.Range([DayOfWeek.Monday], new TimeOfDay(1, 0), new TimeOfDay(3, 0)) };
+        Assert.Equal<Weakening>([new Weakening.ShortensSchedule()], EditPolicy.Weakenings(early,
+            early with { Schedule = Schedule.Range([DayOfWeek.Monday], new TimeOfDay(22, 0), new TimeOfDay(6, 0)) }, At(Monday10)));
 
         var problems = (block with { Name = " ", ListIds = [] }).Problems(new Dictionary<Guid, AppList>(), 0, isNew: true);
         Assert.Equal<BlockProblem>([new BlockProblem.EmptyName(), new BlockProblem.NothingToBlock()], problems);
@@ -190,6 +194,9 @@ public class DomainTests
         var json = JsonSerializer.Serialize(block, DomainJsonContext.Default.Block);
         Assert.Contains("\"mode\":\"firm\"", json);
         Assert.Equal(block, JsonSerializer.Deserialize(json, DomainJsonContext.Default.Block));
+        // A day that is no weekday name, a misspelt one or a number, is refused as bad JSON.
+        Assert.Throws<JsonException>(() => JsonSerializer.Deserialize(json.Replace("\"monday\"", "\"mondey\""), DomainJsonContext.Default.Block));
+        Assert.Throws<JsonException>(() => JsonSerializer.Deserialize(json.Replace("\"monday\"", "\"7\""), DomainJsonContext.Default.Block));
         Assert.Equal(list, JsonSerializer.Deserialize(JsonSerializer.Serialize(list, DomainJsonContext.Default.AppList), DomainJsonContext.Default.AppList));
     }
 

@@ -578,7 +578,7 @@ namespace Windows.Win32.System.TaskScheduler
             // disposed; the caller takes ownership through pSddl.
             pSddl = new SysFreeStringSafeHandle(0, true);
             Windows.Win32.Foundation.BSTR sddlLocal;
-            this.GetSecurityDescriptor(securityInformation, &sddlLocal);
+            this.GetSecurityDescriptor(securityInformation, &sddlLocal).ThrowOnFailure();
             // InitHandle runs only after the native call returns normally; if that call throws,
             // pSddl stays an empty owning handle and nothing is attached to it.
             global::System.Runtime.InteropServices.Marshal.InitHandle(pSddl, (nint)sddlLocal.Value);

@@ -727,6 +727,12 @@ internal sealed class ListsPage : IMainPage
       // Copy is offered only over a row, and nowhere else on the page.
       e.AcceptedOperation = target is not null ? DataPackageOperation.Copy : DataPackageOperation.None;
     }
+    catch (Exception)
+    {
+      // A package that cannot be resolved refuses the drop, and the next move reads it again.
+      _dragApps = null;
+      e.AcceptedOperation = DataPackageOperation.None;
+    }
     finally
     {
       deferral.Complete();
@@ -777,6 +783,11 @@ internal sealed class ListsPage : IMainPage
         _router.SelectedList = target.List.Id;
         e.AcceptedOperation = DataPackageOperation.Copy;
       }
+    }
+    catch (Exception)
+    {
+      // A package that cannot be resolved adds nothing.
+      e.AcceptedOperation = DataPackageOperation.None;
     }
     finally
     {

@@ -3,7 +3,7 @@ using System.Collections.Immutable;
 namespace Dalraro.Domain;
 
 /// <summary>
-/// The templates' data and the actions that instantiate them (06 §16.1), with no views.
+/// The templates' data and the actions that instantiate them, with no views.
 /// Every template is a fresh Firm block with by-activity default content.
 /// </summary>
 public static class BlockTemplateExtensions

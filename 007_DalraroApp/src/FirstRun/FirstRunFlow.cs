@@ -12,7 +12,7 @@ using WinUIDispatcher = Microsoft.UI.Dispatching.DispatcherQueue;
 namespace Dalraro.App.FirstRun;
 
 /// <summary>Drives the first breath: breathe, show your browsers and your
-/// notifications, pick your blocks, see the warning (DESIGN.md §9.2/§9.3).
+/// notifications, pick your blocks, see the warning.
 /// The step is the state.</summary>
 internal sealed class FirstRunFlow : IDisposable
 {

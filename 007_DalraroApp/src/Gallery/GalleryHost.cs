@@ -13,7 +13,7 @@ using WinRT.Interop;
 namespace Dalraro.App.Gallery;
 
 /// <summary>
-/// The gallery renderer (Part&#160;3 §3.2): each scenario stands up its entry component
+/// The gallery renderer: each scenario stands up its entry component
 /// in a live window, waits for transients to finish, then captures what was drawn
 /// to a PNG through its own HWND.
 /// </summary>
@@ -33,7 +33,7 @@ internal static class GalleryHost
             }
 
             // A scenario is: name, language, text scale, zoom, destination (the board
-            // arm's request envelope, §7.8.3; absent, the command line is one).
+            // arm's request envelope; absent, the command line is one).
             var jobs = new List<(string Name, string Language, double Scale, double Zoom, string Path)>();
             if (options.GalleryBatch is not null)
             {
@@ -88,8 +88,8 @@ internal static class GalleryHost
         var root = new Grid();
         if (theme == "contrast")
         {
-            // Contrast's palette lives in its own merged dictionary and wins by order
-            // (foundations-and-tokens.md §1.6); merging it before any control is laid
+            // Contrast's palette lives in its own merged dictionary and wins by order;
+            // merging it before any control is laid
             // out means nothing resolves through the default themed dictionaries' colours.
             root.Resources.MergedDictionaries.Add(new ResourceDictionary
             { Source = new Uri("ms-appx:///Dalraro.Design/Themes/Tokens.Contrast.g.xaml") });

@@ -157,7 +157,7 @@ internal sealed class ListEditorPage : IMainPage
         }
     }
 
-    // Every card surface, rule and chrome colour reads its one predecessor resource (spec 3.1).
+    // Every card surface, rule and chrome colour reads its one predecessor resource.
     private void Build()
     {
         var draft = _draft;
@@ -311,8 +311,8 @@ internal sealed class ListEditorPage : IMainPage
         AutomationProperties.SetName(_lookButton, Copy.ListEditor.Look + ", " + caption);
     }
 
-    // Popup register: opaque surface2, 1-point line, radius r (8), 12 padding, no shadow
-    // (spec 3.1). Every colour, then the list symbols; a choice redraws the picker.
+    // Popup register: opaque surface2, 1-point line, radius r (8), 12 padding, no shadow.
+    // Every colour, then the list symbols; a choice redraws the picker.
     private void PickLook(FrameworkElement anchor)
     {
         var flyout = new Flyout
@@ -507,8 +507,8 @@ internal sealed class ListEditorPage : IMainPage
     }
 
     // The two states of the zone: the accent fill and one solid rectangle while an app is
-    // dragged over it (spec 30.16), otherwise the dashed rest state cueing both gestures with
-    // the keyboard action as words (spec 30.2).
+    // dragged over it, otherwise the dashed rest state cueing both gestures with
+    // the keyboard action as words.
     private void ShowZone(bool target)
     {
         if (_zone is null || _zoneEdge is null || _zoneWords is null)
@@ -541,7 +541,7 @@ internal sealed class ListEditorPage : IMainPage
         }
     }
 
-    // The picker the dashed zone's action opens, with one flyout register (spec 3.1).
+    // The picker the dashed zone's action opens, with one flyout register.
     private void ChooseApp(FrameworkElement anchor)
     {
         var flyout = new Flyout { Placement = FlyoutPlacementMode.BottomEdgeAlignedLeft, FlyoutPresenterStyle = PopupStyle() };
@@ -618,7 +618,7 @@ internal sealed class ListEditorPage : IMainPage
     }
 
     // The one finally of the async chain: a `DragOperationDeferral` must complete even when the
-    // package cannot be read, or the source's drag waits on it forever (spec 30.4).
+    // package cannot be read, or the source's drag waits on it forever.
     private async void OnDragOver(object sender, DragEventArgs e)
     {
         e.Handled = true;
@@ -918,7 +918,7 @@ internal sealed class ListEditorPage : IMainPage
             return;
         }
         // Measure what the branch needs, not what the previous arrangement left, so the widths
-        // below agree with the resize whose branch they choose (spec 9.1 4).
+        // below agree with the resize whose branch they choose.
         static double Width(FrameworkElement g)
         {
             // Measuring with an unbounded size gives each element's natural width, not the width
@@ -1067,7 +1067,7 @@ internal sealed class ListEditorPage : IMainPage
     }
 
     // A test seam for the surface's row hover: the same fill the pointer sets on a real card
-    // row, applied by the row's own handler (spec 30.16).
+    // row, applied by the row's own handler.
     internal void PreviewHover(int index)
     {
         if (_apps.Children.ElementAtOrDefault(index) is Grid row)

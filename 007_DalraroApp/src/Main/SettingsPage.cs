@@ -236,7 +236,7 @@ internal sealed class SettingsPage : IMainPage
                         }))));
     }
 
-    /// <summary>A change shortcut row (design §05a). Listens only while eating
+    /// <summary>A change shortcut row. Listens only while eating
     /// keys; the press either lands on a combination or says what is wrong with it here.</summary>
     private Border ShortcutCard(Shortcut which)
     {

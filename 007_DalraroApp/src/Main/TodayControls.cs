@@ -56,7 +56,7 @@ internal static class TodayControls
         fill.Width = bar.ActualWidth * (double)bar.Tag;
     }
 
-    /// The mode chip under the next block (design-system §11.2).
+    /// The mode chip under the next block.
     public static Border ModeChip(string mode)
     {
         var text = Text(mode, "FlyoutChip", "DalraroTextSecondaryBrush");

@@ -1,6 +1,6 @@
 // Stand-in for the Windows Widgets provider API (Microsoft.Windows.Widgets.Providers, part of the
 // Windows App SDK), which no package serves here. It holds the members the Widgets board provider
-// (008) calls. Windows' own WidgetManager lists the cards pinned on the Widgets board and sends
+// (SolvaRel) calls. Windows' own WidgetManager lists the cards pinned on the Widgets board and sends
 // them their updates; with no board here, no card is pinned, and the updates sent are kept.
 namespace Microsoft.Windows.Widgets
 {

@@ -1,5 +1,5 @@
-// Stand-in for the CsWin32 source generator's declarations of the Win32 calls the tray app (007) and
-// blocking (011) make beyond 010's checked-in PInvoke.cs: icons, the taskbar's place, monitors, DPI,
+// Stand-in for the CsWin32 source generator's declarations of the Win32 calls the tray app (Dalraro.App) and
+// blocking (Dalraro.Blocking) make beyond Dalraro.Live's checked-in PInvoke.cs: icons, the taskbar's place, monitors, DPI,
 // window capture for the gallery, hot keys, the UI language, the popups' corners, the foreground and
 // the tray icon's window and notify-icon calls.
 using System.Runtime.InteropServices;

@@ -1,4 +1,4 @@
-// Stand-in for the part of the CsWin32 source generator's output that calls through 010's checked-in
+// Stand-in for the part of the CsWin32 source generator's output that calls through Dalraro.Live's checked-in
 // COM structs: the methods and get_/put_ properties that Dalraro calls, each through its slot of the
 // struct's table (HRESULTs that fail are thrown).
 using System.Runtime.CompilerServices;

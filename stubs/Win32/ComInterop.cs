@@ -1,4 +1,4 @@
-// Stand-in for the part of the CsWin32 source generator's output that 010's checked-in COM structs
+// Stand-in for the part of the CsWin32 source generator's output that Dalraro.Live's checked-in COM structs
 // lean on and don't hold: the generic IVTable, ComHelpers (the managed object behind a COM
 // callable wrapper), each struct's IComIID and IVTable members, and the bitmap SafeHandle.
 using System.Reflection;

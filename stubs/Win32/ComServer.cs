@@ -1,5 +1,5 @@
 // Stand-in for the CsWin32 source generator's declarations of the calls the Widgets board provider
-// (008) makes: publishing its class factory, and letting the app it opens take the foreground.
+// (SolvaRel) makes: publishing its class factory, and letting the app it opens take the foreground.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;
 using Windows.Win32.System.Com;

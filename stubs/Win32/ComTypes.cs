@@ -1,5 +1,5 @@
 // Stand-in for part of the CsWin32 source generator's output: the COM automation types, task
-// scheduler enums and shell structs that 010's checked-in COM interfaces name, and the interfaces
+// scheduler enums and shell structs that Dalraro.Live's checked-in COM interfaces name, and the interfaces
 // they only pass on by pointer.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;

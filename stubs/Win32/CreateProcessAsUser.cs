@@ -1,5 +1,5 @@
 // Stand-in for the friendly overload of CreateProcessAsUser that the CsWin32 source generator would
-// emit beside the raw one in 006's checked-in NativeMethods.g.cs: SafeHandle, strings and spans in,
+// emit beside the raw one in TorviRen's checked-in NativeMethods.g.cs: SafeHandle, strings and spans in,
 // pinned and handed on to the raw call.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;

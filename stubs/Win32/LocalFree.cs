@@ -1,4 +1,4 @@
-// Stand-in for the SafeHandle class the CsWin32 source generator makes beside LocalFree in 006's
+// Stand-in for the SafeHandle class the CsWin32 source generator makes beside LocalFree in TorviRen's
 // checked-in NativeMethods.g.cs.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;

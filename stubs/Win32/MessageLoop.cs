@@ -1,6 +1,6 @@
 // Stand-in for the CsWin32 source generator's declarations of the user32 window and message calls
-// that the watcher (009) makes. 010's checked-in PInvoke.cs declares some of them too, but it repeats
-// 006's service declarations, which the watcher also links, so the two can't stand in one assembly.
+// that the watcher (BrilaTec) makes. Dalraro.Live's checked-in PInvoke.cs declares some of them too, but it repeats
+// TorviRen's service declarations, which the watcher also links, so the two can't stand in one assembly.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;
 using Windows.Win32.UI.WindowsAndMessaging;

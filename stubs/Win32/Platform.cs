@@ -1,5 +1,5 @@
 // Stand-in for part of the CsWin32 source generator's output: the enums and structs of the security,
-// registry, power, shell, input and structured-storage namespaces that 010's checked-in PInvoke.cs
+// registry, power, shell, input and structured-storage namespaces that Dalraro.Live's checked-in PInvoke.cs
 // and its callers use.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;

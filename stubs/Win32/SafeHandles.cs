@@ -1,4 +1,4 @@
-// Stand-in for the SafeHandle classes the CsWin32 source generator makes beside the calls in 010's
+// Stand-in for the SafeHandle classes the CsWin32 source generator makes beside the calls in Dalraro.Live's
 // checked-in PInvoke.cs: each releases its handle with the matching call.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;

@@ -1,4 +1,4 @@
-// Stand-in for the CsWin32 source generator's declarations that blocking (011) uses beyond 010's
+// Stand-in for the CsWin32 source generator's declarations that blocking (Dalraro.Blocking) uses beyond Dalraro.Live's
 // checked-in PInvoke.cs: the window-event codes and the COM apartment calls.
 using System.Runtime.InteropServices;
 using Windows.Win32.Foundation;

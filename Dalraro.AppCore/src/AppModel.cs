@@ -352,7 +352,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
         if (Focus is { } old && old.End + TimeSpan.FromDays(1) < now)
         {
             Focus = null;
-            Env.Store.Set(Keys.Focus, (FocusSession?)null);
+            Env.Store.Set(Keys.Focus, null);
         }
         var ledger = Ledger.Notice(now, Env.Calendar);
         if (ledger != Ledger)
@@ -2553,7 +2553,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
     {
         if (FocusFilter is null) return;
         FocusFilter = null;
-        Env.Store.Set(Keys.FocusFilter, (FocusFilter?)null);
+        Env.Store.Set(Keys.FocusFilter, null);
         Refresh();
     }
 

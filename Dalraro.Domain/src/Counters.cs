@@ -79,7 +79,7 @@ public static class Counters
                 UnlockTarget? target = reach.Target;
                 DateTimeOffset at = reach.At;
                 DateTimeOffset? previous = target is { } key
-                    ? (lastByTarget.TryGetValue(key, out DateTimeOffset value) ? value : (DateTimeOffset?)null)
+                    ? (lastByTarget.TryGetValue(key, out DateTimeOffset value) ? value : null)
                     : noTarget;
                 // A dropped repeat does not move the timestamp, so the window is measured from the
                 // last kept reach: with 5 seconds, reaches at 0s, 3s and 6s keep 0s and 6s.

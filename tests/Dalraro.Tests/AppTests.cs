@@ -84,7 +84,7 @@ public class AppTests
         var model = Seeded(Seed.Focus);
         var shell = (AppShell)RuntimeHelpers.GetUninitializedObject(typeof(AppShell));
         typeof(AppShell).GetField("_model", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(shell, model);
-        ((ITrayCommands)shell).EndFocusEarly();
+        shell.EndFocusEarly();
         Assert.Null(model.RunningFocus);
     }
 

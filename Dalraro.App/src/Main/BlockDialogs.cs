@@ -387,7 +387,7 @@ internal static class BlockDialogs
     {
         var (title, detail, offer) = step switch
         {
-            GuardSetupStep.Waiting => (Dalraro.Localization.Copy.Settings.GuardWaiting, Dalraro.Localization.Copy.Settings.GuardWaitingDetail, (string?)null),
+            GuardSetupStep.Waiting => (Dalraro.Localization.Copy.Settings.GuardWaiting, Dalraro.Localization.Copy.Settings.GuardWaitingDetail, null),
             GuardSetupStep.Done => (Dalraro.Localization.Copy.Settings.GuardRow, Dalraro.Localization.Copy.Settings.GuardOnDetail, null),
             GuardSetupStep.Failed => (Dalraro.Localization.Copy.Settings.GuardStopped, Dalraro.Localization.Copy.Settings.GuardStoppedDetail, Dalraro.Localization.Copy.Settings.SetItUp),
             _ => (BlockCopy.GuardTitle, BlockCopy.GuardDetail, BlockCopy.GuardSetUp),

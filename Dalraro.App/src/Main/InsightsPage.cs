@@ -419,7 +419,7 @@ internal sealed class InsightsPage : IMainPage
         // The loop reads seven entries of FirstWeek whenever it is filled.
         for (int i = 0; i < 7; i++)
         {
-            var bar = filled ? c.FirstWeek[i] : (TimeSpan?)null;
+            var bar = filled ? c.FirstWeek[i] : null;
             chart.Children.Add(new Border
             {
                 Width = 32,

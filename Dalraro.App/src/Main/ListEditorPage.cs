@@ -350,7 +350,7 @@ internal sealed class ListEditorPage : IMainPage
             var symbols = new FlowPanel { Spacing = 4, RowSpacing = 4, HorizontalAlignment = HorizontalAlignment.Left };
             // In high contrast the symbols use the text colour instead of the list colour.
             var mark = Appearance.IsContrast
-                ? (Brush)ListParts.B("DalraroTextPrimaryBrush")
+                ? ListParts.B("DalraroTextPrimaryBrush")
                 : new SolidColorBrush(TrayController.Colour(current.Color).For(Appearance.IsDark).ToColor());
             foreach (var symbol in IdentitySymbols.ListSymbols)
             {

@@ -557,7 +557,7 @@ internal sealed class SettingsPage : IMainPage
         AppModel model = _model;
         yield return SettingsUi.Intro(Copy.Settings.BrowsersIntro);
 
-        List<Border> cards = Installed().Select(coverage => (Border)(coverage.State switch
+        List<Border> cards = Installed().Select(coverage => coverage.State switch
         {
             CoverageState.Covered => SettingsUi.Card(
                 FullName(coverage.Browser), null, SettingsUi.Chip(Copy.Settings.Covered, ChipTone.Fine)),
@@ -567,7 +567,7 @@ internal sealed class SettingsPage : IMainPage
             _ => SettingsUi.Card(FullName(coverage.Browser),
                 Copy.Settings.UncoveredDetail(coverage.Browser.DisplayName),
                 SettingsUi.Chip(Copy.Settings.NotCoveredYet, ChipTone.Plain)),
-        })).ToList();
+        }).ToList();
         // With no installed browsers the section still shows one card saying so, instead of an
         // empty section.
         if (cards.Count == 0) cards.Add(SettingsUi.Card(Copy.Settings.NoBrowsers, null));

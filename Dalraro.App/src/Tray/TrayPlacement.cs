@@ -88,7 +88,7 @@ internal readonly record struct TaskbarInfo(
 
         // If the DPI query fails, 96 is used, which is a scale of 1.0. Only the horizontal DPI is
         // used.
-        var dpi = PInvoke.GetDpiForMonitor(monitor, Windows.Win32.UI.HiDpi.MONITOR_DPI_TYPE.MDT_EFFECTIVE_DPI, out uint x, out uint y).Succeeded ? (int)x : 96;
+        var dpi = PInvoke.GetDpiForMonitor(monitor, Windows.Win32.UI.HiDpi.MONITOR_DPI_TYPE.MDT_EFFECTIVE_DPI, out uint x, out _).Succeeded ? (int)x : 96;
         return new TaskbarInfo(edge, abd.rc, info.rcWork, dpi / 96.0);
     }
 }

@@ -234,7 +234,7 @@ internal static class TrayText
         var rows = new List<FlyoutRow>();
         // Ending a focus early replaces "focus now". An Ultra Hard focus offers neither, and a
         // switched-off tool offers no new focus.
-        if (f.Running is { IsFocus: true, Mode: not TrayMode.UltraHard } focused)
+        if (f.Running is { IsFocus: true, Mode: not TrayMode.UltraHard })
             rows.Add(new FlyoutRow(CopyTray.EndFocusEarly, null, TrayCommand.EndFocusEarly));
         else if (!ultraHard && f.Problem != TrayProblem.SwitchedOff)
             rows.Add(new FlyoutRow(CopyTray.FocusNow, f.FocusKey, TrayCommand.FocusNow));

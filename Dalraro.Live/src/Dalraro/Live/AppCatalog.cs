@@ -163,7 +163,7 @@ public sealed class AppCatalog : IAppCatalog, IDisposable
 			if (snapshot.Entries.TryGetValue(id, out AppListEntry? entry))
 			{
 				using IRandomAccessStreamWithContentType stream = await entry.DisplayInfo
-					.GetLogo(new((float)pixels, (float)pixels))
+					.GetLogo(new(pixels, pixels))
 					.OpenReadAsync()
 					.AsTask()
 					.ConfigureAwait(false);

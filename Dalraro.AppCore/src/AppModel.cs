@@ -780,7 +780,7 @@ public sealed class AppModel : ObservableModel, IBlockingPolicy
 
     /// <summary>One step bigger, up to the most — a preference, not a mode.</summary>
     public void BiggerText() => Update(settings =>
-        settings with { TextZoom = Math.Min(8, settings.TextZoom + 2) });
+        settings with { TextZoom = Math.Min(WindowsSettings.MaximumTextZoom, settings.TextZoom + 2) });
 
     public void SmallerText() => Update(settings =>
         settings with { TextZoom = Math.Max(0, settings.TextZoom - 2) });

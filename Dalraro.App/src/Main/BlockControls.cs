@@ -71,18 +71,18 @@ internal static class BlockControls {
         var ts = toggle.Resources;
         // The empty string stands for the resting state, so each key covers the base resource and
         // its three variants.
-        foreach (var state2 in new[] { "", "PointerOver", "Pressed", "Disabled" }) {
+        foreach (var visualState in new[] { "", "PointerOver", "Pressed", "Disabled" }) {
             // Track and thumb follow the state, not the system accent.
-            ts["ToggleSwitchFillOn" + state2] = B("DalraroToggleOnBrush");
-            ts["ToggleSwitchStrokeOn" + state2] = B("DalraroToggleOnBrush");
-            ts["ToggleSwitchKnobFillOn" + state2] = B("DalraroAccentOnBrush");
+            ts["ToggleSwitchFillOn" + visualState] = B("DalraroToggleOnBrush");
+            ts["ToggleSwitchStrokeOn" + visualState] = B("DalraroToggleOnBrush");
+            ts["ToggleSwitchKnobFillOn" + visualState] = B("DalraroAccentOnBrush");
         }
-        foreach (var state2 in new[] { "", "PointerOver", "Pressed", "Disabled" }) {
-            ts["ToggleSwitchFillOff" + state2] = state2 == "PointerOver" ? B("DalraroHoverFillBrush")
-                : state2 == "Pressed" ? B("DalraroPressedFillBrush")
+        foreach (var visualState in new[] { "", "PointerOver", "Pressed", "Disabled" }) {
+            ts["ToggleSwitchFillOff" + visualState] = visualState == "PointerOver" ? B("DalraroHoverFillBrush")
+                : visualState == "Pressed" ? B("DalraroPressedFillBrush")
                 : new SolidColorBrush(Microsoft.UI.Colors.Transparent);
-            ts["ToggleSwitchStrokeOff" + state2] = B("DalraroTextSecondaryBrush");
-            ts["ToggleSwitchKnobFillOff" + state2] = B("DalraroTextSecondaryBrush");
+            ts["ToggleSwitchStrokeOff" + visualState] = B("DalraroTextSecondaryBrush");
+            ts["ToggleSwitchKnobFillOff" + visualState] = B("DalraroTextSecondaryBrush");
         }
         // With the on and off content removed, these margins are zeroed so no empty space sits
         // beside the pill.

@@ -373,44 +373,44 @@ internal sealed class BlocksPage : IMainPage
 		// and every part of it but the switch is left out of what a screen
 		// reader walks, so the block is named once rather than column by
 		// column.
-		var row2 = new UserControl { Content = tile, IsTabStop = true, UseSystemFocusVisuals = true, CornerRadius = new CornerRadius(Radius), FocusVisualPrimaryBrush = BlockControls.B("DalraroTextPrimaryBrush"), FocusVisualSecondaryBrush = BlockControls.B("DalraroBgBrush"), FocusVisualMargin = new Thickness(-3) };
-		AutomationProperties.SetName(row2, f.Sentence);
+		var focusable = new UserControl { Content = tile, IsTabStop = true, UseSystemFocusVisuals = true, CornerRadius = new CornerRadius(Radius), FocusVisualPrimaryBrush = BlockControls.B("DalraroTextPrimaryBrush"), FocusVisualSecondaryBrush = BlockControls.B("DalraroBgBrush"), FocusVisualMargin = new Thickness(-3) };
+		AutomationProperties.SetName(focusable, f.Sentence);
 		// An item status is set only when the block has one, so a screen reader announces no empty
 		// status.
-		if (f.Status.Length > 0) AutomationProperties.SetItemStatus(row2, f.Status);
-		AutomationProperties.SetAcceleratorKey(row2, Copy.Keys.Enter);
+		if (f.Status.Length > 0) AutomationProperties.SetItemStatus(focusable, f.Status);
+		AutomationProperties.SetAcceleratorKey(focusable, Copy.Keys.Enter);
 		foreach (UIElement child in row.Children.Where(c => !ReferenceEquals(c, switchView)))
 			AutomationProperties.SetAccessibilityView(child, AccessibilityView.Raw);
 
 		// Selection follows the focus event rather than being set again
 		// at each render.
-		row2.GotFocus += (_, _) => _router.SelectedBlock = id;
-		row2.Tapped += (_, e) =>
+		focusable.GotFocus += (_, _) => _router.SelectedBlock = id;
+		focusable.Tapped += (_, e) =>
 		{
 			// A tap on the switch belongs to the switch. The row neither takes the selection nor
 			// pulls focus away from it.
 			if (e.OriginalSource is DependencyObject source && IsWithin(source, switchView)) return;
 			_router.SelectedBlock = id;
-			row2.Focus(FocusState.Pointer);
+			focusable.Focus(FocusState.Pointer);
 		};
-		row2.DoubleTapped += (_, e) =>
+		focusable.DoubleTapped += (_, e) =>
 		{
 			if (e.OriginalSource is DependencyObject source && IsWithin(source, switchView)) return;
 			Run(id, BlockCommand.Edit);
 		};
-		row2.ContextRequested += (_, e) =>
+		focusable.ContextRequested += (_, e) =>
 		{
 			e.Handled = true;
 			_router.SelectedBlock = id;
 			// A context menu opened from the keyboard has no pointer position, so the menu is
 			// placed by the row instead.
-			Point? key = e.TryGetPosition(row2, out Point at) ? at : null;
-			OpenMenu(row2, key, id);
+			Point? key = e.TryGetPosition(focusable, out Point at) ? at : null;
+			OpenMenu(focusable, key, id);
 		};
-		row2.KeyDown += (_, e) => OnRowKey(id, row2, e);
+		focusable.KeyDown += (_, e) => OnRowKey(id, focusable, e);
 
-		_rows.Add(new Row(id, row2, toggle, selection));
-		return row2;
+		_rows.Add(new Row(id, focusable, toggle, selection));
+		return focusable;
 	}
 
 	/// <summary>Grows a capsule with its text: its height follows the content,

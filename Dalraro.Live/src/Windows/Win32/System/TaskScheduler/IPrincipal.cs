@@ -67,12 +67,12 @@ internal unsafe partial struct IPrincipal : IVTable<IPrincipal, IPrincipal.Vtbl>
                 throw new global::System.ArgumentException();
             }
 
-            // The count comes from rgDispId unless it is empty, then from rgszNames. For example,
-            // 3 names and 3 IDs pass 3; 2 names and no IDs throw above.
+            // The count is rgDispId's length, which the check above makes rgszNames' too. For
+            // example, 3 names and 3 IDs pass 3; 2 names and no IDs throw above.
             GetIDsOfNames(
                 local_riid,
                 local_rgszNames,
-                (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length),
+                (uint)rgDispId.Length,
                 lcid,
                 local_rgDispId);
         }

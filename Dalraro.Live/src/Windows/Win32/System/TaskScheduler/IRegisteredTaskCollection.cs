@@ -60,12 +60,11 @@ namespace Windows.Win32.System.TaskScheduler {
                 {
                     throw new global::System.ArgumentException();
                 }
-                // The count passed natively is the names length when no ID buffer was supplied,
-                // otherwise the ID buffer length; after the check above those agree.
+                // After the check above both lengths agree, so the ID buffer's length is the count.
                 GetIDsOfNames(
                     riidLocal,
                     rgszNamesLocal,
-                    (uint)(rgDispId.IsEmpty ?rgszNames.Length : rgDispId.Length),
+                    (uint)rgDispId.Length,
                     lcid,
                     rgDispIdLocal
                 );

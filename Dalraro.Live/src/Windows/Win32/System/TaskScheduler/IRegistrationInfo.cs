@@ -69,10 +69,10 @@ internal partial struct IRegistrationInfo : IVTable<Windows.Win32.System.TaskSch
                 throw new global::System.ArgumentException();
             }
 
-            // The element count passed to native code comes from rgDispId unless that span is
-            // empty. For example, three names with three ids pass 3, while two names with an empty
-            // id span, or three names with two ids, throw before the call is made.
-            GetIDsOfNames(riidLocal, rgszNamesLocal, (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length), lcid, rgDispIdLocal);
+            // The element count passed to native code is rgDispId's length. For example, three
+            // names with three ids pass 3, while two names with an empty id span, or three names
+            // with two ids, throw before the call is made.
+            GetIDsOfNames(riidLocal, rgszNamesLocal, (uint)rgDispId.Length, lcid, rgDispIdLocal);
         }
     }
 

@@ -48,7 +48,7 @@ namespace Windows.Win32.System.TaskScheduler
 			{
 				if(rgszNames.Length != rgDispId.Length)
 				throw new ArgumentException();
-				GetIDsOfNames(__riid, __rgszNames, (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length), lcid, __rgDispId);
+				GetIDsOfNames(__riid, __rgszNames, (uint)rgDispId.Length, lcid, __rgDispId);
 			}
 		}
 

@@ -61,9 +61,9 @@ namespace Windows.Win32.System.TaskScheduler
                             throw new global::System.ArgumentException();
                         }
 
-                        // The count comes from the result span unless that span is empty, in which
-                        // case it falls back to the name count. Both are equal at this point.
-                        uint count = (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length);
+                        // Both spans are equal in length at this point, so the result span's
+                        // length is the count.
+                        uint count = (uint)rgDispId.Length;
                         GetIDsOfNames(riidLocal, rgszNamesLocal, count, lcid, rgDispIdLocal);
                     }
                 }

@@ -105,7 +105,7 @@ internal partial struct ITaskFolderCollection : IVTable<ITaskFolderCollection, I
             GetIDsOfNames(
                 __local_riid_native,
                 __local_rgszNames_native,
-                (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length),
+                (uint)rgDispId.Length,
                 lcid,
                 __local_rgDispId_native);
         }

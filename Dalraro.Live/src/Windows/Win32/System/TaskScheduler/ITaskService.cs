@@ -136,7 +136,7 @@ internal partial struct ITaskService : IVTable<ITaskService, ITaskService.Vtbl>,
             GetIDsOfNames(
                 __local_riid_native,
                 __local_rgszNames_native,
-                (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length),
+                (uint)rgDispId.Length,
                 lcid,
                 __local_rgDispId_native);
         }

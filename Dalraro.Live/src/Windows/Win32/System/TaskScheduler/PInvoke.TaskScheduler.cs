@@ -91,7 +91,7 @@ internal unsafe partial struct ITaskSettings : IVTable<ITaskSettings, ITaskSetti
                 throw new ArgumentException();
             }
 
-            uint cNames = (uint)(rgDispId.IsEmpty ? rgszNames.Length : rgDispId.Length);
+            uint cNames = (uint)rgDispId.Length;
             GetIDsOfNames(riidLocal, rgszNamesLocal, cNames, lcid, rgDispIdLocal);
         }
     }

@@ -50,16 +50,13 @@ public sealed class DaySetJsonConverter : JsonConverter<ImmutableHashSet<DayOfWe
 
             var day = (reader.GetString() ?? string.Empty).Trim();
             int index = Array.FindIndex(Names, name => string.Equals(name, day, StringComparison.OrdinalIgnoreCase));
-            DayOfWeek? parsed = index >= 0
-                ? (DayOfWeek)index
-                : null;
-            // An unknown name leaves parsed null and is rejected as invalid JSON content.
-            if (parsed is null)
+            // An unknown name finds no index and is rejected as invalid JSON content.
+            if (index < 0)
             {
                 throw new JsonException("days entries must be full weekday names.");
             }
 
-            builder.Add(parsed.Value);
+            builder.Add((DayOfWeek)index);
         }
 
         return builder.ToImmutable();

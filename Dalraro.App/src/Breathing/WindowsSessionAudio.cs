@@ -63,8 +63,8 @@ internal sealed class WindowsSessionAudio : ISessionAudio, ISessionClock, IDispo
             if (value == _ambience) return;
             _ambience = value;
             SetBed(value);
-            // When not playing, only the source changes; the next Start or Resume fades it in.
-            if (_playing) Fade(value == Ambience.None ? 0 : AmbienceGain);
+            // When not playing, only the source changes; the next Start or Resume plays it and fades it in.
+            if (_playing) { if (_bed.Source != null) _bed.Play(); Fade(value == Ambience.None ? 0 : AmbienceGain); }
         }
     }
 

@@ -175,7 +175,7 @@ namespace Windows.Win32.System.TaskScheduler
                     throw new global::System.ArgumentNullException(nameof(path));
                 }
 
-                this.GetFolder(pathLocal, ppFolder);
+                this.GetFolder(pathLocal, ppFolder).ThrowOnFailure();
             }
             finally
             {

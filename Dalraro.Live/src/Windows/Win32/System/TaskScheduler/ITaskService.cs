@@ -230,9 +230,8 @@ internal partial struct ITaskService : IVTable<ITaskService, ITaskService.Vtbl>,
                 path_local = (Windows.Win32.Foundation.BSTR)(nint)0;
             }
 
-            // The HRESULT from the native call is discarded here, so a failure is not reported to
-            // the caller by this overload.
-            this.GetFolder(path_local, ppFolder);
+            // A failed lookup throws, so the caller never goes on with an unset folder pointer.
+            this.GetFolder(path_local, ppFolder).ThrowOnFailure();
         }
         finally
         {
